@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//-------------------------
+[AddComponentMenu("Sequence/Units/Delay")]
+public class SeqUnitDelay : SeqUnit
+{
+}

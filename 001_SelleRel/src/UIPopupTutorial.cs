@@ -1,0 +1,52 @@
+using UnityEngine;
+
+public class UIPopupTutorial : UIAdPanel
+{
+	protected static UIPopupTutorial _instance;
+
+	protected bool dirty;
+
+	public static UIPopupTutorial instance
+	{
+		get
+		{
+			if (null == _instance)
+			{
+				GameObject gameObject = (GameObject)ResourceManager.instance.FindResourceWithTag("PopupTutorial");
+				if ((bool)gameObject)
+				{
+					GameObject gameObject2 = UIPanelManager.instance.gameObject;
+					CommonAction.CreateGameObjectAndAttach(gameObject, gameObject2);
+				}
+			}
+			return _instance;
+		}
+	}
+
+	private void Awake()
+	{
+		_instance = this;
+		InitPrefabs();
+		InitButtons();
+	}
+
+	protected override string GetEffectTag()
+	{
+		return "tutorial";
+	}
+
+	protected override void BringIn()
+	{
+		// Opened through BeginPopup with bringIn false, not the base panel transition.
+		GUIEventHandler.instance.BeginPopup(this, bringIn: false);
+	}
+
+	private void OnDisable()
+	{
+		// Clears the content on disables that happen after Start.
+		if (m_started)
+		{
+			Clear();
+		}
+	}
+}

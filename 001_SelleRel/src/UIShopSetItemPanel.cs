@@ -1,0 +1,6 @@
+/// <summary>
+/// Adds nothing to UIShopItemPanel; it exists as its own component type.
+/// </summary>
+public class UIShopSetItemPanel : UIShopItemPanel
+{
+}

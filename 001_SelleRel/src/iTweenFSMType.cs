@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum iTweenFSMType {all,move,rotate,scale,shake,position,value,look};
