@@ -108,6 +108,9 @@ public class Athlete : Character
 
 		DRUNKEN_PUNCH_R = 29,
 		COUNT = 30,
+
+		// No command issues this; HitState compares against it, so a hit reaction is never cancelled by an action.
+		HIT = 31,
 	};
 
 	public enum SideType

@@ -61,19 +61,19 @@ public class AttackAI : AI
                     // Axis sign picks the hand: a negative value gives the left punch, zero or
                     // positive gives the right.
                     float axis = Input.GetAxis("EnemyJab");
-                    _athlete.DoAction(axis < 0 ? Athlete.NewActionID.JAB_LEFT : Athlete.NewActionID.JAB_RIGHT);
+                    _athlete.DoAction(axis < 0 ? Athlete.NewActionID.DO_JAB_L : Athlete.NewActionID.DO_JAB_R);
                     return true;
                 }
                 else if (Input.GetButtonUp("EnemyHook"))
                 {
                     float axis = Input.GetAxis("EnemyHook");
-                    _athlete.DoAction(axis < 0 ? Athlete.NewActionID.HOOK_LEFT : Athlete.NewActionID.HOOK_RIGHT);
+                    _athlete.DoAction(axis < 0 ? Athlete.NewActionID.DO_HOOK_L : Athlete.NewActionID.DO_HOOK_R);
                     return true;
                 }
                 else if (Input.GetButtonUp("EnemyUppercut"))
                 {
                     float axis = Input.GetAxis("EnemyUppercut");
-                    _athlete.DoAction(axis < 0 ? Athlete.NewActionID.UPPERCUT_L1 : Athlete.NewActionID.UPPERCUT_R1);
+                    _athlete.DoAction(axis < 0 ? Athlete.NewActionID.DO_UPPERCUT_L : Athlete.NewActionID.DO_UPPERCUT_R);
                     return true;
                 }
                 else if (Input.GetButtonUp("EnemyMegaPunch"))
@@ -413,14 +413,14 @@ public class AttackAI : AI
         int r = CommonAction.RandomValue(0, 100);
         AttackPreference gp = athlete.aiStats.attackPreference;
         bool side = (RandomSide() == Athlete.SideType.LEFT);
-        Athlete.NewActionID attActionID = (side?Athlete.NewActionID.JAB_LEFT:Athlete.NewActionID.JAB_RIGHT);
+        Athlete.NewActionID attActionID = (side?Athlete.NewActionID.DO_JAB_L:Athlete.NewActionID.DO_JAB_R);
         if (r > gp._Hook)
         {
-            attActionID = (side ? Athlete.NewActionID.UPPERCUT_L1 : Athlete.NewActionID.UPPERCUT_R1);
+            attActionID = (side ? Athlete.NewActionID.DO_UPPERCUT_L : Athlete.NewActionID.DO_UPPERCUT_R);
         }
         else if (r > gp._Jab)
         {
-            attActionID = (side ? Athlete.NewActionID.HOOK_LEFT : Athlete.NewActionID.HOOK_RIGHT);
+            attActionID = (side ? Athlete.NewActionID.DO_HOOK_L : Athlete.NewActionID.DO_HOOK_R);
         }
 
         athlete.ResetReservedActions();

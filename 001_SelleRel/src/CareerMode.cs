@@ -69,7 +69,7 @@ public class CareerMode : GameMode
         if (currentMission != null)
         {
             string name = string.Empty;
-            if (currentMission.nameID != StringTable.StringId.NONE)
+            if (currentMission.nameID != StringTable.StringId.Null)
                 name = StringTable.instance.GetItem(currentMission.nameID);
             if (name.Length == 0)
                 name = currentMission.name;

@@ -3,6 +3,7 @@
 /// </summary>
 public enum GameModeID
 {
+	NONE = -1,
 	MENU,
 	CAREER,	
 	QUICK_MATCH,

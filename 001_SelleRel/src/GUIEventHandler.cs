@@ -659,11 +659,11 @@ public class GUIEventHandler : MonoBehaviour {
 		float gap = 1.0f;
 		
 		Scheduler scheduler = Scheduler.instance;
-		// This walks every stat type from HEALTH up to but not including MAX. Only changed stats
+		// This walks every stat type from HEALTH up to but not including TOTAL_COUNT. Only changed stats
 		// that have a text effect get a scheduled floating text, each one gap later than the last.
 		// With three changed stats the delays are 0, 1 and 2 seconds, and stats that are skipped
 		// do not use up a slot.
-		for(StatUpgradeInfo.Type type = StatUpgradeInfo.Type.HEALTH ; type < StatUpgradeInfo.Type.MAX ; ++type) {
+		for(StatUpgradeInfo.Type type = StatUpgradeInfo.Type.HEALTH ; type < StatUpgradeInfo.Type.TOTAL_COUNT ; ++type) {
 			int before_value = before.GetValue(type);
 			int after_value = after.GetValue(type);
 			if(before_value == after_value) {

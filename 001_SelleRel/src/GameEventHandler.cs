@@ -666,7 +666,7 @@ public class GameEventHandler {
 
 		int contain = 0;
 		int value = 0;
-		for (StatUpgradeInfo.Type type = StatUpgradeInfo.Type.HEALTH; type < StatUpgradeInfo.Type.MAX; type++) {
+		for (StatUpgradeInfo.Type type = StatUpgradeInfo.Type.HEALTH; type < StatUpgradeInfo.Type.TOTAL_COUNT; type++) {
 			value = require.GetValue(type);
 			string name = GetStatusString(type);
 			if (0 < value) {
@@ -681,7 +681,7 @@ public class GameEventHandler {
 		
 		// Counts as all types only when every type has a positive value. The shown value is then
 		// the last type's value.
-		if (contain == (int)StatUpgradeInfo.Type.MAX) {
+		if (contain == (int)StatUpgradeInfo.Type.TOTAL_COUNT) {
 			str = string.Format("{0} {1}", formatAll, value);
 		}
 		
@@ -903,8 +903,8 @@ public class GameEventHandler {
 	
 	public void OnTrainingEnd(StatUpgradeInfo before, StatUpgradeInfo after) {
 		StatUpgradeInfo.Type type = StatUpgradeInfo.Type.HEALTH;
-		// Stops at the first changed stat. If nothing changed, type ends at MAX.
-		for (type = StatUpgradeInfo.Type.HEALTH; type < StatUpgradeInfo.Type.MAX; type++) {
+		// Stops at the first changed stat. If nothing changed, type ends at TOTAL_COUNT.
+		for (type = StatUpgradeInfo.Type.HEALTH; type < StatUpgradeInfo.Type.TOTAL_COUNT; type++) {
 			if (before.GetValue(type) != after.GetValue(type)) {
 				break;
 			}
@@ -1112,7 +1112,9 @@ public class NewAttackResult
         MISS,
         HIT,
         COUNTER,
-        GUARD
+        GUARD,
+
+        END
     }
     
     public AttackAttribute attack;

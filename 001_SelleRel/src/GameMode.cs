@@ -274,7 +274,7 @@ public class GameMode : MonoBehaviour
     }
 
     /// <summary>
-    /// Takes one booster per pass. NONE returns false without showing anything, which also ends the
+    /// Takes one booster per pass. INVALID returns false without showing anything, which also ends the
     /// run-out popups for this pass even if others are still queued.
     /// </summary>
     public virtual bool CheckPopupNoticeBoostEnd()
@@ -283,7 +283,7 @@ public class GameMode : MonoBehaviour
             return false;
 
         eBoosterType bt = _runOutBoost.Dequeue();
-        if (bt == eBoosterType.NONE)
+        if (bt == eBoosterType.INVALID)
             return false;
 
         string boostName = bt.ToString();
@@ -315,7 +315,7 @@ public class GameMode : MonoBehaviour
     /// </summary>
     protected void CheckBoostRunOut()
     {
-        for (eBoosterType boostType = eBoosterType.INVALID; boostType < eBoosterType.MAX; ++boostType)
+        for (eBoosterType boostType = eBoosterType.INVALID; boostType < eBoosterType.BoostTypeCount; ++boostType)
         {
             if( !IsBoosted(boostType))
                 continue;

@@ -190,8 +190,8 @@ public class InputManager : MonoBehaviour
                         // are squared lengths.
                         if( len < _slideLength ) {  // this is touch
                             actionID = (touch.position.x < _verticalCenter) 
-                                ? Athlete.NewActionID.ATTACK_JAB2
-                                : Athlete.NewActionID.ATTACK_JAB1
+                                ? Athlete.NewActionID.DO_JAB_L
+                                : Athlete.NewActionID.DO_JAB_R
                                 ;
                         }
                         else
@@ -208,13 +208,13 @@ public class InputManager : MonoBehaviour
                                 if (Mathf.Abs(_slideDir.y) < _uppercutAngle )
                                 {
                                     actionID = (_slideDir.x > 0) 
-                                        ? Athlete.NewActionID.ATTACK_BODYSHOT2 
-                                        : Athlete.NewActionID.ATTACK_BODYSHOT1;
+                                        ? Athlete.NewActionID.BODYBLOW_L 
+                                        : Athlete.NewActionID.BODYBLOW_R;
                                 }
                                 else {
                                     actionID = (_slideDir.x > 0) 
-                                            ? Athlete.NewActionID.ATTACK_HOOK 
-                                            : Athlete.NewActionID.ATTACK_UPPERCUT;
+                                            ? Athlete.NewActionID.DO_HOOK_L 
+                                            : Athlete.NewActionID.DO_UPPERCUT_R;
                                 }
                             }
                         }
@@ -322,19 +322,19 @@ public class InputManager : MonoBehaviour
                 // A negative axis value selects the left-hand variant, matching the left half of
                 // the screen for touch jabs.
                 bool isLeft = Input.GetAxis("PlayerJab") < 0;
-                Athlete.NewActionID actionID = (isLeft) ? Athlete.NewActionID.ATTACK_JAB2 : Athlete.NewActionID.ATTACK_JAB1;
+                Athlete.NewActionID actionID = (isLeft) ? Athlete.NewActionID.DO_JAB_L : Athlete.NewActionID.DO_JAB_R;
                 GameManager.instance.DoAttack(actionID);
             }
             else if( Input.GetButtonUp("PlayerHook") )
             {
                 bool isLeft = Input.GetAxis("PlayerHook") < 0;
-                Athlete.NewActionID actionID = (isLeft) ? Athlete.NewActionID.ATTACK_BODYSHOT2 : Athlete.NewActionID.ATTACK_BODYSHOT1;
+                Athlete.NewActionID actionID = (isLeft) ? Athlete.NewActionID.BODYBLOW_L : Athlete.NewActionID.BODYBLOW_R;
                 GameManager.instance.DoAttack(actionID);
             }
             else if( Input.GetButtonUp("PlayerUppercut") )
             {
                 bool isLeft = Input.GetAxis("PlayerUppercut") < 0;
-                Athlete.NewActionID actionID = (isLeft) ? Athlete.NewActionID.ATTACK_HOOK : Athlete.NewActionID.ATTACK_UPPERCUT;
+                Athlete.NewActionID actionID = (isLeft) ? Athlete.NewActionID.DO_HOOK_L : Athlete.NewActionID.DO_UPPERCUT_R;
                 GameManager.instance.DoAttack(actionID);
             }
             else if( Input.GetButtonUp("PlayerMegaPunch") )

@@ -238,9 +238,9 @@ public class KnockOutState : GameState {
 		int touchCount = 0;
 		// Only touches ending this frame count, so holding a finger adds nothing; two taps in one
 		// frame add twice.
-		for (int i = 0; i < Input.touchCount; i++)
+		for (int i = 0; i < UnityEngine.Input.touchCount; i++)
 		{
-			if (Input.GetTouch(i).phase == TouchPhase.Ended)
+			if (UnityEngine.Input.GetTouch(i).phase == TouchPhase.Ended)
 			{
 				touchCount++;
 			}

@@ -94,7 +94,7 @@ public class MatchMission
 		}
 
 		string missionName = string.Empty;
-		if(_current.nameID != StringTable.StringId.None)
+		if(_current.nameID != StringTable.StringId.Null)
 		{
 			missionName = StringTable.instance.GetItem(_current.nameID);
 		}

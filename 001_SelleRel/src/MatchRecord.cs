@@ -3,12 +3,12 @@ using UnityEngine;
 public class MatchRecord
 {
     /// <summary>
-    /// Array sizes come from the END and TOTAL_CNT enum markers, so new enum values before them
+    /// Array sizes come from the COUNT and END enum markers, so new enum values before them
     /// widen the records automatically.
     /// </summary>
-    static readonly int NUM_ATTACK_TYPE = (int)AttackAttribute.eCategory.END;
+    static readonly int NUM_ATTACK_TYPE = (int)AttackAttribute.eCategory.COUNT;
     static readonly int NUM_ATTACK_RESULT_TYPE = (int)NewAttackResult.eResult.END;
-    static readonly int NUM_ACTION_TYPE = (int)Athlete.NewActionID.TOTAL_CNT;
+    static readonly int NUM_ACTION_TYPE = (int)Athlete.NewActionID.COUNT;
 
     public int down
     {
@@ -136,7 +136,7 @@ public class MatchRecord
     {
         // Adds this match's hits to the saved running total per category, keyed by the enum name,
         // so calling it twice counts the match twice.
-        for (AttackAttribute.eCategory i = AttackAttribute.eCategory.JAB; i < AttackAttribute.eCategory.END; i++)
+        for (AttackAttribute.eCategory i = AttackAttribute.eCategory.JAB; i < AttackAttribute.eCategory.COUNT; i++)
         {
             int totalRecord = SaveData.GetHitCount(i.ToString());
             totalRecord += GetHitCount(i);
@@ -145,7 +145,7 @@ public class MatchRecord
     }
 
     /// <summary>
-    /// Only HIT and POWER_HIT count as landed; every other result type is left out.
+    /// Only HIT and COUNTER (the power hit) count as landed; every other result type is left out.
     /// </summary>
     public int GetHitCount(AttackAttribute.eCategory type)
     {
@@ -157,7 +157,7 @@ public class MatchRecord
 
         int hit = 0;
         const int HIT             = (int)NewAttackResult.eResult.HIT;
-        const int POWER_HIT        = (int)NewAttackResult.eResult.POWER_HIT;
+        const int POWER_HIT        = (int)NewAttackResult.eResult.COUNTER;
 
         hit += _hits[index, HIT];
         hit += _hits[index, POWER_HIT];

@@ -33,8 +33,8 @@ public class UIAchievementListItem : UIListItem
 		if(null==data) { return; }
 		AchievementData achieve=(AchievementData)data;
 		bool isComplete=SaveData.GetAchievementComplete(achieve._id);
-		// A completed achievement uses the impossible format, an open one the available format.
-		StringTable.StringId strId=(true==isComplete) ? StringTable.StringId.Menu_AchievImpossibleName : StringTable.StringId.Menu_AchievAvailableName;
+		// A completed achievement uses the complete format, an open one the plain list format.
+		StringTable.StringId strId=(true==isComplete) ? StringTable.StringId.Menu_AchievementListNameComplete : StringTable.StringId.Menu_AchievementListName;
 		string format=StringTable.instance.GetItem(strId);
 		_textName.Text=string.Format(format, achieve.name);
 	}
@@ -42,7 +42,7 @@ public class UIAchievementListItem : UIListItem
 		if(null==data) { return; }
 		AchievementData achieve=(AchievementData)data;
 		bool isComplete=SaveData.GetAchievementComplete(achieve._id);
-		StringTable.StringId strId=(true==isComplete) ? StringTable.StringId.Menu_AchievImpossibleRate : StringTable.StringId.Menu_AchievAvailableRate;
+		StringTable.StringId strId=(true==isComplete) ? StringTable.StringId.Menu_AchievementListRateComplete : StringTable.StringId.Menu_AchievementListRate;
 		string format=StringTable.instance.GetItem(strId);
 		// The percentage is rounded up, so 0.1 percent shows as 1.
 		_textRate.Text=string.Format(format, Mathf.CeilToInt(achieve.percentComplete));

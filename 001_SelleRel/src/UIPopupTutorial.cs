@@ -37,8 +37,8 @@ public class UIPopupTutorial : UIAdPanel
 
 	protected override void BringIn()
 	{
-		// Opened through BeginPopup with bringIn false, not the base panel transition.
-		GUIEventHandler.instance.BeginPopup(this, bringIn: false);
+		// Opened through BeginPopup with showBG false, not the base panel transition.
+		GUIEventHandler.instance.BeginPopup(this, showBG: false);
 	}
 
 	private void OnDisable()

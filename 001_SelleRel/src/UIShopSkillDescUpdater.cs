@@ -97,9 +97,9 @@ public class UIShopSkillDescUpdater : UIShopItemDescUpdater
 			//each status equal or more than 
 			if( null != reqInfo )
 			{
-				// Walks every stat type from HEALTH up to but not including MAX and lists each one
+				// Walks every stat type from HEALTH up to but not including TOTAL_COUNT and lists each one
 				// with a value above zero.
-				for( StatUpgradeInfo.Type i=StatUpgradeInfo.Type.HEALTH ; i<StatUpgradeInfo.Type.MAX ; ++i )
+				for( StatUpgradeInfo.Type i=StatUpgradeInfo.Type.HEALTH ; i<StatUpgradeInfo.Type.TOTAL_COUNT ; ++i )
 				{
 					eachValue = reqInfo.GetValue(i);
 					if( 0 < eachValue )

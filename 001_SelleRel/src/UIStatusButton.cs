@@ -44,12 +44,12 @@ public class UIStatusButton : UIButton
         int leftStatusPoint = GameEventHandler.GetLeftStatusPoint();
 
         // Collapses when no points are left or the status limit is reached; stats ordered before
-        // LIFE also collapse at the point cap.
+        // TOTAL_COUNT also collapse at the point cap.
         if (leftStatusPoint == 0 || GameManager.instance.isStatusLimit)
         {
             scale = Vector3.zero;
         }
-        else if ((int)upgradeType < (int)StatUpgradeInfo.Type.LIFE)
+        else if ((int)upgradeType < (int)StatUpgradeInfo.Type.TOTAL_COUNT)
         {
             int curValue = GameManager.instance.player.upgrades.GetValue(upgradeType);
             if (curValue >= Constants.instance._statusPointMax)
@@ -63,8 +63,8 @@ public class UIStatusButton : UIButton
 
     public void Upgrade()
     {
-        // Only types ordered before LIFE are upgradable here, one point at a time.
-        if ((int)upgradeType < (int)StatUpgradeInfo.Type.LIFE)
+        // Only types ordered before TOTAL_COUNT are upgradable here, one point at a time.
+        if ((int)upgradeType < (int)StatUpgradeInfo.Type.TOTAL_COUNT)
         {
             GameManager.instance.UpgradeLevelStatus(upgradeType, 1);
         }

@@ -76,8 +76,9 @@ public class TextureAnimation : MonoBehaviour
 			}
 			else
 			{
-				var index = timeSinceLastAnimFrame / animInterval;
-				curAnimIndex = (int) (curAnimIndex + index);
+				// Whole cells only, so the part of a cell's time already passed carries over.
+				var index = (int) (timeSinceLastAnimFrame / animInterval);
+				curAnimIndex = curAnimIndex + index;
 				timeSinceLastAnimFrame -= index * animInterval;
 			}
 			if (curAnimIndex >= totalCells)
