@@ -1,6 +1,6 @@
 // Stand-in for Unity's scene/prefab deserialisation and Instantiate: JSON scene and prefab files, and deep copies of object trees.
 //
-// Scene file <ProjectDir>/Scenes/<name>.json and prefab file <ProjectDir>/Resources/<path>.json:
+// Scene file <ProjectDir>/Scenes/<name>.json (then Scenes/<name>/*.json in name order) and prefab file <ProjectDir>/Resources/<path>.json:
 //   { "objects": [ OBJECT, ... ] }                      (a prefab uses its first object)
 //   OBJECT = { "name": "X", "tag": "Untagged", "layer": 0, "active": true,
 //              "position": [x,y,z], "rotation": [ex,ey,ez], "scale": [x,y,z],   (local; rotation in Euler degrees)
@@ -58,11 +58,19 @@ namespace UnityEngine
 		{
 			Ctx ctx = new Ctx();
 			JsonDocumentOptions opt = new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
-			using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(path), opt))
+			// A scene's objects may go on in the files of a folder of its name (Scenes/Game/*.json), one scene in all.
+			string more = Path.ChangeExtension(path, null);
+			List<string> files = new List<string> { path };
+			if (Directory.Exists(more)) { string[] parts = Directory.GetFiles(more, "*.json"); System.Array.Sort(parts, System.StringComparer.Ordinal); files.AddRange(parts); }
+			List<JsonDocument> docs = new List<JsonDocument>();
+			foreach (string file in files)
 			{
+				JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), opt);
+				docs.Add(doc);
 				foreach (JsonElement o in doc.RootElement.GetProperty("objects").EnumerateArray()) { ctx.roots.Add(Make(o, null, ctx)); }
-				foreach (KeyValuePair<object, JsonElement> p in ctx.fields) { SetFields(p.Key, p.Value, ctx); }
 			}
+			foreach (KeyValuePair<object, JsonElement> p in ctx.fields) { SetFields(p.Key, p.Value, ctx); }
+			foreach (JsonDocument doc in docs) { doc.Dispose(); }
 			return ctx;
 		}
 
@@ -289,7 +297,7 @@ namespace UnityEngine
 				if (x == typeof(MonoBehaviour)) { continue; }
 				foreach (FieldInfo f in x.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 				{
-					if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0 || f.Name.StartsWith("<") || !Serializable(f.FieldType)) { continue; }
+					if (f.IsInitOnly || f.IsDefined(typeof(System.NonSerializedAttribute), false) || f.Name.StartsWith("<") || !Serializable(f.FieldType)) { continue; }
 					f.SetValue(to, CopyValue(f.GetValue(from), map, depth));
 				}
 			}
@@ -301,7 +309,7 @@ namespace UnityEngine
 			if (t.IsArray) { return t.GetArrayRank() == 1 && Serializable(t.GetElementType()); }
 			if (t.IsGenericType) { return t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0]); }
 			if (t.IsValueType && t.Namespace == "UnityEngine") { return true; }
-			return (t.Attributes & TypeAttributes.Serializable) != 0 && !t.IsAbstract && !t.IsInterface && !typeof(System.Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
+			return t.IsDefined(typeof(System.SerializableAttribute), false) && !t.IsAbstract && !t.IsInterface && !typeof(System.Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
 		}
 
 		static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
