@@ -52,7 +52,7 @@ public static class Program
 		case "touch2": Engine.Touch2(); break;
 		case "key": Engine.Key((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); break;
 		case "wait": Engine.Run(F(w[1])); return string.Empty;
-		case "show": return EZInput.Describe();
+		case "show": return EZInput.Describe() + "\n";
 		case "": return string.Empty;
 		default: return "unknown command: " + w[0] + "\n";
 		}

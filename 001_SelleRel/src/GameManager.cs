@@ -748,6 +748,7 @@ public partial class GameManager : MonoBehaviour {
 		bool groggy = !result.blocked && !target.superArmor && _curGameMode.CheckGroggy(hitter, target);
 
 		target.ProcHitDamage(dp, hp, result.damageType);
+		GUIEventHandler.instance.UpdateHealthGauge(target);
 		target.rageGauge += GameEventHandler.CalcRageGauge(target, dp, hp);
 		hitter.rageGauge += GameEventHandler.CalcRageGauge(hitter);
 

@@ -82,9 +82,9 @@ public class KoccaSocket : GameSocket {
 	}
 	
 	override protected void onConnected(System.Exception e){
-		// The connect thread has finished its work once this callback fires, so it is aborted
+		// The connect thread has finished its work once this callback fires, so it is joined
 		// here; _connect_thread stays non-null, so Start never reconnects this instance.
-		_connect_thread.Abort();
+		_connect_thread.Join();
 		// Clears any earlier forced close so a later drop is again reported to the handler.
 		_forceDisconnect = false;
 		
@@ -434,10 +434,10 @@ public class LinkageSocket : GameSocket {
 	}
 	
 	/// <summary>
-	/// Same lifecycle as KoccaSocket: the thread is aborted and this instance never reconnects.
+	/// Same lifecycle as KoccaSocket: the thread is joined and this instance never reconnects.
 	/// </summary>
 	override protected void onConnected(System.Exception e){
-		_connect_thread.Abort();
+		_connect_thread.Join();
 		_forceDisconnect = false;
 		
 		if(e == null){

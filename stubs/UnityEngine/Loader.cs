@@ -2,7 +2,7 @@
 //
 // Scene file <ProjectDir>/Scenes/<name>.json (then Scenes/<name>/*.json in name order) and prefab file <ProjectDir>/Resources/<path>.json:
 //   { "objects": [ OBJECT, ... ] }                      (a prefab uses its first object)
-//   OBJECT = { "name": "X", "tag": "Untagged", "layer": 0, "active": true,
+//   OBJECT = { "name": "X", "tag": "Untagged", "layer": 0, "active": true, "parent": "/Root/Child" (a file's top object only),
 //              "position": [x,y,z], "rotation": [ex,ey,ez], "scale": [x,y,z],   (local; rotation in Euler degrees)
 //              "components": [ { "type": "ClassName", "enabled": true, "fields": { "field": VALUE, ... } }, ... ],
 //              "children": [ OBJECT, ... ] }
@@ -67,7 +67,13 @@ namespace UnityEngine
 			{
 				JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), opt);
 				docs.Add(doc);
-				foreach (JsonElement o in doc.RootElement.GetProperty("objects").EnumerateArray()) { ctx.roots.Add(Make(o, null, ctx)); }
+				foreach (JsonElement o in doc.RootElement.GetProperty("objects").EnumerateArray())
+				{
+					// "parent": "/Path" puts an object of a later file under one made before it.
+					GameObject up = o.TryGetProperty("parent", out JsonElement pp) ? Ref(pp.GetString(), typeof(GameObject), ctx) as GameObject : null;
+					ctx.roots.Add(Make(o, up != null ? up.tr : null, ctx));
+					if (up != null) { ctx.roots.RemoveAt(ctx.roots.Count - 1); }
+				}
 			}
 			foreach (KeyValuePair<object, JsonElement> p in ctx.fields) { SetFields(p.Key, p.Value, ctx); }
 			foreach (JsonDocument doc in docs) { doc.Dispose(); }

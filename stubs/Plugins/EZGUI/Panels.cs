@@ -43,6 +43,8 @@ public class UIPanelManager : MonoBehaviour
 
 	/// <summary>The panel brought in when the manager starts, if any.</summary>
 	public UIPanelBase initialPanel;
+	/// <summary>When set, every panel under the manager but the initial one is deactivated at start.</summary>
+	public bool deactivateAllButInitialAtStart;
 
 	[System.NonSerialized] UIPanelBase curPanel;
 	readonly List<UIPanelBase> history = new List<UIPanelBase>();
@@ -55,6 +57,8 @@ public class UIPanelManager : MonoBehaviour
 
 	void Start()
 	{
+		if (deactivateAllButInitialAtStart)
+			foreach (UIPanelBase p in GetComponentsInChildren<UIPanelBase>(true)) { if (p != initialPanel) p.gameObject.SetActiveRecursively(false); }
 		if (initialPanel != null) BringIn(initialPanel);
 	}
 

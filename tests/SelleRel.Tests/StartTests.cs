@@ -1,0 +1,71 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.Stub;
+using Xunit;
+
+// The start as a player meets it: CheckARM, Loading, the title, first-run registration and the main menu.
+public class StartTests
+{
+	const string Box = "/UI/PanelManager/MessageBox/";
+
+	public StartTests()
+	{
+		Engine.DataDir = Path.Combine(Path.GetTempPath(), "sellerel-start-" + System.Guid.NewGuid().ToString("N"));
+		Engine.Language = SystemLanguage.English;
+	}
+
+	static string Play(params string[] lines)
+	{
+		string shown = "";
+		foreach (string line in lines) { shown += Program.Execute(line); }
+		return shown;
+	}
+
+	[Fact]
+	public void StartWipesAForeignSaveShowsTheTitleInTheSystemLanguageAndKeepsItsOwnSave()
+	{
+		File.WriteAllText(Path.Combine(Engine.DataDir, "prefs.json"), "{\"strings\":{\"DeviceID\":\"another-phone\",\"Country\":\"kr\"}}");
+		Engine.Language = SystemLanguage.Korean;
+		Program.Start(RuntimePlatform.IPhonePlayer);
+		Assert.Equal("Game", Engine.LoadedLevel);
+		Assert.False(PlayerPrefs.HasKey("Country"));
+		Assert.Equal(Engine.DeviceId, PlayerPrefs.GetString("DeviceID"));
+		Assert.Contains("A_Title/Text \"화면을 터치하세요\"", Play("show"));
+		Assert.Contains("Message \"환영합니다! 이름과 국가를 등록하세요.\"", Play("touch 240 160", "wait 0.5", "show"));
+
+		PlayerPrefs.SetInt("BGM_ON", 0);
+		Program.Start(RuntimePlatform.IPhonePlayer);
+		Assert.False(Option.instance.bgmON);
+		Assert.True(Option.instance.soundON && Option.instance.vibrationON);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void OnAndroidTheLicenceCheckRefusesAndTheNextTouchQuits()
+	{
+		Program.Start(RuntimePlatform.Android);
+		Assert.Equal("CheckARM", Engine.LoadedLevel);
+		Assert.Contains("CheckARM/Message \"T store에서", Play("show"));
+		Assert.False(Engine.QuitRequested);
+		Play("touch 100 100");
+		Assert.True(Engine.QuitRequested);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ARegisteredPlayerIsKeptAfterARestartAndTheTitleGoesToTheMainMenu()
+	{
+		Program.Start(RuntimePlatform.IPhonePlayer);
+		string shown = Play("touch 240 160", "wait 0.5", "press " + Box + "OK", "type PanelPlayerName(Clone)/Name Rocky",
+			"press PanelPlayerName(Clone)/Next", "wait 0.2", "press PanelPlayerCountry(Clone)/Next", "press " + Box + "Yes", "press " + Box + "OK", "wait 0.5", "show");
+		Assert.Contains("Panel_Main/Play/Text \"Play\"", shown);
+
+		Program.Start(RuntimePlatform.IPhonePlayer);
+		Assert.Equal("Rocky", PlayerPrefsX.GetString("ID"));
+		Assert.Equal("us", PlayerPrefsX.GetString("Country"));
+		shown = Play("touch 240 160", "wait 0.5", "show");
+		Assert.Contains("Panel_Main [panel]", shown);
+		Assert.DoesNotContain("MessageBox", shown);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
