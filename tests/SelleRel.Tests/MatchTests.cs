@@ -1,0 +1,179 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.Stub;
+using Xunit;
+
+// A quick match as a player plays it from the main menu, then the fight rules it rests on.
+public class MatchTests
+{
+	const string UI = "/UI/PanelManager/";
+	const string VS = UI + "Panel_InGame_VS/";
+	static readonly string[] Moves = { "touch 100 160", "touch 300 160", "swipe 100 100 200 220", "swipe 300 100 200 220", "swipe 100 160 250 170", "press " + VS + "WeaveLeft" };
+	static readonly string[] Defence = { "press " + VS + "WeaveLeft", "press " + VS + "WeaveRight", "touch2" };
+
+	public MatchTests()
+	{
+		Engine.DataDir = Path.Combine(Path.GetTempPath(), "sellerel-match-" + System.Guid.NewGuid().ToString("N"));
+		GameManager.theAssociation = new BoxerAssociation();
+	}
+
+	static string Play(params string[] lines)
+	{
+		string shown = "";
+		foreach (string line in lines) { shown += Program.Execute(line); }
+		return shown;
+	}
+
+	// Punches and weaves every half second (weaves and guards when defending), closing the popups that come
+	// up, until the screen shows what is waited for; returns all that was shown on the way.
+	static string Fight(string until, bool defend = false)
+	{
+		string all = "";
+		for (int i = 0; i < 240; i++)
+		{
+			string shown = Play("show");
+			all += shown + "\n";
+			if (shown.Contains(until)) break;
+			if (shown.Contains("PopupTutorial(Clone) [panel]")) Play("press PopupTutorial(Clone)/Next");
+			else if (shown.Contains("MessageBox [panel]")) Play("press " + UI + "MessageBox/OK");
+			else Play(defend ? Defence[i % Defence.Length] : Moves[i % Moves.Length], "wait 0.3");
+		}
+		return all;
+	}
+
+	[Fact]
+	public void AQuickMatchFromTheMainMenuIsFoughtToAResultAndTheNextOpponentFollows()
+	{
+		Program.Start(RuntimePlatform.IPhonePlayer);
+		Play("touch 240 160", "wait 0.5", "press " + UI + "MessageBox/OK", "type PanelPlayerName(Clone)/Name Rocky", "press PanelPlayerName(Clone)/Next",
+			"wait 0.2", "press PanelPlayerCountry(Clone)/Next", "press " + UI + "MessageBox/Yes", "press " + UI + "MessageBox/OK", "wait 0.5");
+		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "press " + UI + "MessageBox/OK", "show");
+		Assert.Contains("Panel_Main_Play_Exhibition/Name2P \"Rookie\"", shown);
+
+		shown = Play("press " + UI + "Panel_Main_Play_Exhibition/Start", "press PopupTutorial(Clone)/Next", "wait 1.2", "show");
+		Assert.Contains("Panel_InGame_VS/Name1P \"Rocky\"", shown);
+		Assert.Contains("Panel_InGame_VS/Time \"0:09\"", shown);
+		shown = Fight("Panel_InGame_Corner [panel]", true);
+		Assert.Contains("Time \"0:05\"", shown);
+		Assert.Contains("Panel_InGame_Corner/Text \"CORNER\"", shown);
+		Assert.Contains("Panel_InGame_VS/Time \"0:10\"", Play("press " + UI + "Panel_InGame_Corner/Skip", "show"));
+		shown = Fight("Panel_InGame_Result [panel]");
+		Assert.Contains("DP2P [bar] 0.00", shown);
+		Assert.Contains("KnockDown(Clone) \"DOWN\"", shown);
+		Assert.Contains("Count(Clone) \"3\"", shown);
+		Assert.Contains("ResultWin(Clone) \"WIN\"", shown);
+
+		shown = Play("press " + UI + "Panel_InGame_Result/Next", "press " + UI + "Panel_Main_Play_Exhibition/Next", "show");
+		Assert.Contains("Panel_Main_Play_Exhibition/Name2P \"Brawler\"", shown);
+		Play("press " + UI + "Panel_Main_Play_Exhibition/Start", "wait 1.2");
+		shown = Fight("Panel_InGame_Result [panel]");
+		Assert.Contains("Panel_InGame_VS/Name2P \"Brawler\"", shown);
+		Assert.Matches("Result(Win|Lose)\\(Clone\\) \"(WIN|LOSE)\"", shown);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// The game scene loaded straight, in quick-match mode, opponent Rookie (60 health); the fight starts
+	// from the round call when asked to.
+	static GameManager Match(bool fight)
+	{
+		Engine.Reset();
+		Engine.LoadScene("Game");
+		Engine.Run(0.2f);
+		GameManager gm = GameManager.instance;
+		gm.ChangeMode(GameModeID.QUICK_MATCH);
+		if (fight)
+		{
+			SaveData.SetShowTutorial(false);
+			gm.StartGame();
+			Engine.Run(1.2f);
+			Assert.True(gm.CheckGameState(GameManager.GameStateID.FIGHTING));
+		}
+		return gm;
+	}
+
+	static NewAttackResult.eResult Punch(Athlete hitter, Athlete.NewActionID punch, Athlete target)
+	{
+		hitter.Relax(true);
+		hitter.DoAction(punch);
+		NewAttackResult.eResult result = GameManager.instance.CalcAttackResult(hitter, target).result;
+		GameManager.instance.TryToHit(hitter);
+		if (!target.down) target.Relax(true);
+		return result;
+	}
+
+	[Fact]
+	public void APunchHitsAnIdleBoxerMissesAWeaveIsBlockedByAGuardAndCountersAnAttack()
+	{
+		GameManager gm = Match(false);
+		Athlete p = gm.player, e = gm.enemy;
+		Assert.Equal(NewAttackResult.eResult.HIT, Punch(p, Athlete.NewActionID.DO_JAB_L, e));
+		Assert.Equal(new[] { 52f, 57f }, new[] { e.curDP, e.curHP });
+		Assert.Equal(52f / 60f, GUIEventHandler.instance._InGameVS.dp2P.Value, 3);
+
+		e.Weaving(true);
+		Assert.Equal(NewAttackResult.eResult.MISS, Punch(p, Athlete.NewActionID.DO_JAB_R, e));
+		e.Weaving(false);
+		Assert.Equal(NewAttackResult.eResult.HIT, Punch(p, Athlete.NewActionID.BODYBLOW_L, e));
+		Assert.Equal(new[] { 40f, 52f }, new[] { e.curDP, e.curHP });
+
+		e.Guard();
+		Assert.Equal(NewAttackResult.eResult.GUARD, Punch(p, Athlete.NewActionID.DO_UPPERCUT_R, e));
+		Assert.Equal(new[] { 35f, 51f }, new[] { e.curDP, e.curHP });
+
+		e.DoAction(Athlete.NewActionID.DO_JAB_R);
+		Assert.Equal(NewAttackResult.eResult.COUNTER, Punch(p, Athlete.NewActionID.DO_HOOK_L, e));
+		Assert.Equal(new[] { 10f, 41f }, new[] { e.curDP, e.curHP });
+		Assert.Equal(10f, e.damages[(int)GameManager.DamageType.COUNTER]);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ADownedEnemyIsCountedAndGetsUpADownedPlayerTapsHimselfUpAndNoHealthLeftIsAKnockOut()
+	{
+		GameManager gm = Match(true);
+		Athlete p = gm.player, e = gm.enemy;
+		e.curDP = 5f;
+		Punch(p, Athlete.NewActionID.DO_JAB_L, e);
+		Assert.True(e.down);
+		Engine.Run(0.2f);
+		Assert.True(gm.CheckGameState(GameManager.GameStateID.WAITING));
+		Assert.Contains("Count(Clone) \"2\"", Play("wait 1", "show"));
+		Play("wait 9");
+		Assert.True(gm.CheckGameState(GameManager.GameStateID.FIGHTING));
+		Assert.True(0f < e.curHP && e.curHP < 57f);
+		Assert.Equal(e.curHP, e.curDP, 3);
+
+		p.curDP = 5f;
+		Punch(e, Athlete.NewActionID.DO_JAB_R, p);
+		Engine.Run(0.2f);
+		Assert.True(gm.CheckGameState(GameManager.GameStateID.KNOCK_OUT));
+		Assert.Contains("Panel_InGame_Down/Text \"TAP TO GET UP\"", Play("show"));
+		for (int i = 0; i < 150 && gm.CheckGameState(GameManager.GameStateID.KNOCK_OUT); i++) { Engine.Tap(240f, 160f); Engine.Run(0.07f); }
+		Assert.True(gm.CheckGameState(GameManager.GameStateID.REFEREE));
+		Engine.Run(2f);
+
+		e.curDP = 5f;
+		e.curHP = 1f;
+		Punch(p, Athlete.NewActionID.DO_JAB_L, e);
+		Play("wait 10.5");
+		Assert.True(gm.CheckGameState(GameManager.GameStateID.GAME_WIN) && gm.wonKO);
+		Assert.Contains("KnockOut(Clone) \"K.O.\"", Play("show"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AtTheDecisionTheBoxerWhoTookLessDamageWinsAndATieIsWonByNobody()
+	{
+		GameManager gm = Match(true);
+		Constants.instance._RoundCount = 1;
+		Assert.False(gm.DidWinTheGame(gm.player) || gm.DidWinTheGame(gm.enemy));
+		gm.enemy.ProcHitDamage(0f, 20f, GameManager.DamageType.NORMAL);
+		gm.elapsedRoundTime = Constants.instance.gameStateTimeTable.fightTime;
+		Engine.Run(0.1f);
+		Assert.True(gm.CheckGameState(GameManager.GameStateID.DECISION));
+		Assert.Equal("Result", gm.fsm.Fsm.ActiveState.Name);
+		Assert.Contains("ResultWin(Clone) \"WIN\"", Play("wait 1.5", "show"));
+		Assert.True(gm.wonMatch && !gm.wonKO);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
