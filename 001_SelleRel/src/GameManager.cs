@@ -261,7 +261,8 @@ public class GameManager : MonoBehaviour {
 
 		foreach(SkillAttribute skill in skillManager._skills) {
 			int level = SaveData.GetSkillLevel(skill.id);
-			if(0 < level) {
+			// Of the mega punches only the chosen one is given, below.
+			if(0 < level && eSkillType.MEGAPUNCH != skill.type) {
 				skillManager.Apply(_player, skill.id, level);
 			}
 		}
@@ -724,11 +725,8 @@ public class GameManager : MonoBehaviour {
 		float dp = 0.0f;
 		float hp = 0.0f;
 		if(megaStart) {
-			// The mega punch's damage is shared out over the hits of its combo.
+			// Every hit of the mega punch's combo deals the damage of its first hit.
 			GameEventHandler.CalcMegaPunchDamage(ref dp, ref hp, hitter, target);
-			int hits = Mathf.Max(1, hitter.megaPunchData.commands.Length);
-			dp /= hits;
-			hp /= hits;
 			megaState.damageDP = dp;
 			megaState.damageHP = hp;
 			result.damageType = DamageType.MEGA_PUNCH;
@@ -1344,6 +1342,11 @@ public class GameManager : MonoBehaviour {
 		GUIEventHandler gui = GUIEventHandler.instance;
 		if(null == item || !item.purchasable) {
 			gui.OnTrainingNotAvailable();
+			return;
+		}
+
+		if(SaveData.GetLevel() < item.level) {
+			gui.OnShopItemLevelLimit(item.level);
 			return;
 		}
 
