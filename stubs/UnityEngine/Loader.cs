@@ -3,6 +3,8 @@
 // Scene file <ProjectDir>/Scenes/<name>.json (then Scenes/<name>/*.json in name order) and prefab file <ProjectDir>/Resources/<path>.json:
 //   { "objects": [ OBJECT, ... ] }                      (a prefab uses its first object)
 //   OBJECT = { "name": "X", "tag": "Untagged", "layer": 0, "active": true, "parent": "/Root/Child" (a file's top object only),
+//              or { "extend": "/Root/Child", "components": [...], "children": [...] } (a later file's top object only: once all files'
+//              objects are made, sets fields on the components of that object, adding those it lacks, and adds children under it),
 //              "position": [x,y,z], "rotation": [ex,ey,ez], "scale": [x,y,z],   (local; rotation in Euler degrees)
 //              "components": [ { "type": "ClassName", "enabled": true, "fields": { "field": VALUE, ... } }, ... ],
 //              "children": [ OBJECT, ... ] }
@@ -63,18 +65,21 @@ namespace UnityEngine
 			List<string> files = new List<string> { path };
 			if (Directory.Exists(more)) { string[] parts = Directory.GetFiles(more, "*.json"); System.Array.Sort(parts, System.StringComparer.Ordinal); files.AddRange(parts); }
 			List<JsonDocument> docs = new List<JsonDocument>();
+			List<JsonElement> extends = new List<JsonElement>();
 			foreach (string file in files)
 			{
 				JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file), opt);
 				docs.Add(doc);
 				foreach (JsonElement o in doc.RootElement.GetProperty("objects").EnumerateArray())
 				{
+					if (o.TryGetProperty("extend", out _)) { extends.Add(o); continue; }
 					// "parent": "/Path" puts an object of a later file under one made before it.
 					GameObject up = o.TryGetProperty("parent", out JsonElement pp) ? Ref(pp.GetString(), typeof(GameObject), ctx) as GameObject : null;
 					ctx.roots.Add(Make(o, up != null ? up.tr : null, ctx));
 					if (up != null) { ctx.roots.RemoveAt(ctx.roots.Count - 1); }
 				}
 			}
+			foreach (JsonElement o in extends) { Extend(Ref(o.GetProperty("extend").GetString(), typeof(GameObject), ctx) as GameObject, o, ctx); }
 			foreach (KeyValuePair<object, JsonElement> p in ctx.fields) { SetFields(p.Key, p.Value, ctx); }
 			foreach (JsonDocument doc in docs) { doc.Dispose(); }
 			return ctx;
@@ -108,6 +113,23 @@ namespace UnityEngine
 				foreach (JsonElement c in v.EnumerateArray()) { Make(c, g.tr, ctx); }
 			}
 			return g;
+		}
+
+		static void Extend(GameObject g, JsonElement e, Ctx ctx)
+		{
+			if (e.TryGetProperty("components", out JsonElement v))
+			{
+				foreach (JsonElement c in v.EnumerateArray())
+				{
+					System.Type t = FindType(c.GetProperty("type").GetString());
+					Component comp = g.comps.Find(x => x.GetType() == t) ?? g.Attach(t);
+					if (c.TryGetProperty("fields", out JsonElement f)) { ctx.fields.Add(new KeyValuePair<object, JsonElement>(comp, f)); }
+				}
+			}
+			if (e.TryGetProperty("children", out v))
+			{
+				foreach (JsonElement c in v.EnumerateArray()) { Make(c, g.tr, ctx); }
+			}
 		}
 
 		static readonly Dictionary<string, System.Type> types = new Dictionary<string, System.Type>();
@@ -157,7 +179,10 @@ namespace UnityEngine
 				{
 					f = x.GetField(p.Name, BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 				}
-				if (f != null) { f.SetValue(target, Convert(p.Value, f.FieldType, ctx)); continue; }
+				if (f == null) { }
+				// A nested class already there takes the fields it is given, so later files can add to what an earlier one set.
+				else if (p.Value.ValueKind == JsonValueKind.Object && f.FieldType.IsClass && !typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(target) is object nested) { SetFields(nested, p.Value, ctx); continue; }
+				else { f.SetValue(target, Convert(p.Value, f.FieldType, ctx)); continue; }
 				PropertyInfo pi = t.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public);
 				if (pi != null && pi.CanWrite) { pi.SetValue(target, Convert(p.Value, pi.PropertyType, ctx)); continue; }
 				Debug.LogError("No field " + p.Name + " on " + t.Name);
