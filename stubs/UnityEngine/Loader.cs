@@ -4,7 +4,8 @@
 //   { "objects": [ OBJECT, ... ] }                      (a prefab uses its first object)
 //   OBJECT = { "name": "X", "tag": "Untagged", "layer": 0, "active": true, "parent": "/Root/Child" (a file's top object only),
 //              or { "extend": "/Root/Child", "components": [...], "children": [...] } (a later file's top object only: once all files'
-//              objects are made, sets fields on the components of that object, adding those it lacks, and adds children under it),
+//              objects are made, sets fields on the components of that object, adding those it lacks, appends to their arrays and lists,
+//              and adds children under it),
 //              "position": [x,y,z], "rotation": [ex,ey,ez], "scale": [x,y,z],   (local; rotation in Euler degrees)
 //              "components": [ { "type": "ClassName", "enabled": true, "fields": { "field": VALUE, ... } }, ... ],
 //              "children": [ OBJECT, ... ] }
@@ -35,7 +36,7 @@ namespace UnityEngine
 		{
 			internal readonly List<GameObject> roots = new List<GameObject>();
 			internal readonly List<GameObject> all = new List<GameObject>();
-			internal readonly List<KeyValuePair<object, JsonElement>> fields = new List<KeyValuePair<object, JsonElement>>();
+			internal readonly List<(object target, JsonElement fields, bool append)> fields = new List<(object, JsonElement, bool)>();
 		}
 
 		internal static void LoadScene(string path)
@@ -80,7 +81,7 @@ namespace UnityEngine
 				}
 			}
 			foreach (JsonElement o in extends) { Extend(Ref(o.GetProperty("extend").GetString(), typeof(GameObject), ctx) as GameObject, o, ctx); }
-			foreach (KeyValuePair<object, JsonElement> p in ctx.fields) { SetFields(p.Key, p.Value, ctx); }
+			foreach ((object target, JsonElement fields, bool append) p in ctx.fields) { SetFields(p.target, p.fields, ctx, null, p.append); }
 			foreach (JsonDocument doc in docs) { doc.Dispose(); }
 			return ctx;
 		}
@@ -105,7 +106,7 @@ namespace UnityEngine
 					if (t == null || !typeof(Component).IsAssignableFrom(t)) { Debug.LogError("Unknown component type " + tn + " in " + g._name); continue; }
 					Component comp = t == typeof(Transform) ? g.tr : g.Attach(t);
 					if (c.TryGetProperty("enabled", out JsonElement en) && comp is Behaviour b) { b._enabled = en.GetBoolean(); }
-					if (c.TryGetProperty("fields", out JsonElement f)) { ctx.fields.Add(new KeyValuePair<object, JsonElement>(comp, f)); }
+					if (c.TryGetProperty("fields", out JsonElement f)) { ctx.fields.Add((comp, f, false)); }
 				}
 			}
 			if (e.TryGetProperty("children", out v))
@@ -123,7 +124,7 @@ namespace UnityEngine
 				{
 					System.Type t = FindType(c.GetProperty("type").GetString());
 					Component comp = g.comps.Find(x => x.GetType() == t) ?? g.Attach(t);
-					if (c.TryGetProperty("fields", out JsonElement f)) { ctx.fields.Add(new KeyValuePair<object, JsonElement>(comp, f)); }
+					if (c.TryGetProperty("fields", out JsonElement f)) { ctx.fields.Add((comp, f, true)); }
 				}
 			}
 			if (e.TryGetProperty("children", out v))
@@ -168,7 +169,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		static void SetFields(object target, JsonElement fields, Ctx ctx, string skip = null)
+		static void SetFields(object target, JsonElement fields, Ctx ctx, string skip = null, bool append = false)
 		{
 			foreach (JsonProperty p in fields.EnumerateObject())
 			{
@@ -181,7 +182,21 @@ namespace UnityEngine
 				}
 				if (f == null) { }
 				// A nested class already there takes the fields it is given, so later files can add to what an earlier one set.
-				else if (p.Value.ValueKind == JsonValueKind.Object && f.FieldType.IsClass && !typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(target) is object nested) { SetFields(nested, p.Value, ctx); continue; }
+				else if (p.Value.ValueKind == JsonValueKind.Object && f.FieldType.IsClass && !typeof(Object).IsAssignableFrom(f.FieldType) && f.GetValue(target) is object nested) { SetFields(nested, p.Value, ctx, null, append); continue; }
+				// An extending file adds to the arrays and lists already there.
+				else if (append && f.GetValue(target) is IList old && old.Count > 0 && p.Value.ValueKind == JsonValueKind.Array)
+				{
+					IList more = (IList)Convert(p.Value, f.FieldType, ctx);
+					if (old is System.Array a)
+					{
+						System.Array both = System.Array.CreateInstance(a.GetType().GetElementType(), a.Length + more.Count);
+						a.CopyTo(both, 0);
+						more.CopyTo(both, a.Length);
+						f.SetValue(target, both);
+					}
+					else { foreach (object x in more) { old.Add(x); } }
+					continue;
+				}
 				else { f.SetValue(target, Convert(p.Value, f.FieldType, ctx)); continue; }
 				PropertyInfo pi = t.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public);
 				if (pi != null && pi.CanWrite) { pi.SetValue(target, Convert(p.Value, pi.PropertyType, ctx)); continue; }
