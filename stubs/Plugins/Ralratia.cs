@@ -73,9 +73,19 @@ public class RalratiaADListener : MonoBehaviour
 	public static event System.Action<int, int> sItemPurchaseComplete;
 	public static event System.Action<int, int> sPurchaseCancel;
 
-	internal static void PurchaseCancel(int code, int subcode) { if (sPurchaseCancel != null) sPurchaseCancel(code, subcode); }
-	internal static void PurchaseComplete(int result, int checkCode) { if (sItemPurchaseComplete != null) sItemPurchaseComplete(result, checkCode); }
-	internal static void QueryComplete(int code, int subcode) { if (sItemQueryComplete != null) sItemQueryComplete(code, subcode); }
+	internal static void PurchaseCancel(int code, int subcode) { Raise(sPurchaseCancel, code, subcode); }
+	internal static void PurchaseComplete(int result, int checkCode) { Raise(sItemPurchaseComplete, result, checkCode); }
+	internal static void QueryComplete(int code, int subcode) { Raise(sItemQueryComplete, code, subcode); }
+
+	/// <summary>The answer reaches the game now running: a handler left by the objects of an earlier start in the same process (tests) is skipped.</summary>
+	static void Raise(System.Action<int, int> handlers, int a, int b)
+	{
+		if (handlers == null) return;
+		foreach (System.Action<int, int> h in handlers.GetInvocationList())
+		{
+			if (!(h.Target is Object o) || o) h(a, b);
+		}
+	}
 }
 
 public class NetworkGO : MonoBehaviour

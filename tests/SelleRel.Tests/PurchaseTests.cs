@@ -1,0 +1,85 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.Stub;
+using Xunit;
+
+// Buying coins and cash through the T store, what the analytics stand-ins record, and the publisher's banner and live
+// button: on Android, which stops at the licence check, so each test starts behind it (the Loading scene), a registered player.
+public class PurchaseTests
+{
+	const string UI = "/UI/PanelManager/";
+	const string Box = UI + "MessageBox/";
+
+	public PurchaseTests()
+	{
+		Engine.DataDir = Path.Combine(Path.GetTempPath(), "sellerel-purchase-" + System.Guid.NewGuid().ToString("N"));
+		Engine.Language = SystemLanguage.English;
+		Engine.Reset();
+		PlayerPrefsX.SetString("DeviceID", Engine.DeviceId);
+		PlayerPrefsX.SetString("ID", "Rocky");
+		PlayerPrefsX.SetString("Country", "us");
+		RalratiaADBinding.answerPaidForTest = false;
+		FlurryAndroid.sent.Clear();
+		CologEventHandler.instance.sent.Clear();
+		RalratiaBinding.calls.Clear();
+	}
+
+	static void StartOnAndroid()
+	{
+		Engine.Reset();
+		Engine.Platform = RuntimePlatform.Android;
+		Engine.LoadScene("Loading");
+		Engine.Run(1f);
+	}
+
+	static string Play(params string[] lines)
+	{
+		string shown = "";
+		foreach (string line in lines) { shown += Program.Execute(line); }
+		return shown;
+	}
+
+	[Fact]
+	public void TheShopsNotEnoughOffersOpenTheStoresItemsTheStoreAnswersUnpaidAndATestsPaidAnswerAddsTheMoneyOnce()
+	{
+		PlayerPrefsX.SetInt("GameMoney", 0);
+		PlayerPrefsX.SetInt("Cash", 0);
+		StartOnAndroid();
+		Play("touch 240 160", "wait 0.5");
+		try
+		{
+			// What the shop's Buy does with too few coins (its panel comes with issue 10).
+			GameManager.instance.BuyItem(ShopData.instance.GetItemInfo(1));
+			string shown = Play("press " + Box + "Yes", "show");
+			Assert.Contains("PopupGetCoin(Clone)/Coin5000/Name \"5,000\"", shown);
+			Assert.Contains("PopupGetCoin(Clone)/Coin5000/Price \"₩1,100\"", shown);
+			Assert.DoesNotContain("Coin5000/Discount", shown);
+			Assert.Contains("PopupGetCoin(Clone)/Coin30000/Price \"₩5,500\"", shown);
+			Assert.Contains("PopupGetCoin(Clone)/Coin30000/Discount \"20%Free\"", shown);
+
+			Assert.Contains("MessageBox/Message \"Buy Coins 5,000 for ₩1,100?\"", Play("press PopupGetCoin(Clone)/Coin5000", "show"));
+			Assert.Contains("PopupGetCoin(Clone) [panel]", Play("press " + Box + "No", "show"));
+			shown = Play("press PopupGetCoin(Clone)/Coin5000", "press " + Box + "Yes", "wait 0.5", "show");
+			Assert.DoesNotContain("MessageBox [panel]", shown);
+			Assert.Contains("BuyItemRequest Coin5000 coin5000 1100", NetworkGO.instance.sent);
+			Assert.Equal("coin5000", RalratiaADBinding.purchasesAsked[RalratiaADBinding.purchasesAsked.Count - 1]);
+			Assert.Equal(0, SaveData.GetMoney(false));
+
+			RalratiaADBinding.answerPaidForTest = true;
+			GameManager.instance.BuyItem(ShopData.instance.GetItemInfo(2));
+			shown = Play("press " + Box + "Yes", "show");
+			Assert.Contains("PopupGetCash(Clone)/Cash10/Price \"₩1,100\"", shown);
+			Assert.Contains("PopupGetCash(Clone)/Cash60/Name \"60\"", shown);
+			shown = Play("press PopupGetCash(Clone)/Cash60", "press " + Box + "Yes", "wait 0.5", "show");
+			Assert.Contains("MessageBox/Message \"Thank you! Your purchase is complete.\"", shown);
+			Assert.Equal(60, SaveData.GetMoney(true));
+			Assert.Equal(0, SaveData.GetMoney(false));
+			Assert.Contains("BuyItemResult 1 1 0 0", NetworkGO.instance.sent);
+			// The purchase as the analytics are sent it.
+			Assert.Contains("logEvent cash60 {Level=1} timed=False", FlurryAndroid.sent);
+			Assert.Contains(CologEventHandler.instance.sent, e => e.StartsWith("Event IAP {") && e.EndsWith("USER_GOLD=0, USER_STAR=0, TOTAL_SKILL=0, TOTAL_TRAINING=0, ITEM_NAME=Cash60, ITEM_ID=cash60}"));
+		}
+		finally { RalratiaADBinding.answerPaidForTest = false; }
+		Assert.Empty(Engine.Exceptions);
+	}
+}
