@@ -82,4 +82,22 @@ public class PurchaseTests
 		finally { RalratiaADBinding.answerPaidForTest = false; }
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void AnalyticsRecordTheLaunchTheModeChosenAndAQuickMatchAsTheHelpersSendThem()
+	{
+		StartOnAndroid();
+		Setting setting = Setting.instance;
+		Assert.Equal(new[] { "onStartSession " + setting.GetStringValue("/setting/flurry/api_key"), "logEvent TotalPlayTime timed=True" }, FlurryAndroid.sent);
+		Assert.Equal("Init " + setting.GetStringValue("/setting/colog/server_host") + " " + setting.GetStringValue("/setting/colog/game_id") + " " + setting.GetStringValue("/setting/version_name"), CologEventHandler.instance.sent[0]);
+		Assert.Matches("^Event LAUNCH \\{DEVICE_MODEL=.+, OPERATING_SYSTEM=.+, BUNDLE_VERSION=.+, BUILD_VERSION=.+, JAIL_BREAK=0\\}$", CologEventHandler.instance.sent[1]);
+
+		Play("touch 240 160", "wait 0.5", "press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "press " + Box + "OK");
+		Assert.Equal("logEvent MODE_ARCADE timed=False", FlurryAndroid.sent[2]);
+		Play("press " + UI + "Panel_Main_Play_Exhibition/Start", "press PopupTutorial(Clone)/Next", "wait 40");
+		Assert.Equal(new[] { "logEvent Arcade_ROOKIE {Level=1, Achievement=0} timed=False", "logEvent Arcade_Lose {Opponent=Rookie} timed=False" }, FlurryAndroid.sent.GetRange(3, 2));
+		Assert.Equal("BeginTimedEvent GAMEPLAY {MODE=A}", CologEventHandler.instance.sent[2]);
+		Assert.Matches("^Event GAME_RESULT \\{BUNDLE_VERSION=.+, USER_LEVEL=1, USER_GOLD=\\d+, USER_STAR=10, TOTAL_SKILL=0, TOTAL_TRAINING=0, OPP_NAME=Rookie, WIN=0, KO=[01]\\}$", CologEventHandler.instance.sent[3]);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
