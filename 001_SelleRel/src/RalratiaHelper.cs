@@ -295,6 +295,7 @@ public class RalratiaHelper : MonoBehaviour {
 
     public static void   showLive( bool show )
     {
+        RalratiaADBinding.showRalratiaLive( show );
     }
 	
 	public static void   destoryLive()

@@ -100,4 +100,22 @@ public class PurchaseTests
 		Assert.Matches("^Event GAME_RESULT \\{BUNDLE_VERSION=.+, USER_LEVEL=1, USER_GOLD=\\d+, USER_STAR=10, TOTAL_SKILL=0, TOTAL_TRAINING=0, OPP_NAME=Rookie, WIN=0, KO=[01]\\}$", CologEventHandler.instance.sent[3]);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void OnAndroidTheNewsBannerAndLiveButtonAreAskedForAndThePopupsOnTheMainMenuHideTheLiveButton()
+	{
+		StartOnAndroid();
+		Assert.Contains("createNewsBanner " + Constants.newsID + " GVDirectionU", RalratiaBinding.calls);
+		Assert.Contains("createLive " + Constants.newsID + " 422.4 262.4", RalratiaBinding.calls);
+		Assert.True(RalratiaADBinding.newsBannerShown && RalratiaADBinding.liveShown);
+
+		Play("touch 240 160", "wait 0.5", "press " + UI + "Panel_Main/Play");
+		Assert.False(RalratiaADBinding.liveShown);
+		Play("press " + UI + "Panel_Main_Play/Back");
+		Assert.True(RalratiaADBinding.liveShown);
+		Assert.Contains("MessageBox [panel]", Play("press " + UI + "Panel_Main/Training", "show"));
+		Assert.False(RalratiaADBinding.liveShown);
+		Assert.True(RalratiaADBinding.newsBannerShown);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
