@@ -9,6 +9,7 @@ public static class Servers
 		switch (args.Length > 0 ? args[0] : string.Empty)
 		{
 		case "gift": return GiftServer.Command(args);
+		case "sale": return SaleServer.Command(args);
 		default:
 			Console.Error.WriteLine("usage: Servers NAME [ARGS]");
 			return 2;

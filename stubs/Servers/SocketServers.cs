@@ -3,6 +3,7 @@
 // address and port the game's settings name, read through the game's own Setting. A packet is what SendPacket.Write makes
 // and GameSocket reads: a little-endian ushort length (the 4 header bytes included), a ushort command, the body.
 //   dotnet run --project stubs/Servers -- gift FILE     FILE: one gift a line, DEVICE INDEX AMOUNT (1 coins, 2 cash)
+//   dotnet run --project stubs/Servers -- sale [FILE]   each sale printed, and added to FILE as one line
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -82,17 +83,19 @@ public abstract class PacketServer
 					ushort length = reader.ReadUInt16();
 					ushort cmd = reader.ReadUInt16();
 					BinaryReader body = new BinaryReader(new MemoryStream(reader.ReadBytes(length - 4)));
+					// The reply's body goes after room for its header; the whole packet is sent at once.
 					MemoryStream reply = new MemoryStream();
+					reply.Position = 4;
 					ushort replyCmd = Handle(cmd, body, new BinaryWriter(reply));
 					if (0 == replyCmd)
 					{
 						continue;
 					}
-					BinaryWriter writer = new BinaryWriter(stream);
-					writer.Write((ushort)(reply.Length + 4));
-					writer.Write(replyCmd);
-					writer.Write(reply.ToArray());
-					writer.Flush();
+					BinaryWriter header = new BinaryWriter(reply);
+					header.Seek(0, SeekOrigin.Begin);
+					header.Write((ushort)reply.Length);
+					header.Write(replyCmd);
+					stream.Write(reply.GetBuffer(), 0, (int)reply.Length);
 				}
 			}
 			catch (EndOfStreamException) { }
@@ -180,5 +183,69 @@ public class GiftServer : PacketServer
 			gift.Write(reply);
 		}
 		return ReplyGift.ID;
+	}
+}
+
+/// <summary>
+/// The sale registration server: each Kocca_CS_BUY_ITEM_REG_V3 (530) is recorded, its fields in the order and form the
+/// game wrote them (text fields without their zero padding), and answered by Kocca_SC_BUY_ITEM_REG_V3 (531) with ack 1.
+/// </summary>
+public class SaleServer : PacketServer
+{
+	readonly string file;
+
+	/// <summary>The sales received, each field by its name in the game's packet.</summary>
+	public readonly List<Dictionary<string, string>> Sales = new List<Dictionary<string, string>>();
+
+	public SaleServer(string file) : base("/setting/ralratia/kocca_server", "/setting/ralratia/kocca_port")
+	{
+		this.file = file;
+	}
+
+	public static int Command(string[] args)
+	{
+		return new SaleServer(args.Length < 2 ? null : Path.GetFullPath(args[1])).Run("sale");
+	}
+
+	protected override ushort Handle(ushort cmd, BinaryReader body, BinaryWriter reply)
+	{
+		if (Kocca_CS_BUY_ITEM_REG_V3.ID != cmd)
+		{
+			return 0;
+		}
+		Dictionary<string, string> sale = new Dictionary<string, string>();
+		sale["_uuid"] = Text(body, 64);
+		sale["_phoneNumber"] = Text(body, 64);
+		sale["_udid"] = Text(body, 64);
+		sale["_phoneModel"] = Text(body, 20);
+		sale["_gid"] = body.ReadInt32().ToString();
+		sale["_itemName"] = Text(body, 40);
+		sale["_itemPrice"] = body.ReadInt32().ToString();
+		sale["_itemPayCode"] = Text(body, 12);
+		sale["_saleCode"] = body.ReadByte().ToString();
+		sale["_appId"] = Text(body, 20);
+		sale["_appVer"] = Text(body, 10);
+		sale["_lvStage"] = Text(body, 20);
+		sale["_curSlot"] = body.ReadInt32().ToString();
+		sale["_companyCode"] = body.ReadByte().ToString();
+
+		List<string> fields = new List<string>();
+		foreach (KeyValuePair<string, string> field in sale)
+		{
+			fields.Add(field.Key + "=" + field.Value);
+		}
+		string line = string.Join(" ", fields.ToArray());
+		lock (Sales)
+		{
+			Sales.Add(sale);
+			if (null != file)
+			{
+				File.AppendAllText(file, line + Environment.NewLine);
+			}
+		}
+		Console.WriteLine("sale: " + line);
+
+		reply.Write((sbyte)1);
+		return Kocca_SC_BUY_ITEM_REG_V3.ID;
 	}
 }

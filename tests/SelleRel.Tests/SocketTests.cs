@@ -77,4 +77,43 @@ public class SocketTests
 		}
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void AnIPhoneSaleIsRegisteredWithItsFieldsAndTheSocketClosesOnTheReply()
+	{
+		SaleServer server = new SaleServer(null);
+		server.Start();
+		try
+		{
+			Program.Start(RuntimePlatform.IPhonePlayer);
+			Play("touch 240 160", "wait 0.5");
+			// The App Store's answer, paid: only the test can give it.
+			PurchaseItemData item = new PurchaseItemData { _name = "Coins", _identifier = "coins.1000", _price = 0.99f, _prefab = "" };
+			item.Init(Constants.bundleID);
+			RalratiaHelper.instance.OnInAppPurchaseSuccessful(item);
+			Until(() => 1 == server.Sales.Count);
+			Until(() => 0 == server.Clients);
+
+			Dictionary<string, string> sale = server.Sales[0];
+			Assert.Equal(Engine.DeviceId, sale["_uuid"]);
+			Assert.Equal("0", sale["_phoneNumber"]);
+			Assert.Equal("0", sale["_udid"]);
+			Assert.Equal(SystemInfo.deviceModel, sale["_phoneModel"]);
+			Assert.Equal(Constants.gameID.ToString(), sale["_gid"]);
+			Assert.Equal("coins.1000", sale["_itemName"]);
+			Assert.Equal("1", sale["_itemPrice"]);
+			Assert.Equal("", sale["_itemPayCode"]);
+			Assert.Equal(Constants.salesCode.ToString(), sale["_saleCode"]);
+			Assert.Equal(Constants.appID, sale["_appId"]);
+			Assert.Equal(Setting.instance.GetStringValue("/setting/build/version"), sale["_appVer"]);
+			Assert.Equal("1", sale["_lvStage"]);
+			Assert.Equal("0", sale["_curSlot"]);
+			Assert.Equal(Setting.instance.GetIntValue("/setting/ralratia/company_code").ToString(), sale["_companyCode"]);
+		}
+		finally
+		{
+			server.Stop();
+		}
+		Assert.Empty(Engine.Exceptions);
+	}
 }
