@@ -8,16 +8,24 @@ using Xunit;
 
 // The game's two sockets against the stand-in servers, run here on the settings' ports: gifts asked for at each launch and
 // paid out on the main menu, and each iPhone sale registered.
-public class SocketTests
+public class SocketTests : IDisposable
 {
 	const string UI = "/UI/PanelManager/";
+	readonly string device = Engine.DeviceId;
 
 	public SocketTests()
 	{
 		Engine.DataDir = Path.Combine(Path.GetTempPath(), "sellerel-socket-" + Guid.NewGuid().ToString("N"));
 		Engine.Language = SystemLanguage.English;
+		// A phone of its own, so that no other run of the game on this machine asks for its gifts.
+		Engine.DeviceId = "socket-test-" + Guid.NewGuid().ToString("N");
 		// A player registered on this phone earlier.
 		File.WriteAllText(Path.Combine(Engine.DataDir, "prefs.json"), "{\"ints\":{\"EventCount/UseGameCenter\":1},\"strings\":{\"DeviceID\":\"" + Engine.DeviceId + "\",\"ID\":\"Rocky\",\"Country\":\"us\"}}");
+	}
+
+	public void Dispose()
+	{
+		Engine.DeviceId = device;
 	}
 
 	static string Play(params string[] lines)
@@ -91,11 +99,10 @@ public class SocketTests
 			PurchaseItemData item = new PurchaseItemData { _name = "Coins", _identifier = "coins.1000", _price = 0.99f, _prefab = "" };
 			item.Init(Constants.bundleID);
 			RalratiaHelper.instance.OnInAppPurchaseSuccessful(item);
-			Until(() => 1 == server.Sales.Count);
+			Until(() => null != server.Sales.Find(s => Engine.DeviceId == s["_uuid"]));
 			Until(() => 0 == server.Clients);
 
-			Dictionary<string, string> sale = server.Sales[0];
-			Assert.Equal(Engine.DeviceId, sale["_uuid"]);
+			Dictionary<string, string> sale = server.Sales.Find(s => Engine.DeviceId == s["_uuid"]);
 			Assert.Equal("0", sale["_phoneNumber"]);
 			Assert.Equal("0", sale["_udid"]);
 			Assert.Equal(SystemInfo.deviceModel, sale["_phoneModel"]);
