@@ -19,13 +19,12 @@ using SelleRel;
 public abstract class PacketServer
 {
 	readonly TcpListener listener;
+	int clients;
 
 	protected PacketServer(string ipKey, string portKey)
 	{
 		listener = new TcpListener(IPAddress.Parse(Setting.instance.GetStringValue(ipKey)), Setting.instance.GetIntValue(portKey));
 	}
-
-	int clients;
 
 	public IPEndPoint EndPoint { get { return (IPEndPoint)listener.LocalEndpoint; } }
 
