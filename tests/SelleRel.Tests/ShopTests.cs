@@ -1,0 +1,114 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Stub;
+using Xunit;
+
+// The costume shop, set items, boosters, training, the skill shop and the mega punch, as a player uses
+// them from the main menu, then the rules they rest on.
+public class ShopTests
+{
+	const string UI = "/UI/PanelManager/";
+	const string Box = UI + "MessageBox/";
+	const string Shop = UI + "Panel_Main_Item/";
+	const string Costume = UI + "Panel_Main_Item_Costume/";
+
+	public ShopTests()
+	{
+		Engine.DataDir = Path.Combine(Path.GetTempPath(), "sellerel-shop-" + System.Guid.NewGuid().ToString("N"));
+		Engine.Language = SystemLanguage.English;
+		GameManager.theAssociation = new BoxerAssociation();
+		ResourceManager.UnloadAll();
+	}
+
+	// A restart of the game: a new process would start without the models the last one loaded.
+	static void Restart()
+	{
+		ResourceManager.UnloadAll();
+		Program.Start(RuntimePlatform.IPhonePlayer);
+	}
+
+	static string Play(params string[] lines)
+	{
+		string shown = "";
+		foreach (string line in lines) { shown += Program.Execute(line); }
+		return shown;
+	}
+
+	// A registered player with these coins and cash (and whatever else preset saves) at the main menu.
+	static void Menu(int coins, int cash, System.Action preset = null)
+	{
+		Program.Start(RuntimePlatform.IPhonePlayer);
+		SaveData.SetPlayerName("Rocky");
+		SaveData.SetPlayerCountry("us");
+		SaveData.SetCoin(coins);
+		SaveData.SetCoco(cash);
+		if (preset != null) preset();
+		Restart();
+		Play("touch 240 160", "wait 0.5");
+	}
+
+	// What the boxer wears as Multiparts built him: the bones his merged parts are bound to, then the
+	// models linked to his right hand.
+	static string Worn()
+	{
+		Transform boxer = GameManager.instance.player.transform;
+		string[] bones = boxer.GetComponent<SkinnedMeshRenderer>().bones.Select(b => b.name).Distinct().ToArray();
+		string[] linked = boxer.Find("Bip001 R Hand").Cast<Transform>().Select(t => t.name).ToArray();
+		return string.Join(",", bones.Concat(linked));
+	}
+
+	[Fact]
+	public void CostumesAreBrowsedTriedOnAndBoughtAndEachRefusalSaysWhy()
+	{
+		Menu(150, 3);
+		Assert.Contains("Dress your boxer", Play("press " + UI + "Panel_Main/Item", "show"));
+		Play("press " + Box + "OK", "press " + Shop + "Gloves");
+		string shown = Play("show");
+		Assert.Contains("List/IronGloves \"Iron Gloves\"", shown);
+		Assert.Contains("List/LuckyGloves \"Lucky Gloves\"", shown);
+		Assert.Contains("List/Bandana \"Bandana\"", Play("press " + Costume + "Back", "press " + Shop + "Hair", "show"));
+
+		// Tried on, then taken off again on leaving the shop without buying.
+		Play("press " + Costume + "List/Bandana");
+		Assert.Equal("Bip001 Head", Worn());
+		Play("press " + Costume + "Back", "press " + Shop + "Gloves", "press " + Costume + "List/IronGloves");
+		Assert.Equal("IronGloves(Clone)", Worn());
+		shown = Play("show");
+		Assert.Contains("Info/Desc \"[#D7005F]Jab+3\nRequires level 5\"", shown);
+		Assert.Contains("List/IronGloves/Locked(Clone) \"LOCKED\"", shown);
+		Assert.Contains("Message \"Available from level 5. Level up now?\"", Play("press " + Costume + "Buy", "show"));
+		Play("press " + Box + "No", "press " + Costume + "List/LuckyGloves");
+		Assert.Contains("Info/Price \"Not for sale\"", Play("show"));
+		Assert.Contains("not shown", Play("press " + Costume + "Buy"));
+		Play("press " + Costume + "Back", "press " + Shop + "Back");
+		Assert.Equal("", Worn());
+
+		// Set only, too few coins, too little cash: each says why and nothing is bought.
+		Play("press " + UI + "Panel_Main/Item", "press " + Shop + "Head", "press " + Costume + "List/ChampHeadgear");
+		Assert.Contains("Info/Price \"Set only\"", Play("show"));
+		Assert.Contains("Message \"This costume comes only with its set.\"", Play("press " + Costume + "Buy", "show"));
+		Play("press " + Box + "OK", "press " + Costume + "Back", "press " + Shop + "Acc", "press " + Costume + "List/GoldChain");
+		Assert.Contains("Message \"Not enough coins. Get more coins?\"", Play("press " + Costume + "Buy", "show"));
+		Play("press " + Box + "No", "press " + Costume + "Back", "press " + Shop + "Shirts", "press " + Costume + "List/BlueShirt");
+		Assert.Contains("Message \"Not enough cash. Get more cash?\"", Play("press " + Costume + "Buy", "show"));
+		Play("press " + Box + "No");
+		Assert.Equal(new[] { 150, 3 }, new[] { SaveData.GetCoin(), SaveData.GetCoco() });
+
+		// Bought: the coins go, the trunks stay on and their health is in the stats; owned, it can't be bought again.
+		Play("press " + Costume + "Back", "press " + Shop + "Pants", "press " + Costume + "List/RedTrunks");
+		Assert.Contains("Info/Price \"100\"", Play("show"));
+		shown = Play("press " + Costume + "Buy", "show");
+		Assert.Contains("Message \"Purchase complete!\"", shown);
+		Assert.Contains("Costume/Coins \"50\"", shown);
+		Assert.Contains("Status/Health/Data \"5\"", shown);
+		Assert.Contains("List/RedTrunks/Worn(Clone) \"WORN\"", shown);
+		Assert.Contains("not shown", Play("press " + Box + "OK", "press " + Costume + "Buy"));
+		Play("press " + Costume + "Back", "press " + Shop + "Back");
+
+		Restart();
+		Assert.Equal("Bip001 Pelvis", Worn());
+		Assert.Equal(105f, GameManager.instance.player.maxHP);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
