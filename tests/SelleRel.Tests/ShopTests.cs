@@ -111,4 +111,41 @@ public class ShopTests
 		Assert.Equal(105f, GameManager.instance.player.maxHP);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void ASetIsWornWholeAndAddsItsEffectAndASetOverlappingWhatIsOwnedAsksFirst()
+	{
+		const string Set = UI + "Panel_Main_Item_Set/";
+		Menu(1000, 0, () => SaveData.SetEventCount("ShowHelp/Costume", 1));
+
+		// A part of a set offers the set first: the set is shown and tried on.
+		Play("press " + UI + "Panel_Main/Item", "press " + Shop + "Shoes", "press " + Costume + "List/ChampShoes");
+		Assert.Contains("Message \"This item is part of a set. See the set?\"", Play("press " + Costume + "Buy", "show"));
+		string shown = Play("press " + Box + "Yes", "show");
+		Assert.Contains("Costume/Info/Name \"Champ Set\"", shown);
+		Assert.Contains("Costume/Info/Price \"360\"", shown);
+		Assert.Equal("Bip001 Head,Bip001 L Foot,Bip001 R Foot", Worn());
+
+		// The part alone, after saying so.
+		Play("press " + Costume + "Back", "press " + Shop + "Shoes", "press " + Costume + "List/ChampShoes", "press " + Costume + "Buy", "press " + Box + "No");
+		Assert.Contains("Message \"Buy just this part of the set?\"", Play("show"));
+		Assert.Contains("Message \"Purchase complete!\"", Play("press " + Box + "Yes", "show"));
+		Assert.Equal(800, SaveData.GetCoin());
+
+		// The set now overlaps what is owned: cancel buys nothing, OK buys the rest of it.
+		Play("press " + Box + "OK", "press " + Costume + "Back", "press " + Shop + "Set", "press " + Set + "List/ChampSet");
+		Assert.Contains("Message \"You already own part of this set. Buy the whole set anyway?\"", Play("press " + Set + "Buy", "show"));
+		Play("press " + Box + "Cancel");
+		Assert.Equal(800, SaveData.GetCoin());
+		Assert.False(SaveData.IsItemPurchased(4));
+		shown = Play("press " + Set + "Buy", "press " + Box + "OK", "show");
+		Assert.Contains("Message \"Purchase complete!\"", shown);
+		Assert.Contains("Set/Coins \"440\"", shown);
+		Assert.Contains("Set/Status/Health/Data \"3\"", shown);
+		Assert.Contains("Set/Status/Hook/Data \"2\"", shown);
+		Play("press " + Box + "OK", "press " + Set + "Back", "press " + Shop + "Back");
+		Assert.Equal("Bip001 Head,Bip001 L Foot,Bip001 R Foot", Worn());
+		Assert.Equal(103f, GameManager.instance.player.maxHP);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
