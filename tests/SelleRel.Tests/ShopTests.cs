@@ -148,4 +148,26 @@ public class ShopTests
 		Assert.Equal(103f, GameManager.instance.player.maxHP);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void TrainingRaisesItsStatForItsPriceAndAtItsLimitsOrWithoutTheMoneyTheNoticeSaysWhy()
+	{
+		const string Gym = UI + "Panel_Main_Play_Career_Training/";
+		Menu(300, 0, () => SaveData.SetUpgrade(new StatUpgradeInfo(100, 0, 49, 0, 0)));
+		Play("press " + UI + "Panel_Main/Training", "press " + Box + "OK", "press " + Gym + "List/TrainHealth");
+		Assert.Contains("Message \"This stat can't be trained any further.\"", Play("press " + Gym + "Buy", "show"));
+		Play("press " + Box + "OK", "press " + Gym + "List/TrainJab");
+		Assert.Contains("Info/Price \"15,800\"", Play("show"));
+		Assert.Contains("Message \"Not enough coins. Get more coins?\"", Play("press " + Gym + "Buy", "show"));
+
+		Play("press " + Box + "No", "press " + Gym + "List/TrainMental");
+		string shown = Play("press " + Gym + "Buy", "show");
+		Assert.Contains("GUICamera/TrainText(Clone) \"MENTAL +1\"", shown);
+		Assert.Contains("Training/Coins \"200\"", shown);
+		Assert.Contains("Training/Points \"150 / 150\"", shown);
+		Assert.Equal(1, GameManager.instance.player.upgrades.GetValue(StatUpgradeInfo.Type.MENTAL));
+		Assert.Contains("Message \"You have used all 150 training points.\"", Play("press " + Gym + "Buy", "show"));
+		Assert.Equal(200, SaveData.GetCoin());
+		Assert.Empty(Engine.Exceptions);
+	}
 }
