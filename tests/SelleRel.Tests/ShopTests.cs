@@ -170,4 +170,67 @@ public class ShopTests
 		Assert.Equal(200, SaveData.GetCoin());
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void SkillsAreBoughtAndUpgradedForTheirPriceUpToTheirTopLevelOnceTheirStatsAreMet()
+	{
+		const string Skills = UI + "Panel_Main_Shop_Skill/";
+		const string Upgrade = "PopupSkillUpgrade(Clone)/";
+		Menu(1000, 5, () => { SaveData.SetEventCount("ShowHelp/Skill", 1); SaveData.SetSkillLevel(3, 3); });
+		string shown = Play("press " + UI + "Panel_Main/Skill", "press " + Skills + "List/SpeedJab", "show");
+		Assert.Contains("List/SuperArmor/Locked(Clone) \"LOCKED\"", shown);
+		Assert.Contains("List/SpeedJab/ForSale(Clone) \"BUY\"", shown);
+		Assert.Contains("Info/Name \"[#FFFFFF]Speed Jab\"", shown);
+		Assert.Contains("Info/Price \"300\"", shown);
+		Assert.Contains("Info/Desc \"[#FFFFFF]Faster jabs.\n\"", shown);
+		Assert.Contains("Message \"Purchase complete!\"", Play("press " + Skills + "Buy", "show"));
+		shown = Play("press " + Box + "OK", "show");
+		Assert.Contains("Skill/Coins \"700\"", shown);
+		Assert.Contains("List/SpeedJab/Level(Clone) \"LV1\"", shown);
+		Assert.Contains("Buy/Text \"Upgrade\"", shown);
+		Assert.Contains("Info/Price \"600\"", shown);
+		Assert.Contains("Each level makes jabs faster still.", shown);
+
+		// An upgrade shows what the next level gives, then takes its price.
+		shown = Play("press " + Skills + "Buy", "show");
+		Assert.Contains(Upgrade + "CurLv \"LV 1\"", shown);
+		Assert.Contains(Upgrade + "NextLv \"LV 2\"", shown);
+		Assert.Contains(Upgrade + "NextEffect \"Speed x1.04\"", shown);
+		Play("press " + Upgrade + "Buy", "press " + Box + "OK");
+		Assert.Contains("List/SpeedJab/Level(Clone) \"LV2\"", Play("show"));
+		Assert.Contains("Message \"Not enough coins. Get more coins?\"", Play("press " + Skills + "Buy", "press " + Upgrade + "Buy", "show"));
+		Play("press " + Box + "No");
+		Assert.Equal(100, SaveData.GetCoin());
+
+		// At its top level there is nothing more to buy; stats too low offer training.
+		Play("press " + Skills + "List/Rage");
+		Assert.Contains("Info/Price \"Already at the top level.\"", Play("show"));
+		Assert.Contains("not shown", Play("press " + Skills + "Buy"));
+		Play("press " + Skills + "List/SuperArmor");
+		Assert.Contains("Info/Desc \"[#005F8F]Requires Health 20, Mental 10\n", Play("show"));
+		Assert.Contains("Message \"Your stats are too low for this skill. Go to training?\"", Play("press " + Skills + "Buy", "show"));
+		Assert.Contains("Panel_Main_Play_Career_Training [panel]", Play("press " + Box + "Yes", "show"));
+
+		Restart();
+		Assert.Equal(2, SaveData.GetSkillLevel(1));
+		Assert.Equal(GameEventHandler.CalcAttackSpeed(2), GameManager.instance.player.GetAttackSpeed(AttackAttribute.eCategory.JAB));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ASkillWhoseStatsALevelUpsPointMeetsIsAnnouncedOnce()
+	{
+		Menu(0, 0, () => PlayerPrefsX.SetInt("Level", 2));
+		// The level-up's status popup puts the free point into Mental, and closing it checks the notices.
+		GameManager.instance.UpgradeLevelStatus(StatUpgradeInfo.Type.MENTAL, 1);
+		GameManager.instance.curGameMode.CheckPopupNotice();
+		string shown = Play("wait 0.1", "show");
+		Assert.Contains("PopupUnlockedSkills(Clone)/Title \"New skill unlocked!\"", shown);
+		Assert.Contains("PopupUnlockedSkills(Clone)/Name \"Rage\"", shown);
+		Assert.Contains("PopupUnlockedSkills(Clone)/Desc \"[#FFFFFF]Rage fills sooner and lasts longer.\n\"", shown);
+		Assert.DoesNotContain("PopupUnlockedSkills", Play("press PopupUnlockedSkills(Clone)/OK", "show"));
+		GameManager.instance.curGameMode.CheckPopupNotice();
+		Assert.DoesNotContain("PopupUnlockedSkills", Play("show"));
+		Assert.Empty(Engine.Exceptions);
+	}
 }
