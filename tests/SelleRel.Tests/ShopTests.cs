@@ -58,6 +58,26 @@ public class ShopTests
 		return string.Join(",", bones.Concat(linked));
 	}
 
+	// A quick match from the main menu, punching and weaving every half second and closing the popups
+	// that come up, to its result; returns all that was shown on the way.
+	static string QuickMatch()
+	{
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "press " + UI + "Panel_Main_Play_Exhibition/Start", "wait 1.2");
+		string[] moves = { "touch 100 160", "touch 300 160", "swipe 100 100 200 220", "swipe 300 100 200 220", "press " + UI + "Panel_InGame_VS/WeaveLeft" };
+		string all = "";
+		for (int i = 0; i < 400; i++)
+		{
+			string shown = Play("show");
+			all += shown + "\n";
+			if (shown.Contains("Panel_InGame_Result [panel]")) break;
+			if (shown.Contains("PopupTutorial(Clone) [panel]")) Play("press PopupTutorial(Clone)/Next");
+			else if (shown.Contains("MessageBox [panel]")) Play("press " + Box + "OK");
+			else Play(moves[i % moves.Length], "wait 0.3");
+		}
+		Play("press " + UI + "Panel_InGame_Result/Menu");
+		return all;
+	}
+
 	[Fact]
 	public void CostumesAreBrowsedTriedOnAndBoughtAndEachRefusalSaysWhy()
 	{
@@ -231,6 +251,48 @@ public class ShopTests
 		Assert.DoesNotContain("PopupUnlockedSkills", Play("press PopupUnlockedSkills(Clone)/OK", "show"));
 		GameManager.instance.curGameMode.CheckPopupNotice();
 		Assert.DoesNotContain("PopupUnlockedSkills", Play("show"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ABoosterBoughtDoublesItsPartOfTheNextRewardAndSaysWhenItHasRunOut()
+	{
+		const string Coin = "PopupBoostCoin(Clone)/";
+		Menu(600, 3, () =>
+		{
+			foreach (string help in new[] { "Costume", "ArcadeMode" }) SaveData.SetEventCount("ShowHelp/" + help, 1);
+			SaveData.SetShowTutorial(false);
+			PlayerPrefsX.SetInt("Level", 99);
+		});
+		string shown = Play("press " + UI + "Panel_Main/Item", "press " + Shop + "CoinBooster", "show");
+		Assert.Contains(Coin + "Buy/Name \"Coin Booster\"", shown);
+		Assert.Contains(Coin + "Buy/Price \"500\"", shown);
+		Assert.Contains(Coin + "Count \"Coin boosts left: 0\"", shown);
+		Assert.Contains("Message \"Purchase complete!\"", Play("press " + Coin + "Buy", "show"));
+		Assert.Contains("Item/Coins \"100\"", Play("press " + Box + "OK", "show"));
+		Assert.Contains(Coin + "Count \"Coin boosts left: 1\"", Play("press " + Shop + "CoinBooster", "show"));
+		Assert.Contains("Message \"Not enough coins. Get more coins?\"", Play("press " + Coin + "Buy", "show"));
+		Play("press " + Box + "No", "press " + Shop + "Back");
+
+		// The coins of the next match's reward are doubled, its exp (the reward before boosting) not.
+		int coins = SaveData.GetCoin(), exp = SaveData.GetExp();
+		shown = QuickMatch();
+		Assert.Contains("Message \"Your Coin Booster has run out.\"", shown);
+		Assert.Equal(0, SaveData.GetBoostCount(eBoosterType.COIN));
+		int gained = SaveData.GetCoin() - coins, earned = SaveData.GetExp() - exp;
+		Assert.True(0 < earned);
+		Assert.Equal(2 * earned, gained);
+
+		// An XP booster for cash doubles the exp instead.
+		Play("press " + UI + "Panel_Main/Item", "press " + Shop + "XpBooster", "press PopupBoostXp(Clone)/Buy", "press " + Box + "OK", "press " + Shop + "Back");
+		Assert.Equal(new[] { 0, 1 }, new[] { SaveData.GetCoco(), SaveData.GetBoostCount(eBoosterType.XP) });
+		coins = SaveData.GetCoin();
+		exp = SaveData.GetExp();
+		Assert.Contains("Message \"Your XP Booster has run out.\"", QuickMatch());
+		gained = SaveData.GetCoin() - coins;
+		earned = SaveData.GetExp() - exp;
+		Assert.True(0 < gained);
+		Assert.Equal(2 * gained, earned);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
