@@ -295,4 +295,44 @@ public class ShopTests
 		Assert.Equal(2 * gained, earned);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void TheMegaPunchPickedIsThrownForItsOwnDamageOnceTheRageGaugeIsFull()
+	{
+		const string Select = "PopupSkillSelect(Clone)/";
+		Menu(0, 0, () =>
+		{
+			SaveData.SetSkillLevel(5, 1);
+			foreach (string seen in new[] { "ShowHelp/ArcadeMode", "ShowHelp/Skill", "Tutorial/Rage", "Tutorial/MegaPunch" }) SaveData.SetEventCount(seen, 1);
+			SaveData.SetShowTutorial(false);
+		});
+		string shown = Play("press " + UI + "Panel_Main/MegaPunch", "wait 0.1", "show");
+		Assert.Contains(Select + "List/DragonCombo \"Dragon Combo\"", shown);
+		Assert.Contains(Select + "List/DragonCombo/Level(Clone) \"LV1\"", shown);
+		Assert.Contains(Select + "List/SuperArmor/Locked(Clone) \"LOCKED\"", shown);
+
+		// An untrained one asks first; yes goes to the skill shop.
+		Play("press " + Select + "List/SuperArmor");
+		Assert.Contains("Message \"You haven't learned this mega punch yet. Go to the skill shop?\"", Play("show"));
+		Assert.Contains(Select + "List/DragonCombo", Play("press " + Box + "No", "show"));
+		Play("press " + Select + "List/SuperArmor", "press " + Box + "Yes");
+		Assert.Contains("Panel_Main_Shop_Skill [panel]", Play("show"));
+		Assert.Equal(-1, SaveData.GetMegaPunchSkill());
+		Play("press " + UI + "Panel_Main_Shop_Skill/Back", "press " + UI + "Panel_Main/MegaPunch", "wait 0.1", "press " + Select + "List/DragonCombo", "press " + Select + "Close");
+		Assert.Equal(5, SaveData.GetMegaPunchSkill());
+
+		// In a match the button shows once the rage gauge is full, and throws the combo.
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "press " + UI + "Panel_Main_Play_Exhibition/Start", "wait 1.2");
+		GameManager gm = GameManager.instance;
+		Assert.True(gm.CheckGameState(GameManager.GameStateID.FIGHTING));
+		Assert.Contains("not shown", Play("press " + UI + "Panel_InGame_VS/MegaPunch"));
+		gm.enemy.EnableAI(false);
+		gm.player.rageGauge = 1f;
+		Assert.Equal("", Play("press " + UI + "Panel_InGame_VS/MegaPunch", "wait 3"));
+		float hit = 10f * GameEventHandler.CalcLevelPower(1);
+		float taken = gm.enemy.damages[(int)GameManager.DamageType.MEGA_PUNCH];
+		Assert.Equal(3 * hit, taken, 3);
+		Assert.Contains("not shown", Play("press " + UI + "Panel_InGame_VS/MegaPunch"));
+		Assert.Empty(Engine.Exceptions);
+	}
 }
