@@ -335,4 +335,39 @@ public class ShopTests
 		Assert.Contains("not shown", Play("press " + UI + "Panel_InGame_VS/MegaPunch"));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void PassiveSkillsChangeTheBoxerInAMatchAsTheirEffectsSay()
+	{
+		Menu(0, 0, () =>
+		{
+			SaveData.SetSkillLevel(1, 5);
+			SaveData.SetSkillLevel(2, 3);
+			SaveData.SetEventCount("ShowHelp/ArcadeMode", 1);
+			SaveData.SetShowTutorial(false);
+		});
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "press " + UI + "Panel_Main_Play_Exhibition/Start", "wait 1.2");
+		GameManager gm = GameManager.instance;
+		Athlete p = gm.player, e = gm.enemy;
+		e.EnableAI(false);
+
+		// Regeneration at level 3: defence +3 every 3 seconds of the round.
+		p.curDP = 50f;
+		GUIEventHandler.instance.UpdateHealthGauge(p);
+		Assert.Contains("Panel_InGame_VS/DP1P [bar] 0.53", Play("wait 3.5", "show"));
+
+		// Speed Jab at level 5: the player's jab plays faster than the same jab of a boxer without it.
+		System.Func<Athlete, float> jab = boxer =>
+		{
+			boxer.DoAction(Athlete.NewActionID.DO_JAB_L);
+			Engine.Run(0.1f);
+			Assert.True(boxer.CheckState(Athlete.StateID.ATTACK));
+			float speed = boxer.animation["JabLeft"].speed;
+			Engine.Run(0.6f);
+			return speed;
+		};
+		Assert.Equal("Speed x1.10", gm.skillManager.GetUpgradeEffectString(gm.skillManager.GetSkillAttribute(1), 5)[0]);
+		Assert.Equal(1.1f * jab(e), jab(p), 3);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
