@@ -238,9 +238,9 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void ASkillWhoseStatsALevelUpsPointMeetsIsAnnouncedOnce()
+	public void WhatALevelUpUnlocksIsAnnouncedOnce()
 	{
-		Menu(0, 0, () => PlayerPrefsX.SetInt("Level", 2));
+		Menu(0, 0, () => PlayerPrefsX.SetInt("Level", 5));
 		// The level-up's status popup puts the free point into Mental, and closing it checks the notices.
 		GameManager.instance.UpgradeLevelStatus(StatUpgradeInfo.Type.MENTAL, 1);
 		GameManager.instance.curGameMode.CheckPopupNotice();
@@ -251,6 +251,13 @@ public class ShopTests
 		Assert.DoesNotContain("PopupUnlockedSkills", Play("press PopupUnlockedSkills(Clone)/OK", "show"));
 		GameManager.instance.curGameMode.CheckPopupNotice();
 		Assert.DoesNotContain("PopupUnlockedSkills", Play("show"));
+
+		// The items of the new level, as the result's notices show them.
+		GUIEventHandler.instance.PopupUnlockedItems(GameManager.instance.curGameMode, "CheckPopupNotice");
+		shown = Play("show");
+		Assert.Contains("PopupUnlockedItems(Clone)/List/IronGloves \"Iron Gloves\"", shown);
+		Assert.DoesNotContain("List/RedTrunks", shown);
+		Assert.DoesNotContain("PopupUnlockedItems", Play("press PopupUnlockedItems(Clone)/OK", "show"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
