@@ -12,6 +12,8 @@ public static class Program
 
 	public static int Main(string[] args)
 	{
+		int photo = Array.IndexOf(args, "--photo");
+		if (0 <= photo && photo + 1 < args.Length) PhotoLibrary.Photo = args[photo + 1];
 		Start(Array.IndexOf(args, "Android") > 0 ? RuntimePlatform.Android : RuntimePlatform.IPhonePlayer);
 		string line;
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
@@ -46,6 +48,12 @@ public static class Program
 			GameObject field = GameObject.Find(w[1]);
 			if (field == null || !EZInput.Type(field, line.Trim().Substring(6 + w[1].Length)))
 				return "not shown: " + w[1] + "\n";
+			break;
+		case "hold":
+			if (!EZPointer.Hold(GameObject.Find(w[1]), F(w[2]))) return "not shown: " + w[1] + "\n";
+			break;
+		case "drag":
+			if (!EZPointer.Drag(GameObject.Find(w[1]), F(w[2]), F(w[3]), F(w[4]), F(w[5]))) return "not shown: " + w[1] + "\n";
 			break;
 		case "touch": Engine.Tap(F(w[1]), F(w[2])); break;
 		case "swipe": Engine.Swipe(F(w[1]), F(w[2]), F(w[3]), F(w[4])); break;

@@ -19,8 +19,8 @@ public class CustomFaceCamera : MonoBehaviour {
 			// The texture is always 256 square with a 32-bit depth buffer; the public size field
 			// is not used.
 			_camera.targetTexture = RenderTexture.GetTemporary(256, 256, 32);
-			_camera.Render();
 			_saved = false;
+			_camera.Render();
 		}
 		else {
 			Debug.Log("No Camera, Fuck!");

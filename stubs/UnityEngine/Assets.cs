@@ -60,8 +60,28 @@ namespace UnityEngine
 		public void Apply() { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
-		/// <summary>Nothing is rendered, so there is nothing to read: the pixels stay as they are.</summary>
-		public void ReadPixels(Rect source, int destX, int destY) { }
+		/// <summary>Copies from the render texture a camera is rendering into (in OnPostRender); the screen is never drawn, so
+		/// anywhere else the pixels stay as they are.</summary>
+		public void ReadPixels(Rect source, int destX, int destY)
+		{
+			RenderTexture rt = RenderTexture.active;
+			if (rt == null) { return; }
+			for (int y = 0; y < (int)source.height; y++)
+			{
+				for (int x = 0; x < (int)source.width; x++)
+				{
+					int sx = (int)source.x + x, sy = (int)source.y + y;
+					if (sx < rt.w && sy < rt.h) { SetPixel(destX + x, destY + y, rt.px[sy * rt.w + sx]); }
+				}
+			}
+		}
+
+		/// <summary>The texel at uv, repeated outside 0..1 (nearest).</summary>
+		internal Color Sample(float u, float v)
+		{
+			int x = (int)System.Math.Floor((u - System.Math.Floor(u)) * w), y = (int)System.Math.Floor((v - System.Math.Floor(v)) * h);
+			return px[System.Math.Min(y, h - 1) * w + System.Math.Min(x, w - 1)];
+		}
 
 		static byte B(float f) { return (byte)Mathf.RoundToInt(Mathf.Clamp01(f) * 255f); }
 
@@ -144,10 +164,41 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>What a camera renders into: each textured renderer of its culling mask, as a quad filling its view, turned by
+	/// the renderer's roll against the camera, its material's texture scale and offset applied (the face camera's view of the photo).</summary>
 	public class RenderTexture : Texture
 	{
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture { w = width, h = height }; }
+		internal Color[] px = new Color[0];
+		/// <summary>The target of the camera now rendering, read by Texture2D.ReadPixels.</summary>
+		internal static RenderTexture active;
+
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture { w = width, h = height, px = new Color[width * height] }; }
 		public static void ReleaseTemporary(RenderTexture temp) { }
+
+		internal void Draw(Camera cam)
+		{
+			px = new Color[w * h];
+			for (int i = 0; i < px.Length; i++) { px[i].a = 1f; }
+			foreach (Component c in Engine.comps)
+			{
+				if (!(c is Renderer r) || !r._enabled || !r.go.live || (cam.mask & (1 << r.go._layer)) == 0) { continue; }
+				if (!(r.mat != null && r.mat.mainTexture is Texture2D t && t.w > 0 && t.h > 0)) { continue; }
+				Vector3 right = Quaternion.Mul(Quaternion.Inverse(cam.transform.rotation), r.transform.rotation) * new Vector3(1f, 0f, 0f);
+				float roll = (float)System.Math.Atan2(right.y, right.x), cos = Mathf.Cos(roll), sin = Mathf.Sin(roll);
+				Vector2 offset = r.mat.mainTextureOffset, scale = r.mat.mainTextureScale;
+				for (int y = 0; y < h; y++)
+				{
+					for (int x = 0; x < w; x++)
+					{
+						float vx = (x + 0.5f) / w - 0.5f, vy = (y + 0.5f) / h - 0.5f;
+						float qx = cos * vx + sin * vy, qy = -sin * vx + cos * vy;
+						Color col = t.Sample(offset.x + scale.x * (qx + 0.5f), offset.y + scale.y * (qy + 0.5f));
+						col.a = 1f;
+						px[y * w + x] = col;
+					}
+				}
+			}
+		}
 	}
 
 	public class Shader : Object
@@ -234,7 +285,8 @@ namespace UnityEngine
 					if (File.Exists(b + ext)) { o = new TextAsset { data = File.ReadAllBytes(b + ext) }; break; }
 				}
 			}
-			if (o == null && type != typeof(Object) && Art(type))
+			// A file path outside the project (a photo) names no resource: nothing, as in Unity.
+			if (o == null && type != typeof(Object) && Art(type) && !Path.IsPathRooted(path))
 			{
 				o = type == typeof(GameObject) ? new GameObject("", true)
 					: type == typeof(Texture) || type == typeof(Texture2D) ? new Texture2D(1, 1)

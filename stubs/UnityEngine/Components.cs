@@ -146,7 +146,7 @@ namespace UnityEngine
 		}
 		public static Camera mainCamera { get { return main; } }
 
-		/// <summary>Draws nothing; the camera's scripts get OnPreRender and OnPostRender.</summary>
+		/// <summary>The camera's scripts get OnPreRender and OnPostRender; only a target texture is drawn (RenderTexture).</summary>
 		public void Render() { Engine.Render(this); }
 
 		public Vector3 WorldToViewportPoint(Vector3 position)

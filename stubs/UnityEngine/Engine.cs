@@ -168,7 +168,11 @@ namespace UnityEngine.Stub
 		internal static void Render(Camera cam)
 		{
 			foreach (Component c in cam.go.comps.ToArray()) { if (c is MonoBehaviour b && b.running) { Call(b, "OnPreRender", null, false); } }
+			RenderTexture target = cam.target;
+			if (target != null) { target.Draw(cam); }
+			RenderTexture.active = target;
 			foreach (Component c in cam.go.comps.ToArray()) { if (c is MonoBehaviour b && b.running) { Call(b, "OnPostRender", null, false); } }
+			RenderTexture.active = null;
 		}
 
 		// ---- lifecycle ----

@@ -48,7 +48,7 @@ public static class EZInput
 	}
 
 	/// <summary>Shown: the object and all above it (its panels among them) are active, and the sprite is not hidden.</summary>
-	static bool IsShown(Component c)
+	internal static bool IsShown(Component c)
 	{
 		if (c == null) return false;
 		SpriteRoot sprite = c as SpriteRoot;

@@ -55,11 +55,20 @@ public class UIPanelManager : MonoBehaviour
 
 	void OnDestroy() { if (s_instance == this) s_instance = null; }
 
+	[System.NonSerialized] bool deactivating;
+
 	void Start()
 	{
-		if (deactivateAllButInitialAtStart)
-			foreach (UIPanelBase p in GetComponentsInChildren<UIPanelBase>(true)) { if (p != initialPanel) p.gameObject.SetActiveRecursively(false); }
 		if (initialPanel != null) BringIn(initialPanel);
+		deactivating = deactivateAllButInitialAtStart;
+	}
+
+	/// <summary>As EZ GUI, the panels are deactivated a frame after the manager starts, once those active in the scene have started.</summary>
+	void Update()
+	{
+		if (!deactivating) return;
+		deactivating = false;
+		foreach (UIPanelBase p in GetComponentsInChildren<UIPanelBase>(true)) { if (p != initialPanel && p != curPanel) p.gameObject.SetActiveRecursively(false); }
 	}
 
 	/// <summary>Brings in the panel of that name among the manager's children, shown or not.</summary>

@@ -1,0 +1,92 @@
+using System.IO;
+using BigGustave;
+using UnityEngine;
+using UnityEngine.Stub;
+using Xunit;
+
+// A custom boxer registered from the play menu as a player does it: a photo picked from the phone's library, moved,
+// zoomed and turned on the face, a name, a skin and the fee; then deleting one, and the achievement it counts towards.
+// The photo library is reached through the Android image picker, and on Android the licence check stops the start,
+// so these start behind it, at the loading scene.
+public class RegisterTests
+{
+	const string UI = "/UI/PanelManager/";
+	const string Box = UI + "MessageBox/";
+	const string Reg = UI + "Panel_Main_Play_Boxer_Registration";
+	const string Quick = UI + "Panel_Main_Play_Exhibition/";
+
+	public RegisterTests()
+	{
+		Engine.DataDir = Path.Combine(Path.GetTempPath(), "sellerel-register-" + System.Guid.NewGuid().ToString("N"));
+		Engine.Language = SystemLanguage.English;
+		GameManager.theAssociation = new BoxerAssociation();
+		// The photo: 64x64, red lower left, green lower right, blue upper left, white upper right.
+		PngBuilder png = PngBuilder.Create(64, 64, false);
+		for (int y = 0; y < 64; y++)
+			for (int x = 0; x < 64; x++)
+				png.SetPixel(y < 32 ? (x < 32 ? new Pixel(0, 0, 255) : new Pixel(255, 255, 255)) : (x < 32 ? new Pixel(255, 0, 0) : new Pixel(0, 255, 0)), x, y);
+		string photo = Path.Combine(Path.GetTempPath(), "sellerel-photo-" + System.Guid.NewGuid().ToString("N") + ".png");
+		using (FileStream f = File.Create(photo)) png.Save(f);
+		PhotoLibrary.Photo = photo;
+		// A player already registered on this phone, with some cash.
+		Engine.Reset();
+		PlayerPrefsX.SetString("DeviceID", Engine.DeviceId);
+		PlayerPrefsX.SetString("ID", "Rocky");
+		PlayerPrefsX.SetString("Country", "us");
+	}
+
+	static string Play(params string[] lines)
+	{
+		string shown = "";
+		foreach (string line in lines) { shown += Program.Execute(line); }
+		return shown;
+	}
+
+	static void Start()
+	{
+		Engine.Reset();
+		Engine.Platform = RuntimePlatform.Android;
+		Engine.LoadScene("Loading");
+		Engine.Run(1f);
+		Play("touch 240 160", "wait 0.5", "press " + UI + "Panel_Main/Play");
+	}
+
+	[Fact]
+	public void ABoxerWithAPhotoFaceIsRegisteredFreeKeptAfterARestartInTheQuickMatchListAndFoughtAtOnce()
+	{
+		Start();
+		Play("press " + UI + "Panel_Main_Play/Register", "press " + Box + "OK");
+		// The photo moved right by half its width, zoomed in and turned half round: its upper left corner shows red.
+		Play("press " + Reg + "/Photo", "drag " + Reg + "/CustomFace 100 160 260 160", "hold " + Reg + "/ZoomIn 1", "hold " + Reg + "/RotateLeft 2",
+			"press " + Reg + "/Next");
+		Png face = Png.Open(File.ReadAllBytes(Path.Combine(Engine.DataDir, "~temp.png")));
+		Assert.Equal(new[] { 256, 256 }, new[] { face.Width, face.Height });
+		Assert.Equal(new Pixel(255, 0, 0), face.GetPixel(0, 0));
+		Assert.Equal(new Pixel(255, 255, 255), face.GetPixel(255, 255));
+
+		Assert.Contains("Message \"Use 4 to 16 characters.\"", Play("type " + Reg + "_Name/Name Ivo", "press " + Reg + "_Name/Next", "show"));
+		Assert.Contains("Message \"Use 16 characters at most.\"", Play("press " + Box + "OK", "type " + Reg + "_Name/Name IvanTheTerrible17", "press " + Reg + "_Name/Next", "show"));
+		Assert.Contains("Message \"Use only letters and digits.\"", Play("press " + Box + "OK", "type " + Reg + "_Name/Name Ivan D", "press " + Reg + "_Name/Next", "show"));
+		Assert.Contains("Message \"That name is taken.\"", Play("press " + Box + "OK", "type " + Reg + "_Name/Name brawler", "press " + Reg + "_Name/Next", "show"));
+		string shown = Play("press " + Box + "OK", "type " + Reg + "_Name/Name Ivan", "press " + Reg + "_Name/Next", "press " + Reg + "_Skin/List/DarkSkin", "show");
+		Assert.Contains("_Skin/Fee/Price \"Free\"", shown);
+		Assert.Contains("Message \"Your first boxer is free. Go on?\"", Play("press " + Reg + "_Skin/Register", "show"));
+		Assert.Contains("Message \"Boxer registered! Fight him now?\"", Play("press " + Box + "OK", "show"));
+		Assert.Equal(File.ReadAllBytes(Path.Combine(Engine.DataDir, "~temp.png")), File.ReadAllBytes(Path.Combine(Engine.DataDir, "ivan.png")));
+		Assert.Equal(41, PlayerPrefsX.GetInt("BoxerAssociation/CustomBoxers/Ivan/Skin"));
+		Assert.Equal(10, SaveData.GetCoco());
+
+		Assert.Contains("Name2P \"Ivan\"", Play("press " + Box + "Yes", "show"));
+		Assert.Contains("Panel_InGame_VS/Name2P \"Ivan\"", Play("press " + Quick + "Start", "press PopupTutorial(Clone)/Next", "wait 1.2", "show"));
+
+		Assert.Empty(Engine.Exceptions);
+
+		// A restart is a new process: the game's static roster and caches start empty.
+		GameManager.theAssociation = new BoxerAssociation();
+		ResourceManager.UnloadAll();
+		Start();
+		shown = Play("press " + UI + "Panel_Main_Play/QuickMatch", "press " + Box + "OK", "show");
+		Assert.Contains("Name2P \"Ivan\"", shown);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
