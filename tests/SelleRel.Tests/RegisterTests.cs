@@ -15,20 +15,20 @@ public class RegisterTests
 	const string Reg = UI + "Panel_Main_Play_Boxer_Registration";
 	const string Quick = UI + "Panel_Main_Play_Exhibition/";
 
+	readonly string photo = Path.Combine(Path.GetTempPath(), "sellerel-photo-" + System.Guid.NewGuid().ToString("N") + ".png");
+
 	public RegisterTests()
 	{
 		Engine.DataDir = Path.Combine(Path.GetTempPath(), "sellerel-register-" + System.Guid.NewGuid().ToString("N"));
 		Engine.Language = SystemLanguage.English;
-		GameManager.theAssociation = new BoxerAssociation();
 		// The photo: 64x64, red lower left, green lower right, blue upper left, white upper right.
 		PngBuilder png = PngBuilder.Create(64, 64, false);
 		for (int y = 0; y < 64; y++)
 			for (int x = 0; x < 64; x++)
 				png.SetPixel(y < 32 ? (x < 32 ? new Pixel(0, 0, 255) : new Pixel(255, 255, 255)) : (x < 32 ? new Pixel(255, 0, 0) : new Pixel(0, 255, 0)), x, y);
-		string photo = Path.Combine(Path.GetTempPath(), "sellerel-photo-" + System.Guid.NewGuid().ToString("N") + ".png");
 		using (FileStream f = File.Create(photo)) png.Save(f);
 		PhotoLibrary.Photo = photo;
-		// A player already registered on this phone, with some cash.
+		// A player already registered on this phone.
 		Engine.Reset();
 		PlayerPrefsX.SetString("DeviceID", Engine.DeviceId);
 		PlayerPrefsX.SetString("ID", "Rocky");
@@ -42,20 +42,23 @@ public class RegisterTests
 		return shown;
 	}
 
+	// Each start is a new process: the game's static roster and caches start empty.
 	static void Start()
 	{
+		GameManager.theAssociation = new BoxerAssociation();
+		ResourceManager.UnloadAll();
 		Engine.Reset();
 		Engine.Platform = RuntimePlatform.Android;
 		Engine.LoadScene("Loading");
 		Engine.Run(1f);
-		Play("touch 240 160", "wait 0.5", "press " + UI + "Panel_Main/Play");
+		Play("touch 240 160", "wait 0.5");
 	}
 
 	[Fact]
 	public void ABoxerWithAPhotoFaceIsRegisteredFreeKeptAfterARestartInTheQuickMatchListAndFoughtAtOnce()
 	{
 		Start();
-		Play("press " + UI + "Panel_Main_Play/Register", "press " + Box + "OK");
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Register", "press " + Box + "OK");
 		// The photo moved right by half its width, zoomed in and turned half round: its upper left corner shows red.
 		Play("press " + Reg + "/Photo", "drag " + Reg + "/CustomFace 100 160 260 160", "hold " + Reg + "/ZoomIn 1", "hold " + Reg + "/RotateLeft 2",
 			"press " + Reg + "/Next");
@@ -78,15 +81,51 @@ public class RegisterTests
 
 		Assert.Contains("Name2P \"Ivan\"", Play("press " + Box + "Yes", "show"));
 		Assert.Contains("Panel_InGame_VS/Name2P \"Ivan\"", Play("press " + Quick + "Start", "press PopupTutorial(Clone)/Next", "wait 1.2", "show"));
-
 		Assert.Empty(Engine.Exceptions);
 
-		// A restart is a new process: the game's static roster and caches start empty.
-		GameManager.theAssociation = new BoxerAssociation();
-		ResourceManager.UnloadAll();
 		Start();
-		shown = Play("press " + UI + "Panel_Main_Play/QuickMatch", "press " + Box + "OK", "show");
+		shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "press " + Box + "OK", "show");
 		Assert.Contains("Name2P \"Ivan\"", shown);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A boxer registered earlier on this phone, with a photo face.
+	void Registered(string name)
+	{
+		string face = Path.Combine(Engine.DataDir, name.ToLower() + ".png");
+		File.Copy(photo, face);
+		PlayerPrefsX.SetInt("BoxerAssociation/NumCustomBoxer", 1);
+		PlayerPrefsX.SetString("BoxerAssociation/NameList/0", name);
+		PlayerPrefsX.SetString("BoxerAssociation/CustomBoxers/" + name + "/Reference", "Rookie");
+		PlayerPrefsX.SetString("BoxerAssociation/CustomBoxers/" + name + "/Face", face);
+		PlayerPrefsX.SetInt("BoxerAssociation/CustomBoxers/" + name + "/Skin", 40);
+	}
+
+	// Registers a boxer with the face as the panel shows it, up to the fee's confirmation; returns what is shown then.
+	static string RegisterUpToTheFee(string name)
+	{
+		return Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Register", "press " + Reg + "/Next", "type " + Reg + "_Name/Name " + name, "press " + Reg + "_Name/Next",
+			"press " + Reg + "_Skin/List/LightSkin", "press " + Reg + "_Skin/Register", "show");
+	}
+
+	[Fact]
+	public void TheNextBoxerCostsTheFeeInCashAndTooLittleCashIsRefused()
+	{
+		Registered("Drago");
+		SaveData.SetCoco(500);
+		SaveData.SetEventCount("ShowHelp/Challenger", 1);
+		Start();
+		string shown = RegisterUpToTheFee("Ivan");
+		Assert.Contains("_Skin/Fee/Price \"500\"", shown);
+		Assert.Contains("Message \"Registering costs 500 cash. Go on?\"", shown);
+		Play("press " + Box + "OK", "press " + Box + "No");
+		Assert.Equal(0, SaveData.GetCoco());
+		Assert.Equal(2, PlayerPrefsX.GetInt("BoxerAssociation/NumCustomBoxer"));
+
+		shown = RegisterUpToTheFee("Petrov");
+		Assert.Contains("Message \"Not enough cash. Buy some?\"", shown);
+		Assert.Contains("_Skin [panel]", Play("press " + Box + "No", "show"));
+		Assert.False(PlayerPrefsX.HasKey("BoxerAssociation/CustomBoxers/Petrov/Reference"));
 		Assert.Empty(Engine.Exceptions);
 	}
 }
