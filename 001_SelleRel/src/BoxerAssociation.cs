@@ -582,6 +582,11 @@ public class BoxerAssociation
 		string key = String.Empty;
 		if(permanently)
 		{
+			// The photo copied in at registration goes with the boxer.
+			if(boxer != null && File.Exists(boxer.faceFileName))
+			{
+				File.Delete(boxer.faceFileName);
+			}
 			key = string.Format("{0}/{1}/{2}", keyRoot, keyBoxer, name);
 			PlayerPrefsX.DeleteKey(string.Format("{0}/{1}", key, keyFace));
 			PlayerPrefsX.DeleteKey(string.Format("{0}/{1}", key, keySkin));

@@ -128,4 +128,30 @@ public class RegisterTests
 		Assert.False(PlayerPrefsX.HasKey("BoxerAssociation/CustomBoxers/Petrov/Reference"));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void ACustomBoxerIsDeletedFromTheQuickMatchListWithHisFaceAfterConfirmingAndABuiltInOneCannotBe()
+	{
+		Registered("Drago");
+		SaveData.SetEventCount("ShowHelp/ArcadeMode", 1);
+		Start();
+		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "show");
+		Assert.Contains("Name2P \"Rookie\"", shown);
+		Assert.Contains("not shown", Play("press " + Quick + "Delete"));
+		shown = Play("press " + Quick + "Prev", "show");
+		Assert.Contains("Name2P \"Drago\"", shown);
+
+		Assert.Contains("Message \"Delete this boxer?\"", Play("press " + Quick + "Delete", "show"));
+		Play("press " + Box + "No");
+		Assert.True(File.Exists(Path.Combine(Engine.DataDir, "drago.png")));
+		shown = Play("press " + Quick + "Delete", "press " + Box + "Yes", "show");
+		Assert.Contains("Message \"Drago was deleted.\"", shown);
+		Assert.False(File.Exists(Path.Combine(Engine.DataDir, "drago.png")));
+		Assert.Equal(0, PlayerPrefsX.GetInt("BoxerAssociation/NumCustomBoxer"));
+		Assert.False(PlayerPrefsX.HasKey("BoxerAssociation/CustomBoxers/Drago/Face"));
+		shown = Play("press " + Box + "OK", "show", "press " + Quick + "Next", "show", "press " + Quick + "Next", "show", "press " + Quick + "Next", "show");
+		Assert.Contains("Name2P \"Champ\"", shown);
+		Assert.DoesNotContain("Drago", shown);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
