@@ -154,4 +154,16 @@ public class RegisterTests
 		Assert.DoesNotContain("Drago", shown);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void RegisteringABoxerCountsTowardsTheRegistrationAchievement()
+	{
+		SaveData.SetEventCount("ShowHelp/Challenger", 1);
+		Start();
+		RegisterUpToTheFee("Ivan");
+		Play("press " + Box + "OK");
+		Assert.Equal(1, SaveData.GetAchievementCount("NewBoxer_02"));
+		Assert.False(SaveData.GetAchievementComplete("NewBoxer_02"));
+		Assert.Empty(Engine.Exceptions);
+	}
 }
