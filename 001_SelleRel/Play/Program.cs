@@ -44,7 +44,8 @@ public static class Program
 			break;
 		case "type":
 			GameObject field = GameObject.Find(w[1]);
-			if (field == null || !EZInput.Type(field, line.Trim().Substring(6 + w[1].Length)))
+			string typed = line.Trim();
+			if (field == null || !EZInput.Type(field, typed.Substring(Math.Min(typed.Length, 6 + w[1].Length))))
 				return "not shown: " + w[1] + "\n";
 			break;
 		case "touch": Engine.Tap(F(w[1]), F(w[2])); break;

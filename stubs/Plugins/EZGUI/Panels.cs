@@ -47,6 +47,7 @@ public class UIPanelManager : MonoBehaviour
 	public bool deactivateAllButInitialAtStart;
 
 	[System.NonSerialized] UIPanelBase curPanel;
+	[System.NonSerialized] bool hiddenAtStart;
 	readonly List<UIPanelBase> history = new List<UIPanelBase>();
 
 	public UIPanelBase CurrentPanel { get { return curPanel; } }
@@ -57,9 +58,18 @@ public class UIPanelManager : MonoBehaviour
 
 	void Start()
 	{
-		if (deactivateAllButInitialAtStart)
-			foreach (UIPanelBase p in GetComponentsInChildren<UIPanelBase>(true)) { if (p != initialPanel) p.gameObject.SetActiveRecursively(false); }
 		if (initialPanel != null) BringIn(initialPanel);
+	}
+
+	/// <summary>The panels are deactivated at the end of the first frame, once those set up active in the scene have had their
+	/// Start, as panels made active in the editor have when the manager's Start comes after theirs; a panel brought in
+	/// meanwhile stays.</summary>
+	void LateUpdate()
+	{
+		if (hiddenAtStart) return;
+		hiddenAtStart = true;
+		if (deactivateAllButInitialAtStart)
+			foreach (UIPanelBase p in GetComponentsInChildren<UIPanelBase>(true)) { if (p != initialPanel && p != curPanel) p.gameObject.SetActiveRecursively(false); }
 	}
 
 	/// <summary>Brings in the panel of that name among the manager's children, shown or not.</summary>
