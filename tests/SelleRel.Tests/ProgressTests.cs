@@ -38,6 +38,33 @@ public class ProgressTests
 		Play("touch 240 160", "wait 0.5");
 	}
 
+	// Punches (or stands idle) every half second, closing the popups that come up, until the screen shows what is
+	// waited for; returns all that was shown on the way.
+	static string Until(string until, bool punch)
+	{
+		string all = "";
+		for (int i = 0; i < 300; i++)
+		{
+			string shown = Play("show");
+			all += shown + "\n";
+			if (shown.Contains(until)) break;
+			if (shown.Contains("PopupTutorial(Clone) [panel]")) Play("press PopupTutorial(Clone)/Next");
+			else if (shown.Contains("PopupAchievementComplete(Clone) [panel]")) Play("press PopupAchievementComplete(Clone)/OK");
+			else if (shown.Contains("PopupLevelStatus [panel]")) Play("press " + UI + "PopupLevelStatus/Close");
+			else if (shown.Contains("MessageBox [panel]")) Play("press " + Box + "OK");
+			else Play(punch ? Moves[i % Moves.Length] : "wait 0.2", "wait 0.3");
+		}
+		return all;
+	}
+
+	// The last value shown for a result's money, e.g. 120 of ResultBonus(Clone)/Money "120 Coins".
+	static int Money(string shown, string result)
+	{
+		System.Text.RegularExpressions.MatchCollection m = System.Text.RegularExpressions.Regex.Matches(shown, result + "\\(Clone\\)/Money \"(\\d+) Coins\"");
+		Assert.NotEmpty(m);
+		return int.Parse(m[m.Count - 1].Groups[1].Value);
+	}
+
 	[Fact]
 	public void TheMainMenusPanelsOpenAndGoBackThePlayPanelShowsTheArcadeProgressAndTheBackKeyAsksBeforeLeaving()
 	{
@@ -75,6 +102,38 @@ public class ProgressTests
 		Assert.Contains("Panel_Main [panel]", shown);
 		Assert.DoesNotContain("Panel_InGame_VS", shown);
 		Assert.False(GameManager.instance.isPlaying);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AWonAndALostQuickMatchPayTheirRewardsIntoTheSaveAndEnoughExperienceRaisesTheLevelWithItsPopups()
+	{
+		StartRegistered(("ShowTutorial", 0), ("Review/Showed", 99), ("EventCount/ShowHelp/ArcadeMode", 1), ("Exp", 1900), ("GameMoney", 1000));
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "press " + UI + "Panel_Main_Play_Exhibition/Start", "wait 1.2");
+		string shown = Until("Panel_InGame_Result [panel]", true);
+		Assert.Contains("ResultWin(Clone) \"WIN\"", shown);
+		int won = Money(shown, "ResultWin") + Money(shown, "ResultDefense") + Money(shown, "ResultBonus");
+		Assert.True(0 < won);
+		Assert.Equal(1000 + won, PlayerPrefs.GetInt("GameMoney"));
+		Assert.Equal(1900 + won, PlayerPrefs.GetInt("Exp"));
+		Assert.Equal(2, PlayerPrefs.GetInt("Level"));
+		Assert.Contains("ResultLevel(Clone)/SpriteText_Data_Level \"2\"", shown);
+		Assert.Contains("ResultLevel(Clone)/SP2_Levelup \"LEVEL UP!\"", shown);
+		Assert.Contains("MessageBox/Message \"Level up! Each level gives a status point: spend it on a stat.\"", shown);
+		Assert.Contains("PopupLevelStatus/Points \"1\"", shown);
+
+		Play("press " + UI + "Panel_InGame_Result/Next", "press " + UI + "Panel_Main_Play_Exhibition/Start", "wait 1.2");
+		shown = Until("Panel_InGame_Result [panel]", false);
+		Assert.Contains("ResultLose(Clone) \"LOSE\"", shown);
+		int lost = Money(shown, "ResultLose") + Money(shown, "ResultDefense") + Money(shown, "ResultBonus");
+		Assert.True(0 < lost);
+		Assert.Equal(1000 + won + lost, PlayerPrefs.GetInt("GameMoney"));
+		Assert.Equal(1900 + won + lost, PlayerPrefs.GetInt("Exp"));
+		Assert.Equal(2, PlayerPrefs.GetInt("Level"));
+		Assert.DoesNotContain("PopupLevelStatus [panel]", shown);
+
+		shown = Play("press " + UI + "Panel_InGame_Result/Menu", "press " + UI + "Panel_Main/Play", "show");
+		Assert.Contains("Panel_Main_Play/QuickMatch/Text \"Exhibition 1/3\"", shown);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
