@@ -136,4 +136,55 @@ public class ProgressTests
 		Assert.Contains("Panel_Main_Play/QuickMatch/Text \"Exhibition 1/3\"", shown);
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void TheStatsPanelShowsThePlayerTheLevelsPointsRaiseStatsAndALevelIsBoughtWithCashUpToTheTop()
+	{
+		const string Stats = UI + "Panel_Main_Stats/";
+		const string Status = UI + "PopupLevelStatus/";
+		StartRegistered(("Level", 3), ("Cash", 12));
+		string shown = Play("press " + UI + "Panel_Main/Stats", "show");
+		Assert.Contains("Panel_Main_Stats/Name \"Rocky\"", shown);
+		Assert.Contains("Panel_Main_Stats/Level \"3\"", shown);
+		Assert.Contains("Panel_Main_Stats/Stats/Health/Data \"0\"", shown);
+		PackedSprite flag = GameObject.Find(Stats + "Flag").GetComponent<PackedSprite>();
+		Assert.Equal("us", flag.animations[flag.CurrentAnimIndex].name);
+
+		Assert.Contains("PopupLevelStatus/Points \"2\"", Play("press " + Stats + "Status", "show"));
+		shown = Play("press " + Status + "UpHealth", "press " + Status + "UpJab", "press " + Status + "UpJab", "show");
+		Assert.Contains("PopupLevelStatus/Points \"0\"", shown);
+		Assert.Contains("PopupLevelStatus/Stats/Health/Data \"1\"", shown);
+		Assert.Contains("PopupLevelStatus/Stats/Jab/Data \"1\"", shown);
+		Assert.Equal(new[] { 1, 0, 1, 0, 0 }, PlayerPrefsX.GetIntArray("Level/Upgrades"));
+		Assert.Equal(1, GameManager.instance.player.upgrades.jab);
+		shown = Play("press " + Status + "Close", "show");
+		Assert.DoesNotContain("PopupLevelStatus", shown);
+		Assert.Contains("Panel_Main_Stats/Stats/Jab/Data \"1\"", shown);
+
+		Assert.Contains("PopupGetLevel(Clone)/Cost \"15\"", Play("press " + Stats + "LevelUp", "show"));
+		shown = Play("press PopupGetLevel(Clone)/Buy", "wait 0.3", "show");
+		Assert.Contains("MessageBox/Message \"Not enough cash. Buy cash?\"", shown);
+		Play("press " + Box + "No");
+		Assert.Equal(3, PlayerPrefs.GetInt("Level"));
+		Assert.Equal(12, PlayerPrefs.GetInt("Cash"));
+
+		StartRegistered(("Level", 9), ("Cash", 100));
+		Play("press " + UI + "Panel_Main/Stats", "press " + Stats + "LevelUp");
+		shown = Play("press PopupGetLevel(Clone)/Buy", "wait 1", "show");
+		Assert.Equal(10, PlayerPrefs.GetInt("Level"));
+		Assert.Equal(20, PlayerPrefs.GetInt("Cash"));
+		Assert.Contains("PopupGetLevel(Clone) [panel]", shown);
+		shown = Play("press PopupGetLevel(Clone)/Buy", "wait 0.3", "show");
+		Assert.Contains("MessageBox/Message \"You are already at the top level.\"", shown);
+		Assert.Contains("Panel_Main_Stats/Level \"10\"", shown);
+		shown = Play("press " + Box + "OK", "press " + Stats + "LevelUp", "show");
+		Assert.DoesNotContain("PopupGetLevel(Clone) [panel]", shown);
+		Assert.DoesNotContain("MessageBox", shown);
+		Assert.Equal(10, PlayerPrefs.GetInt("Level"));
+		Assert.Equal(20, PlayerPrefs.GetInt("Cash"));
+		// Level 10 gives nine points; the two placed before the restart are kept.
+		shown = Play("press " + Stats + "Status", "show");
+		Assert.Contains("PopupLevelStatus/Points \"7\"", shown);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
