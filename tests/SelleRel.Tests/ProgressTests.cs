@@ -52,7 +52,7 @@ public class ProgressTests
 			else if (shown.Contains("PopupAchievementComplete(Clone) [panel]")) Play("press PopupAchievementComplete(Clone)/OK");
 			else if (shown.Contains("PopupLevelStatus [panel]")) Play("press " + UI + "PopupLevelStatus/Close");
 			else if (shown.Contains("MessageBox [panel]")) Play("press " + Box + "OK");
-			else Play(punch ? Moves[i % Moves.Length] : "wait 0.2", "wait 0.3");
+			else Play(punch ? Moves[i % Moves.Length] : "wait 0.7", "wait 0.3");
 		}
 		return all;
 	}
@@ -185,6 +185,34 @@ public class ProgressTests
 		// Level 10 gives nine points; the two placed before the restart are kept.
 		shown = Play("press " + Stats + "Status", "show");
 		Assert.Contains("PopupLevelStatus/Points \"7\"", shown);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AMatchThatCompletesAnAchievementShowsItAndPaysItOnceAndTheListShowsItComplete()
+	{
+		StartRegistered(("ShowTutorial", 0), ("Review/Showed", 99), ("EventCount/ShowHelp/ArcadeMode", 1), ("Achievements/Count/Lose_01", 2), ("Cash", 10));
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "press " + UI + "Panel_Main_Play_Exhibition/Start", "wait 1.2");
+		string shown = Until("Panel_InGame_Result [panel]", false);
+		Assert.Contains("PopupAchievementComplete(Clone)/Name \"Hard Lesson\"", shown);
+		Assert.Contains("PopupAchievementComplete(Clone)/Reward \"Reward: 3 cash\"", shown);
+		Assert.Equal(13, PlayerPrefs.GetInt("Cash"));
+
+		shown = Play("press " + UI + "Panel_InGame_Result/Menu", "press " + UI + "Panel_Main/Achievement", "show");
+		Assert.Contains("Panel_Main_Achievement/Rate \"1/4 completed\"", shown);
+		Assert.Contains("AchievementItem/Name \"Hard Lesson (complete)\"", shown);
+		Assert.Contains("AchievementItem/Name \"Jab Apprentice\"", shown);
+		// The list is in priority order: the first item is the one completed.
+		shown = Play("press " + UI + "Panel_Main_Achievement/List/AchievementItem", "show");
+		Assert.Contains("PopupAchievement(Clone)/Desc \"Lose 3 matches.\"", shown);
+		Assert.Contains("PopupAchievement(Clone)/Complete \"3/3\"", shown);
+
+		Play("press PopupAchievement(Clone)/Close", "press " + UI + "Panel_Main_Achievement/Back", "press " + UI + "Panel_Main/Play",
+			"press " + UI + "Panel_Main_Play/QuickMatch", "press " + UI + "Panel_Main_Play_Exhibition/Start", "wait 1.2");
+		shown = Until("Panel_InGame_Result [panel]", false);
+		Assert.Contains("ResultLose(Clone) \"LOSE\"", shown);
+		Assert.DoesNotContain("PopupAchievementComplete", shown);
+		Assert.Equal(13, PlayerPrefs.GetInt("Cash"));
 		Assert.Empty(Engine.Exceptions);
 	}
 }
