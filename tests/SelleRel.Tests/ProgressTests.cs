@@ -215,4 +215,32 @@ public class ProgressTests
 		Assert.Equal(13, PlayerPrefs.GetInt("Cash"));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	static int Toggle(string name)
+	{
+		return GameObject.Find(UI + "Panel_Main_Option/" + name).GetComponent<UIStateToggleBtn>().StateNum;
+	}
+
+	[Fact]
+	public void TheOptionsSwitchTheGamesSettingsKeepThemAfterARestartAndShowTheVersions()
+	{
+		const string Options = UI + "Panel_Main_Option/";
+		StartRegistered();
+		string shown = Play("press " + UI + "Panel_Main/Option", "show");
+		Assert.Contains("Panel_Main_Option/Version \"Version " + Constants.bundleVersion + "\"", shown);
+		Assert.Contains("Panel_Main_Option/Build \"Build " + Constants.buildVersion + "\"", shown);
+		Assert.Equal(new[] { 0, 0, 0, 0 }, new[] { Toggle("BGM"), Toggle("Sound"), Toggle("Vibration"), Toggle("Tutorial") });
+		Play("press " + Options + "BGM", "press " + Options + "Sound", "press " + Options + "Vibration", "press " + Options + "Tutorial");
+		Assert.False(Option.instance.bgmON || Option.instance.soundON || Option.instance.vibrationON || SaveData.IsShowTutorial());
+
+		StartRegistered();
+		Assert.False(Option.instance.bgmON || Option.instance.soundON || Option.instance.vibrationON || SaveData.IsShowTutorial());
+		Play("press " + UI + "Panel_Main/Option");
+		Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { Toggle("BGM"), Toggle("Sound"), Toggle("Vibration"), Toggle("Tutorial") });
+		Play("press " + Options + "Vibration", "press " + Options + "Tutorial", "press " + Options + "Sound");
+		Assert.True(Option.instance.vibrationON && SaveData.IsShowTutorial() && Option.instance.soundON);
+		Assert.Equal(1, Engine.Vibrations);
+		Assert.Contains("Panel_Main [panel]", Play("press " + Options + "Back", "show"));
+		Assert.Empty(Engine.Exceptions);
+	}
 }
