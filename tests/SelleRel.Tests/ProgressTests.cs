@@ -243,4 +243,31 @@ public class ProgressTests
 		Assert.Contains("Panel_Main [panel]", Play("press " + Options + "Back", "show"));
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void TheHelpTipTheFirstMatchTutorialAndTheReviewPromptEachShowOnceAndTheReviewOpensItsAddress()
+	{
+		const string Exhibition = UI + "Panel_Main_Play_Exhibition/";
+		StartRegistered();
+		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "show");
+		Assert.Contains("MessageBox/Message \"Beat each boxer to unlock the next one.\"", shown);
+		Assert.Contains("Panel_Main_Play_Exhibition [panel]", Play("press " + Box + "OK", "show"));
+		Assert.Contains("PopupTutorial(Clone) [panel]", Play("press " + Exhibition + "Start", "show"));
+		Play("press PopupTutorial(Clone)/Next", "wait 1.2");
+		Assert.False(SaveData.IsShowTutorial());
+		shown = Until("Panel_InGame_Result [panel]", false);
+		Assert.Contains("MessageBox/Title \"Enjoying the game?\"", shown);
+		Assert.Equal(Setting.instance.GetStringValue("/setting/review/url"), Engine.OpenedUrl);
+		Assert.True(SaveData.IsReviewDone());
+
+		StartRegistered();
+		shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "show");
+		Assert.DoesNotContain("MessageBox", shown);
+		Assert.Contains("Panel_Main_Play_Exhibition [panel]", shown);
+		shown = Play("press " + Exhibition + "Start", "wait 1.2", "show");
+		Assert.DoesNotContain("PopupTutorial", shown);
+		Assert.True(GameManager.instance.CheckGameState(GameManager.GameStateID.FIGHTING));
+		Assert.False(SaveData.IsReviewTime());
+		Assert.Empty(Engine.Exceptions);
+	}
 }
