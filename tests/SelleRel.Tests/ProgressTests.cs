@@ -38,8 +38,8 @@ public class ProgressTests
 		Play("touch 240 160", "wait 0.5");
 	}
 
-	// Punches (or stands idle) every half second, closing the popups that come up, until the screen shows what is
-	// waited for; returns all that was shown on the way.
+	// Punches every half second (or stands idle a second at a time), closing the popups that come up, until the screen
+	// shows what is waited for; returns all that was shown on the way.
 	static string Until(string until, bool punch)
 	{
 		string all = "";
@@ -69,7 +69,8 @@ public class ProgressTests
 	public void TheMainMenusPanelsOpenAndGoBackThePlayPanelShowsTheArcadeProgressAndTheBackKeyAsksBeforeLeaving()
 	{
 		Program.Start(RuntimePlatform.IPhonePlayer);
-		string shown = Play("touch 240 160", "wait 0.5", "press " + Box + "OK", "type PanelPlayerName(Clone)/Name", "press PanelPlayerName(Clone)/Next", "show");
+		string shown = Play("touch 240 160", "wait 0.5", "press " + Box + "OK", "type PanelPlayerName(Clone)/Name Ro",
+			"type PanelPlayerName(Clone)/Name", "press PanelPlayerName(Clone)/Next", "show");
 		Assert.Contains("MessageBox/Message \"Use only letters and digits.\"", shown);
 		Play("press " + Box + "OK", "type PanelPlayerName(Clone)/Name Rocky", "press PanelPlayerName(Clone)/Next", "wait 0.2",
 			"press PanelPlayerCountry(Clone)/Next", "press " + Box + "Yes", "press " + Box + "OK", "wait 0.5");
