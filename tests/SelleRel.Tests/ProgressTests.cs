@@ -164,7 +164,7 @@ public class ProgressTests
 
 		Assert.Contains("PopupGetLevel(Clone)/Cost \"15\"", Play("press " + Stats + "LevelUp", "show"));
 		shown = Play("press PopupGetLevel(Clone)/Buy", "wait 0.3", "show");
-		Assert.Contains("MessageBox/Message \"Not enough cash. Buy cash?\"", shown);
+		Assert.Contains("MessageBox/Message \"Not enough cash. Get more cash?\"", shown);
 		Play("press " + Box + "No");
 		Assert.Equal(3, PlayerPrefs.GetInt("Level"));
 		Assert.Equal(12, PlayerPrefs.GetInt("Cash"));

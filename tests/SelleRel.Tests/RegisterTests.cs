@@ -162,8 +162,8 @@ public class RegisterTests
 		Start();
 		RegisterUpToTheFee("Ivan");
 		Play("press " + Box + "OK");
-		Assert.Equal(1, SaveData.GetAchievementCount("NewBoxer_02"));
-		Assert.False(SaveData.GetAchievementComplete("NewBoxer_02"));
+		Assert.Equal(1, SaveData.GetAchievementCount("NewBoxer_01"));
+		Assert.False(SaveData.GetAchievementComplete("NewBoxer_01"));
 		Assert.Empty(Engine.Exceptions);
 	}
 }

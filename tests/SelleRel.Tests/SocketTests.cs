@@ -62,8 +62,7 @@ public class SocketTests : IDisposable
 			Assert.Equal(new[] { "another-phone 1 900" }, File.ReadAllLines(gifts));
 			int coins = SaveData.GetMoney(false), cash = SaveData.GetMoney(true);
 
-			Play("touch 240 160", "wait 0.5", "press " + UI + "Panel_Main/Play");
-			Assert.Contains("Message \"You received a gift: 500 Coins!\"", Play("press " + UI + "Panel_Main_Play/Back", "show"));
+			Assert.Contains("Message \"You received a gift: 500 Coins!\"", Play("touch 240 160", "wait 0.5", "show"));
 			Assert.Contains("Message \"You received a gift: 7 Cash!\"", Play("press " + UI + "MessageBox/OK", "show"));
 			Assert.Contains("Message \"This gift can't be received (item 9, amount 3).\"", Play("press " + UI + "MessageBox/OK", "show"));
 			Play("press " + UI + "MessageBox/OK");
@@ -73,8 +72,7 @@ public class SocketTests : IDisposable
 			// The unknown gift is kept and shown again; the next launch gets nothing more.
 			Program.Start(RuntimePlatform.IPhonePlayer);
 			Thread.Sleep(100);
-			Play("wait 0.2", "touch 240 160", "wait 0.5", "press " + UI + "Panel_Main/Play");
-			Assert.Contains("(item 9, amount 3)", Play("press " + UI + "Panel_Main_Play/Back", "show"));
+			Assert.Contains("(item 9, amount 3)", Play("wait 0.2", "touch 240 160", "wait 0.5", "show"));
 			Assert.Equal(1, SaveData.GetGiftItemCount());
 			Assert.Equal(coins + 500, SaveData.GetMoney(false));
 			Assert.Equal(cash + 7, SaveData.GetMoney(true));

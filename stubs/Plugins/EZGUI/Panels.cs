@@ -56,20 +56,9 @@ public class UIPanelManager : MonoBehaviour
 
 	void OnDestroy() { if (s_instance == this) s_instance = null; }
 
-	[System.NonSerialized] bool deactivating;
-
 	void Start()
 	{
 		if (initialPanel != null) BringIn(initialPanel);
-		deactivating = deactivateAllButInitialAtStart;
-	}
-
-	/// <summary>As EZ GUI, the panels are deactivated a frame after the manager starts, once those active in the scene have started.</summary>
-	void Update()
-	{
-		if (!deactivating) return;
-		deactivating = false;
-		foreach (UIPanelBase p in GetComponentsInChildren<UIPanelBase>(true)) { if (p != initialPanel && p != curPanel) p.gameObject.SetActiveRecursively(false); }
 	}
 
 	/// <summary>The panels are deactivated at the end of the first frame, once those set up active in the scene have had their
