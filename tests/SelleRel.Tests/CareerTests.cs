@@ -1,0 +1,85 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.Stub;
+using Xunit;
+
+// The leagues as a player plays them from the Play panel: a new league, its matches, leaving, the hospital,
+// match missions and the award ceremony.
+public class CareerTests
+{
+	const string UI = "/UI/PanelManager/";
+	const string Box = UI + "MessageBox/";
+	const string Ranking = UI + "Panel_Main_Play_Career/";
+	const string NextMatch = UI + "Panel_Main_Play_Career_NextMatch/";
+	const string VS = UI + "Panel_InGame_VS/";
+	static readonly string[] Moves = { "touch 100 160", "touch 300 160", "swipe 100 100 200 220", "swipe 300 100 200 220", "swipe 100 160 250 170", "press " + VS + "WeaveLeft" };
+
+	public CareerTests()
+	{
+		Engine.DataDir = Path.Combine(Path.GetTempPath(), "sellerel-career-" + System.Guid.NewGuid().ToString("N"));
+		Engine.Language = SystemLanguage.English;
+		GameManager.theAssociation = new BoxerAssociation();
+		GameManager.leagueManager = new LeagueManager();
+	}
+
+	static string Play(params string[] lines)
+	{
+		string shown = "";
+		foreach (string line in lines) { shown += Program.Execute(line); }
+		return shown;
+	}
+
+	// A registered player whose arcade win has opened the silver league, saved before the start (with what
+	// else the test sets); the title goes on to the main menu.
+	static void Start(System.Action preset = null)
+	{
+		Engine.Reset();
+		if (!PlayerPrefs.HasKey("DeviceID"))
+		{
+			PlayerPrefsX.SetString("DeviceID", Engine.DeviceId);
+			PlayerPrefsX.SetString("ID", "Rocky");
+			PlayerPrefsX.SetString("Country", "us");
+			PlayerPrefsX.SetBool("UnlockedLeague/Silver", true);
+		}
+		if (preset != null) preset();
+		GameManager.leagueManager = new LeagueManager();
+		Program.Start(RuntimePlatform.IPhonePlayer);
+		Play("touch 240 160", "wait 0.5");
+	}
+
+	// Punches every half second, closing the popups that come up, until the screen shows what is waited for.
+	static string Fight(string until)
+	{
+		string all = "";
+		for (int i = 0; i < 240; i++)
+		{
+			string shown = Play("show");
+			all += shown + "\n";
+			if (shown.Contains(until)) break;
+			if (shown.Contains("MessageBox [panel]")) Play("press " + Box + "OK");
+			else Play(Moves[i % Moves.Length], "wait 0.3");
+		}
+		return all;
+	}
+
+	[Fact]
+	public void ANewLeagueDrawsAndRanksItsEntriesAndShowsTheNextOpponentAndALockedLeagueSaysWhatOpensIt()
+	{
+		Start();
+		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Gold", "show");
+		Assert.Contains("MessageBox/Message \"Locked. Win the league before it, or beat Champ in a quick match, to open it.\"", shown);
+
+		shown = Play("press " + Box + "OK", "press " + UI + "Panel_Main_Play/Silver", "press " + Box + "OK", "show");
+		Assert.Contains("Panel_Main_Play_Career/3DText_1st/ST_Data_Name \"Rocky\"", shown);
+		Assert.Contains("Panel_Main_Play_Career/3DText_2nd/ST_Data_Name \"Rookie\"", shown);
+		Assert.Contains("Panel_Main_Play_Career/3DText_4th/ST_Data_Name \"Champ\"", shown);
+		Assert.Contains("Panel_Main_Play_Career/3DText_4th/ST_Data_PTS \"0\"", shown);
+		Assert.Contains("Panel_Main_Play_Career/ST_Data_Round \"0 / 3\"", shown);
+
+		shown = Play("press " + Ranking + "Next", "show");
+		Assert.Contains("Panel_Main_Play_Career_NextMatch/Name1P \"Rocky\"", shown);
+		Assert.Contains("Panel_Main_Play_Career_NextMatch/Name2P \"Champ\"", shown);
+		Assert.Contains("Panel_Main_Play_Career_NextMatch/Rank2P \"RANK 4.\"", shown);
+		Assert.Empty(Engine.Exceptions);
+	}
+}
