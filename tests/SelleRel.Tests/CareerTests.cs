@@ -82,4 +82,40 @@ public class CareerTests
 		Assert.Contains("Panel_Main_Play_Career_NextMatch/Rank2P \"RANK 4.\"", shown);
 		Assert.Empty(Engine.Exceptions);
 	}
+	static string Rows(string shown)
+	{
+		return string.Join("\n", System.Array.FindAll(shown.Split('\n'), l => l.Contains("Panel_Main_Play_Career/")));
+	}
+
+	static int Count(string shown, string text)
+	{
+		return shown.Split(text).Length - 1;
+	}
+
+	[Fact]
+	public void AfterEachLeagueMatchTheRoundIsDecidedAndRankedTheLeagueIsKeptAfterARestartAndGivingUpEndsIt()
+	{
+		Start();
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "press " + Box + "OK", "press " + Ranking + "Next",
+			"press " + NextMatch + "Start", "wait 1.2");
+		Fight("Panel_InGame_Result [panel]");
+		string ranking = Rows(Play("press " + UI + "Panel_InGame_Result/Next", "show"));
+		Assert.Contains("Panel_Main_Play_Career/ST_Data_Round \"1 / 3\"", ranking);
+		// The player's bout and the other bout of the round: two winners, two losers.
+		Assert.Equal(2, Count(ranking, "ST_Data_Lose \"1\""));
+		Assert.Equal(2, Count(ranking, "ST_Data_Lose \"0\""));
+		Assert.Contains("Panel_Main_Play_Career_NextMatch/Name2P \"Brawler\"", Play("press " + Ranking + "Next", "show"));
+
+		Start();
+		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "show");
+		Assert.Contains("PopupCareerContinue [panel]", shown);
+		Assert.Equal(ranking, Rows(Play("press " + UI + "PopupCareerContinue/Continue", "show")));
+
+		shown = Play("press " + Ranking + "Back", "press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "show");
+		Assert.Contains("PopupCareerContinue/Message \"Go on with the Silver League?\"", shown);
+		shown = Rows(Play("press " + UI + "PopupCareerContinue/StartNew", "show"));
+		Assert.Contains("Panel_Main_Play_Career/ST_Data_Round \"0 / 3\"", shown);
+		Assert.Equal(4, Count(shown, "ST_Data_Lose \"0\""));
+		Assert.Empty(Engine.Exceptions);
+	}
 }
