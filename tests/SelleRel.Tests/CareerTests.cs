@@ -118,4 +118,29 @@ public class CareerTests
 		Assert.Equal(4, Count(shown, "ST_Data_Lose \"0\""));
 		Assert.Empty(Engine.Exceptions);
 	}
+	[Fact]
+	public void EachMatchLeftCountsAgainstTheLeaguesLimitAndReachingItLeavesNoPrize()
+	{
+		Start();
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "press " + Box + "OK");
+		// The silver league has three rounds and the settings allow three leaves: every match is left.
+		for (int left = 0; left < 3; left++)
+		{
+			if (left > 0) Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "press " + UI + "PopupCareerContinue/Continue");
+			string shown = Play("press " + Ranking + "Next", "press " + NextMatch + "Start", "wait 2", "key Escape", "show");
+			Assert.Contains("MessageBox/Message \"Leaving counts as a loss. At 3 leaves the league pays no prize; you have left " + left + ". Leave?\"", shown);
+			Assert.Contains("Panel_Main [panel]", Play("press " + Box + "Yes", "show"));
+		}
+
+		// Last after three losses, the player goes straight to the ceremony, without a prize.
+		int coins = SaveData.GetCoin();
+		string ceremony = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "wait 3", "show");
+		Assert.Contains("GUICamera/PodiumOther(Clone) \"OFF THE PODIUM\"", ceremony);
+		Assert.Contains("GUICamera/PodiumOther(Clone)/Prize \"0 Gold\"", ceremony);
+		Assert.Contains("MessageBox/Title \"Well fought\"", ceremony);
+		Assert.Contains("Panel_InGame_Result [panel]", Play("press " + Box + "OK", "show"));
+		Assert.Contains("Panel_Main [panel]", Play("press " + UI + "Panel_InGame_Result/Next", "show"));
+		Assert.Equal(coins, SaveData.GetCoin());
+		Assert.Empty(Engine.Exceptions);
+	}
 }
