@@ -607,6 +607,15 @@ public class LeagueManager
                 SaveData.SetItemPurchased(idx, true);   //무료로
             }
         }
+        // The winner also opens the league named as the next one, as beating a league's boxer in
+        // the arcade does.
+        if (isWinningItems && _leagueInfo != null && !string.IsNullOrEmpty(_leagueInfo.nextLeague)
+            && !SaveData.GetLeagueUnlocked(_leagueInfo.nextLeague))
+        {
+            SaveData.SetLeagueUnlocked(_leagueInfo.nextLeague, true);
+            SaveData.SetNoticeNew(_leagueInfo.nextLeague, true);
+            FlurryHelper.OnLeagueUnlocked(_leagueInfo.nextLeague);
+        }
         int awarding = CalcPrizeMoney();
         int coin = SaveData.GetCoin();
         coin += awarding;

@@ -143,4 +143,51 @@ public class CareerTests
 		Assert.Equal(coins, SaveData.GetCoin());
 		Assert.Empty(Engine.Exceptions);
 	}
+	// A silver league begun from the Play panel, then the game started again with the league played to its
+	// end as the preset says.
+	static void LeaguePlayedOut(System.Action preset)
+	{
+		Start();
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "press " + Box + "OK");
+		Start(() => { PlayerPrefsX.SetInt("WorldSeries/CurRound", 3); PlayerPrefsX.SetBool("WorldSeries/Championship", true); preset(); });
+	}
+
+	[Fact]
+	public void AfterTheLastRoundTheCeremonyPaysTheChampionKeepsTheBestRecordOpensTheNextLeagueAndReportsTheScore()
+	{
+		LeaguePlayedOut(() => PlayerPrefsX.SetInt("WorldSeries/Entry0/KO", 3));
+		GameCenterHelper.Authenticate();
+		int coins = SaveData.GetCoin();
+		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "wait 3", "show");
+		Assert.Contains("GUICamera/Podium1st(Clone) \"CHAMPION\"", shown);
+		Assert.Contains("GUICamera/Podium1st(Clone)/Prize \"3000 Gold\"", shown);
+		Assert.Contains("PopupLeagueAward(Clone)/Title \"You are the champion!\"", shown);
+		Assert.Contains("Panel_InGame_Result [panel]", Play("press PopupLeagueAward(Clone)/OK", "show"));
+		Assert.False(SaveData.IsItemPurchased(10));
+
+		Assert.Contains("Panel_Main [panel]", Play("press " + UI + "Panel_InGame_Result/Next", "show"));
+		Assert.Equal(coins + 3000, SaveData.GetCoin());
+		Assert.True(SaveData.IsItemPurchased(10));
+		Assert.Equal(3000, SaveData.GetLeagueBestMoney("Silver"));
+		Assert.Equal(3000, GameCenterBinding.leaderboards[GameCenterHelper.GetLeagueLeaderboardId("Silver")][GameCenterBinding.playerIdentifier()]);
+		// The gold league is open now: it offers its help, not the locked message.
+		Assert.Contains("MessageBox/Message \"Only champions fight here: the best boxers for the biggest prize.\"",
+			Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Gold", "show"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ARunnerUpIsPaidItsShareOfThePrizeWithoutTheWinnersItemsOrTheNextLeague()
+	{
+		LeaguePlayedOut(() => { PlayerPrefsX.SetInt("WorldSeries/Entry0/Ranking", 1); PlayerPrefsX.SetInt("WorldSeries/Entry1/Ranking", 0); });
+		int coins = SaveData.GetCoin();
+		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "wait 3", "show");
+		Assert.Contains("GUICamera/Podium2nd(Clone)/Prize \"2250 Gold\"", shown);
+		Assert.Contains("MessageBox/Title \"Well fought\"", shown);
+		Play("press " + Box + "OK", "press " + UI + "Panel_InGame_Result/Next");
+		Assert.Equal(coins + 2250, SaveData.GetCoin());
+		Assert.False(SaveData.IsItemPurchased(10));
+		Assert.False(SaveData.GetLeagueUnlocked("Gold"));
+		Assert.Empty(Engine.Exceptions);
+	}
 }
