@@ -190,4 +190,33 @@ public class CareerTests
 		Assert.False(SaveData.GetLeagueUnlocked("Gold"));
 		Assert.Empty(Engine.Exceptions);
 	}
+	[Fact]
+	public void ALeagueMatchUsesConditionAndBelowTheWarningTheHospitalCuresForItsFeeOrSaysTheMoneyIsShort()
+	{
+		Start();
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "press " + Box + "OK", "press " + Ranking + "Next", "press " + NextMatch + "Start");
+		// The player only takes the opponent's punches, then leaves: the match counts and uses condition.
+		string shown = Play("wait 8", "show");
+		Assert.DoesNotContain("HP1P [bar] 1.00", shown);
+		Play("key Escape", "press " + Box + "Yes");
+		Assert.InRange(SaveData.GetCondition(), 1, 99);
+
+		Start(() => { SaveData.SetCondition(40); SaveData.SetCoin(250); });
+		shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "press " + UI + "PopupCareerContinue/Continue", "press " + Ranking + "Next", "show");
+		Assert.Contains("MessageBox/Message \"Your boxer's condition is low. Go to the hospital first?\"", shown);
+		shown = Play("press " + Box + "Yes", "show");
+		Assert.Contains("PopupHospital(Clone)/Fee \"Fee: 200 coins\"", shown);
+		Assert.Contains("PopupHospital(Clone)/Effect \"Condition +20\"", shown);
+		Assert.Contains("MessageBox/Message \"Your boxer is cured.\"", Play("press PopupHospital(Clone)/OK", "show"));
+		Assert.Equal(new[] { 60, 50 }, new[] { SaveData.GetCondition(), SaveData.GetCoin() });
+		Assert.Contains("Panel_Main_Play_Career [panel]", Play("press " + Box + "OK", "show"));
+
+		// Still below the warning, and now short of the fee; saying no goes on to the match.
+		shown = Play("press " + Ranking + "Next", "press " + Box + "Yes", "press PopupHospital(Clone)/OK", "show");
+		Assert.Contains("MessageBox/Message \"Not enough coins for the cure.\"", shown);
+		Assert.Equal(new[] { 60, 50 }, new[] { SaveData.GetCondition(), SaveData.GetCoin() });
+		shown = Play("press " + Box + "OK", "press " + Ranking + "Next", "press " + Box + "No", "show");
+		Assert.Contains("Panel_Main_Play_Career_NextMatch/Name2P \"Brawler\"", shown);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
