@@ -126,6 +126,8 @@ public class MatchMission
 
 	public void Init()
 	{
+		// The Action, Round and AttackCount checks compare through RelationalTester.
+		RelationalTester.Init();
 		_funcs[(int)eMissionType.Perfect] = CheckPerfect;
 		_funcs[(int)eMissionType.CounterFinish] = CheckCounterFinish;
 		_funcs[(int)eMissionType.Action] = CheckAction;

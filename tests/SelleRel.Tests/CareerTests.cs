@@ -219,4 +219,23 @@ public class CareerTests
 		Assert.Contains("Panel_Main_Play_Career_NextMatch/Name2P \"Brawler\"", shown);
 		Assert.Empty(Engine.Exceptions);
 	}
+	[Fact]
+	public void ACareerMatchShowsItsMissionAndMeetingItPaysTheRewardOnce()
+	{
+		Start();
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "press " + Box + "OK");
+		Start(() => SaveData.SetCurrentMission("NoDown"));
+		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "press " + UI + "PopupCareerContinue/Continue", "press " + Ranking + "Next", "show");
+		Assert.Contains("Panel_Main_Play_Career_NextMatch/Mission \"Mission: Win without going down (150 coins)\"", shown);
+		int coins = SaveData.GetCoin();
+		Assert.Contains("Panel_InGame_VS/Mission \"MISSION: Win without going down\"", Play("press " + NextMatch + "Start", "wait 1.2", "show"));
+
+		shown = Fight("Panel_InGame_Result [panel]");
+		Assert.Contains("ResultWin(Clone) \"WIN\"", shown);
+		Assert.Contains("GUICamera/MissionComplete(Clone)/Money \"150 Gold\"", shown);
+		int money = 0;
+		for (eRewardType type = eRewardType.OFFENSE; type <= eRewardType.BONUS; type++) money += GameManager.instance.curGameMode.GetRewardValue(type, true);
+		Assert.Equal(coins + money + 150, SaveData.GetCoin());
+		Assert.Empty(Engine.Exceptions);
+	}
 }
