@@ -62,6 +62,26 @@ public class CareerTests
 		return all;
 	}
 
+	// The ranking panel's lines of what was shown.
+	static string Rows(string shown)
+	{
+		return string.Join("\n", System.Array.FindAll(shown.Split('\n'), l => l.Contains("Panel_Main_Play_Career/")));
+	}
+
+	static int Count(string shown, string text)
+	{
+		return shown.Split(text).Length - 1;
+	}
+
+	// A silver league begun from the Play panel, then the game started again with all its rounds played,
+	// the player's record as the preset says.
+	static void LeaguePlayedOut(System.Action preset)
+	{
+		Start();
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "press " + Box + "OK");
+		Start(() => { PlayerPrefsX.SetInt("WorldSeries/CurRound", 3); preset(); });
+	}
+
 	[Fact]
 	public void ANewLeagueDrawsAndRanksItsEntriesAndShowsTheNextOpponentAndALockedLeagueSaysWhatOpensIt()
 	{
@@ -81,15 +101,6 @@ public class CareerTests
 		Assert.Contains("Panel_Main_Play_Career_NextMatch/Name2P \"Champ\"", shown);
 		Assert.Contains("Panel_Main_Play_Career_NextMatch/Rank2P \"RANK 4.\"", shown);
 		Assert.Empty(Engine.Exceptions);
-	}
-	static string Rows(string shown)
-	{
-		return string.Join("\n", System.Array.FindAll(shown.Split('\n'), l => l.Contains("Panel_Main_Play_Career/")));
-	}
-
-	static int Count(string shown, string text)
-	{
-		return shown.Split(text).Length - 1;
 	}
 
 	[Fact]
@@ -118,6 +129,7 @@ public class CareerTests
 		Assert.Equal(4, Count(shown, "ST_Data_Lose \"0\""));
 		Assert.Empty(Engine.Exceptions);
 	}
+
 	[Fact]
 	public void EachMatchLeftCountsAgainstTheLeaguesLimitAndReachingItLeavesNoPrize()
 	{
@@ -143,53 +155,7 @@ public class CareerTests
 		Assert.Equal(coins, SaveData.GetCoin());
 		Assert.Empty(Engine.Exceptions);
 	}
-	// A silver league begun from the Play panel, then the game started again with the league played to its
-	// end as the preset says.
-	static void LeaguePlayedOut(System.Action preset)
-	{
-		Start();
-		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "press " + Box + "OK");
-		Start(() => { PlayerPrefsX.SetInt("WorldSeries/CurRound", 3); PlayerPrefsX.SetBool("WorldSeries/Championship", true); preset(); });
-	}
 
-	[Fact]
-	public void AfterTheLastRoundTheCeremonyPaysTheChampionKeepsTheBestRecordOpensTheNextLeagueAndReportsTheScore()
-	{
-		LeaguePlayedOut(() => PlayerPrefsX.SetInt("WorldSeries/Entry0/KO", 3));
-		GameCenterHelper.Authenticate();
-		int coins = SaveData.GetCoin();
-		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "wait 3", "show");
-		Assert.Contains("GUICamera/Podium1st(Clone) \"CHAMPION\"", shown);
-		Assert.Contains("GUICamera/Podium1st(Clone)/Prize \"3000 Gold\"", shown);
-		Assert.Contains("PopupLeagueAward(Clone)/Title \"You are the champion!\"", shown);
-		Assert.Contains("Panel_InGame_Result [panel]", Play("press PopupLeagueAward(Clone)/OK", "show"));
-		Assert.False(SaveData.IsItemPurchased(10));
-
-		Assert.Contains("Panel_Main [panel]", Play("press " + UI + "Panel_InGame_Result/Next", "show"));
-		Assert.Equal(coins + 3000, SaveData.GetCoin());
-		Assert.True(SaveData.IsItemPurchased(10));
-		Assert.Equal(3000, SaveData.GetLeagueBestMoney("Silver"));
-		Assert.Equal(3000, GameCenterBinding.leaderboards[GameCenterHelper.GetLeagueLeaderboardId("Silver")][GameCenterBinding.playerIdentifier()]);
-		// The gold league is open now: it offers its help, not the locked message.
-		Assert.Contains("MessageBox/Message \"Only champions fight here: the best boxers for the biggest prize.\"",
-			Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Gold", "show"));
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
-	public void ARunnerUpIsPaidItsShareOfThePrizeWithoutTheWinnersItemsOrTheNextLeague()
-	{
-		LeaguePlayedOut(() => { PlayerPrefsX.SetInt("WorldSeries/Entry0/Ranking", 1); PlayerPrefsX.SetInt("WorldSeries/Entry1/Ranking", 0); });
-		int coins = SaveData.GetCoin();
-		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "wait 3", "show");
-		Assert.Contains("GUICamera/Podium2nd(Clone)/Prize \"2250 Gold\"", shown);
-		Assert.Contains("MessageBox/Title \"Well fought\"", shown);
-		Play("press " + Box + "OK", "press " + UI + "Panel_InGame_Result/Next");
-		Assert.Equal(coins + 2250, SaveData.GetCoin());
-		Assert.False(SaveData.IsItemPurchased(10));
-		Assert.False(SaveData.GetLeagueUnlocked("Gold"));
-		Assert.Empty(Engine.Exceptions);
-	}
 	[Fact]
 	public void ALeagueMatchUsesConditionAndBelowTheWarningTheHospitalCuresForItsFeeOrSaysTheMoneyIsShort()
 	{
@@ -219,6 +185,7 @@ public class CareerTests
 		Assert.Contains("Panel_Main_Play_Career_NextMatch/Name2P \"Brawler\"", shown);
 		Assert.Empty(Engine.Exceptions);
 	}
+
 	[Fact]
 	public void ACareerMatchShowsItsMissionAndMeetingItPaysTheRewardOnce()
 	{
@@ -236,6 +203,55 @@ public class CareerTests
 		int money = 0;
 		for (eRewardType type = eRewardType.OFFENSE; type <= eRewardType.BONUS; type++) money += GameManager.instance.curGameMode.GetRewardValue(type, true);
 		Assert.Equal(coins + money + 150, SaveData.GetCoin());
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void AfterTheLastRoundTheCeremonyPaysTheChampionKeepsTheBestRecordOpensTheNextLeagueAndReportsTheScore()
+	{
+		// The title bout is won too.
+		LeaguePlayedOut(() => { PlayerPrefsX.SetInt("WorldSeries/Entry0/KO", 4); PlayerPrefsX.SetBool("WorldSeries/Championship", true); });
+		GameCenterHelper.Authenticate();
+		int coins = SaveData.GetCoin();
+		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "wait 3", "show");
+		Assert.Contains("GUICamera/Podium1st(Clone) \"CHAMPION\"", shown);
+		Assert.Contains("GUICamera/Podium1st(Clone)/Prize \"3000 Gold\"", shown);
+		Assert.Contains("PopupLeagueAward(Clone)/Title \"You are the champion!\"", shown);
+		Assert.Contains("Panel_InGame_Result [panel]", Play("press PopupLeagueAward(Clone)/OK", "show"));
+		Assert.False(SaveData.IsItemPurchased(10));
+
+		Assert.Contains("Panel_Main [panel]", Play("press " + UI + "Panel_InGame_Result/Next", "show"));
+		Assert.Equal(coins + 3000, SaveData.GetCoin());
+		Assert.True(SaveData.IsItemPurchased(10));
+		Assert.Equal(3000, SaveData.GetLeagueBestMoney("Silver"));
+		Assert.Equal(3000, GameCenterBinding.leaderboards[GameCenterHelper.GetLeagueLeaderboardId("Silver")][GameCenterBinding.playerIdentifier()]);
+		// The gold league is open now: it offers its help, not the locked message.
+		Assert.Contains("MessageBox/Message \"Only champions fight here: the best boxers for the biggest prize.\"",
+			Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Gold", "show"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheTopTwoMeetInATitleBoutAndTheRunnerUpIsPaidItsShareWithoutTheWinnersItems()
+	{
+		LeaguePlayedOut(() => { PlayerPrefsX.SetInt("WorldSeries/Entry0/KO", 2); PlayerPrefsX.SetInt("WorldSeries/Entry1/KO", 1); });
+		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "press " + UI + "PopupCareerContinue/Continue",
+			"press " + Ranking + "Next", "show");
+		Assert.Contains("Panel_Main_Play_Career_NextMatch/Name2P \"Rookie\"", shown);
+		// The panel adds its finals mark when it is shown again after its first start.
+		shown = Play("press " + NextMatch + "Back", "press " + Ranking + "Next", "show");
+		Assert.Contains("Panel_Main_Play_Career_NextMatch/Finals(Clone) \"FINAL\"", shown);
+		// The title bout is left, so lost.
+		Play("press " + NextMatch + "Start", "wait 1.2", "key Escape", "press " + Box + "Yes");
+
+		int coins = SaveData.GetCoin();
+		shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "wait 3", "show");
+		Assert.Contains("GUICamera/Podium2nd(Clone)/Prize \"2250 Gold\"", shown);
+		Assert.Contains("MessageBox/Title \"Well fought\"", shown);
+		Play("press " + Box + "OK", "press " + UI + "Panel_InGame_Result/Next");
+		Assert.Equal(coins + 2250, SaveData.GetCoin());
+		Assert.False(SaveData.IsItemPurchased(10));
+		Assert.False(SaveData.GetLeagueUnlocked("Gold"));
 		Assert.Empty(Engine.Exceptions);
 	}
 }
