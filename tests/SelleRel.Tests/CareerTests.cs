@@ -87,7 +87,7 @@ public class CareerTests
 	{
 		Start();
 		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Gold", "show");
-		Assert.Contains("MessageBox/Message \"Locked. Win the league before it, or beat Champ in a quick match, to open it.\"", shown);
+		Assert.Contains("MessageBox/Message \"Locked. Beat Champ in a quick match to open it.\"", shown);
 
 		shown = Play("press " + Box + "OK", "press " + UI + "Panel_Main_Play/Silver", "press " + Box + "OK", "show");
 		Assert.Contains("Panel_Main_Play_Career/3DText_1st/ST_Data_Name \"Rocky\"", shown);
