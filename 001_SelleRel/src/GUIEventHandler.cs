@@ -1746,6 +1746,7 @@ public class GUIEventHandler : MonoBehaviour {
 			SaveData.SetEventCount("UseGameCenter", 1);
 		}
 
+		SaveData.EnableGameCenter(true);
 		PopupPlayerRegisterSuccess();
 	}
 	

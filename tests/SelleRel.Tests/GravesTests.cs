@@ -1,0 +1,147 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.Stub;
+using Xunit;
+
+// The graveyard as a player plays it from the main menu, its online ranking (the ranking server stand-in, started
+// in-process on the settings' port) and the Game Center button on its result.
+public class GravesTests : System.IDisposable
+{
+	const string UI = "/UI/PanelManager/";
+	const string VS = "UI/PanelManager/Panel_InGame_VS/";
+	const string Ranking = "UI/PanelManager/Panel_Main_Play_Zombie/Ranking/";
+	const string Result = "GUICamera/Result(Clone)/";
+	static readonly string[] Punches = { "touch 100 160", "touch 300 160" };
+
+	public GravesTests()
+	{
+		Engine.DataDir = Path.Combine(Path.GetTempPath(), "sellerel-graves-" + System.Guid.NewGuid().ToString("N"));
+		GameManager.theAssociation = new BoxerAssociation();
+		ResourceManager.UnloadAll();
+	}
+
+	// The engine stand-in's reset drops the objects of a test without OnDisable, where the Game Center helper leaves
+	// the plugin's static events: it is destroyed here, so that scores it holds don't reach a later test's sign-in.
+	// The game's model cache is static too: the enemies' outfits are dropped from it.
+	public void Dispose()
+	{
+		if (GameCenterHelper.instance != null)
+		{
+			Object.Destroy(GameCenterHelper.instance.gameObject);
+			Engine.Run(0.1f);
+		}
+		ResourceManager.UnloadAll();
+	}
+
+	static string Play(params string[] lines)
+	{
+		string shown = "";
+		foreach (string line in lines) { shown += Program.Execute(line); }
+		return shown;
+	}
+
+	static int Number(string shown, string path)
+	{
+		return int.Parse(Regex.Match(shown, Regex.Escape(path) + " \"([0-9]+)\"").Groups[1].Value);
+	}
+
+	// A player registered before on this phone (its own save), with the graveyard's help seen, at the main menu.
+	static void Registered(string name = "Rocky", int best = 0, bool gameCenter = true)
+	{
+		ResourceManager.UnloadAll();
+		Engine.Reset();
+		PlayerPrefsX.SetString("DeviceID", Engine.DeviceId);
+		PlayerPrefsX.SetString("ID", name);
+		PlayerPrefsX.SetString("Country", "us");
+		SaveData.SetEventCount("ShowHelp/GraveyardMode", 1);
+		SaveData.SetGravesBestScore(best);
+		SaveData.EnableGameCenter(gameCenter);
+		Program.Start(RuntimePlatform.IPhonePlayer);
+		Play("touch 240 160", "wait 0.5");
+	}
+
+	// Punches until that many enemies are down, then lets the next one beat the player; returns all that was shown
+	// on the way, up to the result.
+	static string Graveyard(int kills)
+	{
+		string all = "";
+		for (int i = 0; i < 600; i++)
+		{
+			string shown = Play("show");
+			all += shown;
+			if (shown.Contains(Result + "Score")) break;
+			Play(shown.Contains(VS + "GraveScore \"" + kills + "\"") ? "wait 0.5" : Punches[i % 2], "wait 0.2");
+		}
+		return all + Play("wait 4", "show");
+	}
+
+	[Fact]
+	public void TheGraveyardRaisesOneEnemyAfterAnotherPaysCoinsAndKeepsANewBest()
+	{
+		Program.Start(RuntimePlatform.IPhonePlayer);
+		Play("touch 240 160", "wait 0.5", "press " + UI + "MessageBox/OK", "type PanelPlayerName(Clone)/Name Rocky", "press PanelPlayerName(Clone)/Next",
+			"wait 0.2", "press PanelPlayerCountry(Clone)/Next", "press " + UI + "MessageBox/Yes", "press " + UI + "MessageBox/OK", "wait 0.5");
+		Assert.True(SaveData.IsGameCenterOn());
+		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Graveyard", "show");
+		Assert.Contains("Message \"The graveyard: the dead rise", shown);
+		shown = Play("press " + UI + "MessageBox/OK", "show");
+		Assert.Contains("Panel_Main_Play_Zombie/Start/Text \"Start\"", shown);
+
+		int coins = SaveData.GetCoin();
+		shown = Play("press " + UI + "Panel_Main_Play_Zombie/Start", "wait 1.5", "show");
+		GameManager gm = GameManager.instance;
+		List<string> names = new List<string>();
+		List<int> rewards = new List<int>();
+		for (int i = 0; i < 300 && names.Count < 5; i++)
+		{
+			if (0 < i) shown = Play(Punches[i % 2], "wait 0.2", "show");
+			string name = Regex.Match(shown, "Name2P \"([^\"]*)\"").Groups[1].Value;
+			if (names.Count == 0 || names[names.Count - 1] != name)
+			{
+				names.Add(name);
+				Assert.Equal(names.Count - 1, Number(shown, VS + "GraveScore"));
+				Assert.Equal(names.Count, gm.enemy.maxHP);
+			}
+			Match reward = Regex.Match(shown, "GraveReward \"([0-9]+)\"");
+			if (reward.Success) rewards.Add(int.Parse(reward.Groups[1].Value));
+		}
+		Assert.Equal(5, names.Count);
+		Assert.All(names, n => Assert.Contains(n, new[] { "Digger", "Bones", "Mr. Rot", "Lazarus" }));
+		Assert.All(rewards, r => Assert.InRange(r, 1, Setting.instance.GetIntValue("/setting/game/graveyard_reward_max")));
+		Assert.NotEmpty(rewards);
+
+		shown = Graveyard(4);
+		Assert.Contains(Result + "Score \"4\"", shown);
+		Assert.Contains(Result + "Best \"4\"", shown);
+		Assert.Contains(Result + "NewRecord \"NEW RECORD\"", shown);
+		Assert.Contains("Panel_InGame_Result [panel]", shown);
+		Assert.Equal(4, SaveData.GetGravesBestScore());
+		Assert.InRange(SaveData.GetCoin() - coins, 1, 4 * 500);
+
+		shown = Play("press " + UI + "Panel_InGame_Result/Next", "show");
+		Assert.Contains("Panel_Main_Play_Zombie [panel]", shown);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void WithGameCenterSwitchedOffTheGraveyardButtonIsOffAndTheGameAsksToSwitchItOn()
+	{
+		Registered(gameCenter: false);
+		// The main menu sets its buttons each time it is shown again.
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Back", "press " + UI + "Panel_Main/Play");
+		string shown = Play("press " + UI + "Panel_Main_Play/Graveyard", "show");
+		Assert.Contains("Panel_Main_Play [panel]", shown);
+		Assert.DoesNotContain("MessageBox", shown);
+		shown = Play("press " + UI + "Panel_Main_Play/GameCenterOff", "show");
+		Assert.Contains("Message \"Game Center is off. Turn it on to play the graveyard and see its ranking?\"", shown);
+		Play("press " + UI + "MessageBox/Yes");
+		Assert.True(SaveData.IsGameCenterOn());
+		shown = Play("press " + UI + "Panel_Main_Play/Back", "press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Graveyard", "show");
+		Assert.Contains("Panel_Main_Play_Zombie [panel]", shown);
+		Assert.True(GameManager.instance.CheckGameMode(GameModeID.PUB_MODE));
+		Assert.Empty(Engine.Exceptions);
+	}
+}
