@@ -8,6 +8,7 @@ public static class Servers
 	{
 		switch (args.Length > 0 ? args[0] : string.Empty)
 		{
+		case "ranking": return RankingServer.Run(args);
 		default:
 			Console.Error.WriteLine("usage: Servers NAME [ARGS]");
 			return 2;

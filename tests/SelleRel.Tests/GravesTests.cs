@@ -43,6 +43,19 @@ public class GravesTests : System.IDisposable
 		return shown;
 	}
 
+	// Runs the lines, then frames, giving the ranking request real time to be answered, until the screen shows what is
+	// waited for (or, with nothing to wait for, a while).
+	static string Until(string what, params string[] lines)
+	{
+		string shown = Play(lines) + Play("show");
+		for (int i = 0; i < (what == null ? 20 : 100) && (what == null || !shown.Contains(what)); i++)
+		{
+			Thread.Sleep(30);
+			shown = Play("wait 0.1", "show");
+		}
+		return shown;
+	}
+
 	static int Number(string shown, string path)
 	{
 		return int.Parse(Regex.Match(shown, Regex.Escape(path) + " \"([0-9]+)\"").Groups[1].Value);
@@ -61,6 +74,25 @@ public class GravesTests : System.IDisposable
 		SaveData.EnableGameCenter(gameCenter);
 		Program.Start(RuntimePlatform.IPhonePlayer);
 		Play("touch 240 160", "wait 0.5");
+	}
+
+	// Another player, on another phone, opens the graveyard's ranking, which sends the server that player's best.
+	static void OtherPlayer(string name, int best, string rank)
+	{
+		string dataDir = Engine.DataDir, device = Engine.DeviceId;
+		try
+		{
+			Engine.DataDir = Path.Combine(dataDir, name);
+			Engine.DeviceId = "phone-of-" + name;
+			Registered(name, best);
+			string shown = Until(Ranking + "Player/Rank \"" + rank + "\"", "press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Graveyard", "press " + Ranking + "All");
+			Assert.Contains(Ranking + "Player/Rank \"" + rank + "\"", shown);
+		}
+		finally
+		{
+			Engine.DataDir = dataDir;
+			Engine.DeviceId = device;
+		}
 	}
 
 	// Punches until that many enemies are down, then lets the next one beat the player; returns all that was shown
@@ -142,6 +174,58 @@ public class GravesTests : System.IDisposable
 		shown = Play("press " + UI + "Panel_Main_Play/Back", "press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Graveyard", "show");
 		Assert.Contains("Panel_Main_Play_Zombie [panel]", shown);
 		Assert.True(GameManager.instance.CheckGameMode(GameModeID.PUB_MODE));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void ANewBestGoesToTheRankingServerAndTheGravesPanelShowsItsListAndTheRankForAllAndFriends()
+	{
+		using (RankingServer server = new RankingServer())
+		{
+			OtherPlayer("Ghoul", 1000, "1st");
+			OtherPlayer("Zed", 0, "2nd");
+			Registered();
+			Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Graveyard", "press " + UI + "Panel_Main_Play_Zombie/Start", "wait 1.5");
+			Assert.Contains(Result + "Score \"3\"", Graveyard(3));
+			string shown = Until(Ranking + "Row3/Name \"Zed\"", "press " + UI + "Panel_InGame_Result/Next");
+			Assert.Contains(Ranking + "Row1/Rank \"1st\"", shown);
+			Assert.Contains(Ranking + "Row1/Name \"Ghoul\"", shown);
+			Assert.Contains(Ranking + "Row1/Score \"1,000\"", shown);
+			Assert.Contains(Ranking + "Row2/Name \"Rocky\"", shown);
+			Assert.Contains(Ranking + "Row2/Score \"3\"", shown);
+			Assert.Contains(Ranking + "Row3/Rank \"3rd\"", shown);
+			Assert.DoesNotContain(Ranking + "Row4/", shown);
+			Assert.Contains(Ranking + "Player/Rank \"2nd\"", shown);
+			Assert.Contains(Ranking + "Player/Score \"3\"", shown);
+
+			// The server answers no list of friends: that tab stays empty, the player's rank unknown.
+			shown = Until(null, "press " + Ranking + "Friends");
+			Assert.Contains(Ranking + "Player/Rank \"?\"", shown);
+			Assert.DoesNotContain(Ranking + "Row1/", shown);
+			shown = Play("press " + Ranking + "All", "show");
+			Assert.Contains(Ranking + "Row2/Name \"Rocky\"", shown);
+			Assert.Contains(Ranking + "Player/Rank \"2nd\"", shown);
+		}
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void WithTheRankingServerDownThePanelSaysSoAndTheLocalBestStaysToBeSentLater()
+	{
+		Registered(best: 7);
+		string shown = Until(null, "press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Graveyard", "press " + Ranking + "All");
+		Assert.Contains(Ranking + "Player/Name \"Rocky\"", shown);
+		Assert.Contains(Ranking + "Player/Rank \"?\"", shown);
+		Assert.Contains(Ranking + "Player/Score \"?\"", shown);
+		Assert.DoesNotContain(Ranking + "Row1/", shown);
+		Assert.Equal(7, SaveData.GetGravesBestScore());
+
+		using (RankingServer server = new RankingServer())
+		{
+			shown = Until(Ranking + "Row1/Name \"Rocky\"", "press " + Ranking + "Friends", "press " + Ranking + "All");
+			Assert.Contains(Ranking + "Row1/Score \"7\"", shown);
+			Assert.Contains(Ranking + "Player/Rank \"1st\"", shown);
+		}
 		Assert.Empty(Engine.Exceptions);
 	}
 }
