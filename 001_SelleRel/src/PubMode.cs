@@ -293,6 +293,7 @@ public class PubMode : GameMode {
 			CologHelper.OnZombieModeScore( _numDown );
 
 			NetEventHandler.instance.RequestRankingScores( leaderboardName, _numDown );
+			GameCenterHelper.ReportGravesScore( _numDown );
 		}
 
 		// The scoring sound is only stopped here when the count did not reach the total before the

@@ -228,4 +228,22 @@ public class GravesTests : System.IDisposable
 		}
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void TheGameCenterButtonSignsInThenShowsTheGravesLeaderboardWithTheScoresTheGameReported()
+	{
+		GameCenterBinding.leaderboards.Clear();
+		GameCenterBinding.shownLeaderboard = null;
+		Registered();
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Graveyard", "press " + UI + "Panel_Main_Play_Zombie/Start", "wait 1.5");
+		Assert.Contains(Result + "Score \"2\"", Graveyard(2));
+
+		Play("press " + Result + "GameCenter", "wait 0.5");
+		Assert.True(GameCenterBinding.isPlayerAuthenticated());
+		Play("press " + Result + "GameCenter", "wait 0.2");
+		string board = Constants.bundleID + ".graves";
+		Assert.Equal(board, GameCenterBinding.shownLeaderboard);
+		Assert.Equal(2, GameCenterBinding.leaderboards[board][GameCenterBinding.playerIdentifier()]);
+		Assert.Empty(Engine.Exceptions);
+	}
 }
