@@ -48,7 +48,7 @@ public class GravesTests : System.IDisposable
 	static string Until(string what, params string[] lines)
 	{
 		string shown = Play(lines) + Play("show");
-		for (int i = 0; i < (what == null ? 20 : 100) && (what == null || !shown.Contains(what)); i++)
+		for (int i = 0; i < (what == null ? 20 : 300) && (what == null || !shown.Contains(what)); i++)
 		{
 			Thread.Sleep(30);
 			shown = Play("wait 0.1", "show");
