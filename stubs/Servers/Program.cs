@@ -10,6 +10,7 @@ public static class Servers
 		{
 		case "gift": return GiftServer.Command(args);
 		case "sale": return SaleServer.Command(args);
+		case "ranking": return RankingServer.Run(args);
 		default:
 			Console.Error.WriteLine("usage: Servers NAME [ARGS]");
 			return 2;
