@@ -165,7 +165,8 @@ public class ProgressTests
 		Assert.Contains("PopupGetLevel(Clone)/Cost \"15\"", Play("press " + Stats + "LevelUp", "show"));
 		shown = Play("press PopupGetLevel(Clone)/Buy", "wait 0.3", "show");
 		Assert.Contains("MessageBox/Message \"Not enough cash. Get more cash?\"", shown);
-		Play("press " + Box + "No");
+		Assert.Contains("PopupGetCash(Clone) [panel]", Play("press " + Box + "Yes", "show"));
+		Play("press PopupGetCash(Clone)/Close");
 		Assert.Equal(3, PlayerPrefs.GetInt("Level"));
 		Assert.Equal(12, PlayerPrefs.GetInt("Cash"));
 

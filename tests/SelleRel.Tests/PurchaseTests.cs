@@ -9,6 +9,7 @@ public class PurchaseTests
 {
 	const string UI = "/UI/PanelManager/";
 	const string Box = UI + "MessageBox/";
+	const string Costume = UI + "Panel_Main_Item_Costume/";
 
 	public PurchaseTests()
 	{
@@ -48,8 +49,8 @@ public class PurchaseTests
 		Play("touch 240 160", "wait 0.5");
 		try
 		{
-			// What the shop's Buy does with too few coins (its panel comes with issue 10).
-			GameManager.instance.BuyItem(ShopData.instance.GetItemInfo(1));
+			// The costume shop's offer when the coins are too few.
+			Play("press " + UI + "Panel_Main/Item", "press " + Box + "OK", "press " + UI + "Panel_Main_Item/Pants", "press " + Costume + "List/RedTrunks", "press " + Costume + "Buy");
 			string shown = Play("press " + Box + "Yes", "show");
 			Assert.Contains("PopupGetCoin(Clone)/Coin5000/Name \"5,000\"", shown);
 			Assert.Contains("PopupGetCoin(Clone)/Coin5000/Price \"₩1,100\"", shown);
@@ -66,7 +67,7 @@ public class PurchaseTests
 			Assert.Equal(0, SaveData.GetMoney(false));
 
 			RalratiaADBinding.answerPaidForTest = true;
-			GameManager.instance.BuyItem(ShopData.instance.GetItemInfo(2));
+			Play("press PopupGetCoin(Clone)/Close", "press " + Costume + "Back", "press " + UI + "Panel_Main_Item/Shirts", "press " + Costume + "List/BlueShirt", "press " + Costume + "Buy");
 			shown = Play("press " + Box + "Yes", "show");
 			Assert.Contains("PopupGetCash(Clone)/Cash10/Price \"₩1,100\"", shown);
 			Assert.Contains("PopupGetCash(Clone)/Cash60/Name \"60\"", shown);
