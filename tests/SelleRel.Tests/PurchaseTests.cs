@@ -27,6 +27,7 @@ public class PurchaseTests
 
 	static void StartOnAndroid()
 	{
+		ResourceManager.UnloadAll();
 		Engine.Reset();
 		Engine.Platform = RuntimePlatform.Android;
 		Engine.LoadScene("Loading");
