@@ -83,6 +83,17 @@ public class ProgressTests
 			Assert.Contains("Panel_Main [panel]", shown);
 			Assert.DoesNotContain(panel, shown);
 		}
+		// The other entries (the leagues open locked: CareerTests), each after its one-time tip: their panel, and back to the menu.
+		foreach (string[] entry in new[] { new[] { "Panel_Main/Item", "Panel_Main_Item" }, new[] { "Panel_Main/Skill", "Panel_Main_Shop_Skill" },
+			new[] { "Panel_Main/Training", "Panel_Main_Play_Career_Training" }, new[] { "Panel_Main_Play/QuickMatch", "Panel_Main_Play_Exhibition" },
+			new[] { "Panel_Main_Play/Graveyard", "Panel_Main_Play_Zombie" }, new[] { "Panel_Main_Play/Register", "Panel_Main_Play_Boxer_Registration" } })
+		{
+			if (entry[0].StartsWith("Panel_Main_Play/")) Play("press " + UI + "Panel_Main/Play");
+			Assert.Contains(entry[1] + " [panel]", Play("press " + UI + entry[0], "press " + Box + "OK", "show"));
+			shown = Play("press " + UI + entry[1] + "/Back", "show");
+			Assert.Contains("Panel_Main [panel]", shown);
+			Assert.DoesNotContain(entry[1] + " [panel]", shown);
+		}
 		shown = Play("press " + UI + "Panel_Main/Play", "show");
 		Assert.Contains("Panel_Main_Play/QuickMatch/Text \"Exhibition 0/3\"", shown);
 		Assert.Contains("Panel_Main [panel]", Play("press " + UI + "Panel_Main_Play/Back", "show"));
