@@ -86,8 +86,11 @@ public class PurchaseTests
 	}
 
 	[Fact]
-	public void AnalyticsRecordTheLaunchTheModeChosenAndAQuickMatchAsTheHelpersSendThem()
+	public void AnalyticsRecordTheLaunchTheModeChosenAMatchAndWhatIsBoughtAsTheHelpersSendThem()
 	{
+		PlayerPrefsX.SetInt("Review/Showed", 99);
+		PlayerPrefsX.SetInt("GameMoney", 5000);
+		PlayerPrefsX.SetInt("Cash", 100);
 		StartOnAndroid();
 		Setting setting = Setting.instance;
 		Assert.Equal(new[] { "onStartSession " + setting.GetStringValue("/setting/flurry/api_key"), "logEvent TotalPlayTime timed=True" }, FlurryAndroid.sent);
@@ -99,7 +102,24 @@ public class PurchaseTests
 		Play("press " + UI + "Panel_Main_Play_Exhibition/Start", "press PopupTutorial(Clone)/Next", "wait 40");
 		Assert.Equal(new[] { "logEvent Arcade_ROOKIE {Level=1, Achievement=0} timed=False", "logEvent Arcade_Lose {Opponent=Rookie} timed=False" }, FlurryAndroid.sent.GetRange(3, 2));
 		Assert.Equal("BeginTimedEvent GAMEPLAY {MODE=A}", CologEventHandler.instance.sent[2]);
-		Assert.Matches("^Event GAME_RESULT \\{BUNDLE_VERSION=.+, USER_LEVEL=1, USER_GOLD=\\d+, USER_STAR=10, TOTAL_SKILL=0, TOTAL_TRAINING=0, OPP_NAME=Rookie, WIN=0, KO=[01]\\}$", CologEventHandler.instance.sent[3]);
+		Assert.Matches("^Event GAME_RESULT \\{BUNDLE_VERSION=.+, USER_LEVEL=1, USER_GOLD=\\d+, USER_STAR=100, TOTAL_SKILL=0, TOTAL_TRAINING=0, OPP_NAME=Rookie, WIN=0, KO=[01]\\}$", CologEventHandler.instance.sent[3]);
+
+		// An item, a training and a skill bought, and a level bought with cash.
+		FlurryAndroid.sent.Clear();
+		CologEventHandler.instance.sent.Clear();
+		Play("press " + UI + "Panel_InGame_Result/Menu", "press " + UI + "Panel_Main/Item", "press " + Box + "OK", "press " + UI + "Panel_Main_Item/Pants",
+			"press " + Costume + "List/RedTrunks", "press " + Costume + "Buy", "press " + Box + "OK", "press " + Costume + "Back", "press " + UI + "Panel_Main_Item/Back",
+			"press " + UI + "Panel_Main/Training", "press " + Box + "OK", "press " + UI + "Panel_Main_Play_Career_Training/List/TrainJab", "press " + UI + "Panel_Main_Play_Career_Training/Buy",
+			"press " + UI + "Panel_Main_Play_Career_Training/Back", "press " + UI + "Panel_Main/Skill", "press " + Box + "OK", "press " + UI + "Panel_Main_Shop_Skill/List/SpeedJab",
+			"press " + UI + "Panel_Main_Shop_Skill/Buy", "press " + Box + "OK", "press " + UI + "Panel_Main_Shop_Skill/Back",
+			"press " + UI + "Panel_Main/Stats", "press " + UI + "Panel_Main_Stats/LevelUp", "press PopupGetLevel(Clone)/Buy", "wait 0.5");
+		Assert.Equal(new[] { "logEvent Item {Name=Red Trunks} timed=False", "logEvent ITEM_RED_TRUNKS {Level=1} timed=False" }, FlurryAndroid.sent.GetRange(1, 2));
+		Assert.Equal("logEvent Train {Name=Train Jab} timed=False", FlurryAndroid.sent[4]);
+		Assert.Equal(new[] { "logEvent Skill {Skill=SpeedJab} timed=False", "logEvent SPEEDJAB {UserLevel=1, Arcade=0} timed=False" }, FlurryAndroid.sent.GetRange(6, 2));
+		Assert.Equal(new[] { "logEvent Level {Level=2} timed=False", "logEvent Level_02 {Training=1, Skill=1, Equipment=5} timed=False" }, FlurryAndroid.sent.GetRange(8, 2));
+		Assert.Contains("Event BUY_ITEM {ITEM_ID=Red Trunks, BUNDLE_VERSION=1.0.0, USER_LEVEL=1, USER_GOLD=5280, USER_STAR=100, TOTAL_SKILL=0, TOTAL_TRAINING=0}", CologEventHandler.instance.sent);
+		Assert.Contains("Event BUY_SKILL {BUNDLE_VERSION=1.0.0, USER_LEVEL=1, USER_GOLD=4880, USER_STAR=100, TOTAL_SKILL=1, TOTAL_TRAINING=1, SKILL_ID=SpeedJab, SKILL_LEVEL=1}", CologEventHandler.instance.sent);
+		Assert.Contains("Event LEVELUP {BUNDLE_VERSION=1.0.0, USER_LEVEL=2, USER_GOLD=4880, USER_STAR=95, TOTAL_SKILL=1, TOTAL_TRAINING=1, INSTANTLY=1}", CologEventHandler.instance.sent);
 		Assert.Empty(Engine.Exceptions);
 	}
 
