@@ -2,6 +2,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.Stub;
 using Xunit;
+using static Typed;
 
 // The leagues as a player plays them from the Play panel: a new league, its matches, leaving, the hospital,
 // match missions and the award ceremony.
@@ -20,13 +21,6 @@ public class CareerTests
 		Engine.Language = SystemLanguage.English;
 		GameManager.theAssociation = new BoxerAssociation();
 		GameManager.leagueManager = new LeagueManager();
-	}
-
-	static string Play(params string[] lines)
-	{
-		string shown = "";
-		foreach (string line in lines) { shown += Program.Execute(line); }
-		return shown;
 	}
 
 	// A registered player whose arcade win has opened the silver league, saved before the start (with what

@@ -5,6 +5,7 @@ using System.Threading;
 using UnityEngine;
 using UnityEngine.Stub;
 using Xunit;
+using static Typed;
 
 // The graveyard as a player plays it from the main menu, its online ranking (the ranking server stand-in, started
 // in-process on the settings' port) and the Game Center button on its result.
@@ -34,13 +35,6 @@ public class GravesTests : System.IDisposable
 			Engine.Run(0.1f);
 		}
 		ResourceManager.UnloadAll();
-	}
-
-	static string Play(params string[] lines)
-	{
-		string shown = "";
-		foreach (string line in lines) { shown += Program.Execute(line); }
-		return shown;
 	}
 
 	// Runs the lines, then frames, giving the ranking request real time to be answered, until the screen shows what is

@@ -2,6 +2,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.Stub;
 using Xunit;
+using static Typed;
 
 // A quick match as a player plays it from the main menu, then the fight rules it rests on.
 public class MatchTests
@@ -15,13 +16,6 @@ public class MatchTests
 	{
 		Engine.DataDir = Path.Combine(Path.GetTempPath(), "sellerel-match-" + System.Guid.NewGuid().ToString("N"));
 		GameManager.theAssociation = new BoxerAssociation();
-	}
-
-	static string Play(params string[] lines)
-	{
-		string shown = "";
-		foreach (string line in lines) { shown += Program.Execute(line); }
-		return shown;
 	}
 
 	// Punches and weaves every half second (weaves and guards when defending), closing the popups that come

@@ -2,6 +2,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.Stub;
 using Xunit;
+using static Typed;
 
 // The main menu and the player's progress: the menu's panels, match rewards and levels, stats and status points,
 // achievements, options, and the one-time tips, tutorial and review prompt.
@@ -16,13 +17,6 @@ public class ProgressTests
 		Engine.DataDir = Path.Combine(Path.GetTempPath(), "sellerel-progress-" + System.Guid.NewGuid().ToString("N"));
 		Engine.Language = SystemLanguage.English;
 		GameManager.theAssociation = new BoxerAssociation();
-	}
-
-	static string Play(params string[] lines)
-	{
-		string shown = "";
-		foreach (string line in lines) { shown += Program.Execute(line); }
-		return shown;
 	}
 
 	// A player registered as Rocky (us) on this phone, with the given ints saved, starts the game and touches the

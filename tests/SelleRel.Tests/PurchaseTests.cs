@@ -2,6 +2,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.Stub;
 using Xunit;
+using static Typed;
 
 // Buying coins and cash through the T store, what the analytics stand-ins record, and the publisher's banner and live
 // button: on Android, which stops at the licence check, so each test starts behind it (the Loading scene), a registered player.
@@ -32,13 +33,6 @@ public class PurchaseTests
 		Engine.Platform = RuntimePlatform.Android;
 		Engine.LoadScene("Loading");
 		Engine.Run(1f);
-	}
-
-	static string Play(params string[] lines)
-	{
-		string shown = "";
-		foreach (string line in lines) { shown += Program.Execute(line); }
-		return shown;
 	}
 
 	[Fact]

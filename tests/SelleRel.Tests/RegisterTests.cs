@@ -3,6 +3,7 @@ using BigGustave;
 using UnityEngine;
 using UnityEngine.Stub;
 using Xunit;
+using static Typed;
 
 // A custom boxer registered from the play menu as a player does it: a photo picked from the phone's library, moved,
 // zoomed and turned on the face, a name, a skin and the fee; then deleting one, and the achievement it counts towards.
@@ -33,13 +34,6 @@ public class RegisterTests
 		PlayerPrefsX.SetString("DeviceID", Engine.DeviceId);
 		PlayerPrefsX.SetString("ID", "Rocky");
 		PlayerPrefsX.SetString("Country", "us");
-	}
-
-	static string Play(params string[] lines)
-	{
-		string shown = "";
-		foreach (string line in lines) { shown += Program.Execute(line); }
-		return shown;
 	}
 
 	// Each start is a new process: the game's static roster and caches start empty.

@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.Stub;
 using Xunit;
+using static Typed;
 
 // The costume shop, set items, boosters, training, the skill shop and the mega punch, as a player uses
 // them from the main menu, then the rules they rest on.
@@ -26,13 +27,6 @@ public class ShopTests
 	{
 		ResourceManager.UnloadAll();
 		Program.Start(RuntimePlatform.IPhonePlayer);
-	}
-
-	static string Play(params string[] lines)
-	{
-		string shown = "";
-		foreach (string line in lines) { shown += Program.Execute(line); }
-		return shown;
 	}
 
 	// A registered player with these coins and cash (and whatever else preset saves) at the main menu.

@@ -5,6 +5,7 @@ using System.Threading;
 using UnityEngine;
 using UnityEngine.Stub;
 using Xunit;
+using static Typed;
 
 // The game's two sockets against the stand-in servers, run here on the settings' ports: gifts asked for at each launch and
 // paid out on the main menu, and each iPhone sale registered.
@@ -26,13 +27,6 @@ public class SocketTests : IDisposable
 	public void Dispose()
 	{
 		Engine.DeviceId = device;
-	}
-
-	static string Play(params string[] lines)
-	{
-		string shown = "";
-		foreach (string line in lines) { shown += Program.Execute(line); }
-		return shown;
 	}
 
 	// The sockets answer in real time: frames run while waiting for it.

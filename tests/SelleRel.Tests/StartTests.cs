@@ -2,6 +2,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.Stub;
 using Xunit;
+using static Typed;
 
 // The start as a player meets it: CheckARM, Loading, the title, first-run registration and the main menu.
 public class StartTests
@@ -12,13 +13,6 @@ public class StartTests
 	{
 		Engine.DataDir = Path.Combine(Path.GetTempPath(), "sellerel-start-" + System.Guid.NewGuid().ToString("N"));
 		Engine.Language = SystemLanguage.English;
-	}
-
-	static string Play(params string[] lines)
-	{
-		string shown = "";
-		foreach (string line in lines) { shown += Program.Execute(line); }
-		return shown;
 	}
 
 	[Fact]
