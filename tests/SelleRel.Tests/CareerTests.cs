@@ -125,6 +125,24 @@ public class CareerTests
 	}
 
 	[Fact]
+	public void AWonLeagueMatchIsLeftFromItsResultThroughNextWithoutCountingAsLeftOrPlayedTwice()
+	{
+		Start();
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "press " + Box + "OK", "press " + Ranking + "Next",
+			"press " + NextMatch + "Start", "wait 1.2");
+		Assert.Contains("ResultWin(Clone) \"WIN\"", Fight("Panel_InGame_Result [panel]"));
+		int condition = SaveData.GetCondition();
+		int earned = GameManager.leagueManager.GetTotalEarnedMoney();
+		Assert.True(earned > 0 && condition < 100);
+		Assert.StartsWith("not shown", Play("press " + UI + "Panel_InGame_Result/Menu"));
+		string ranking = Rows(Play("press " + UI + "Panel_InGame_Result/Next", "show"));
+		Assert.Contains("Panel_Main_Play_Career/ST_Data_Round \"1 / 3\"", ranking);
+		Assert.Equal(new[] { 0, condition, earned }, new[] { SaveData.GetMatchLeaveCount(), SaveData.GetCondition(), GameManager.leagueManager.GetTotalEarnedMoney() });
+		Assert.Contains("Panel_Main [panel]", Play("press " + Ranking + "Back", "show"));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void EachMatchLeftCountsAgainstTheLeaguesLimitAndReachingItLeavesNoPrize()
 	{
 		Start();

@@ -138,7 +138,7 @@ public class ProgressTests
 		Assert.Equal(2, PlayerPrefs.GetInt("Level"));
 		Assert.DoesNotContain("PopupLevelStatus [panel]", shown);
 
-		shown = Play("press " + UI + "Panel_InGame_Result/Menu", "press " + UI + "Panel_Main/Play", "show");
+		shown = Play("press " + UI + "Panel_InGame_Result/Next", "press " + UI + "Panel_Main_Play_Exhibition/Back", "press " + UI + "Panel_Main/Play", "show");
 		Assert.Contains("Panel_Main_Play/QuickMatch/Text \"Exhibition 1/3\"", shown);
 		Assert.Empty(Engine.Exceptions);
 	}
@@ -205,7 +205,7 @@ public class ProgressTests
 		Assert.Contains("PopupAchievementComplete(Clone)/Reward \"Reward: 3 cash\"", shown);
 		Assert.Equal(13, PlayerPrefs.GetInt("Cash"));
 
-		shown = Play("press " + UI + "Panel_InGame_Result/Menu", "press " + UI + "Panel_Main/Achievement", "show");
+		shown = Play("press " + UI + "Panel_InGame_Result/Next", "press " + UI + "Panel_Main_Play_Exhibition/Back", "press " + UI + "Panel_Main/Achievement", "show");
 		Assert.Contains("Panel_Main_Achievement/Rate \"1/4 completed\"", shown);
 		Assert.Contains("AchievementItem/Name \"Hard Lesson (complete)\"", shown);
 		Assert.Contains("AchievementItem/Name \"Jab Apprentice\"", shown);

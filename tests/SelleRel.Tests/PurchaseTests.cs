@@ -101,7 +101,7 @@ public class PurchaseTests
 		// An item, a training and a skill bought, and a level bought with cash.
 		FlurryAndroid.sent.Clear();
 		CologEventHandler.instance.sent.Clear();
-		Play("press " + UI + "Panel_InGame_Result/Menu", "press " + UI + "Panel_Main/Item", "press " + Box + "OK", "press " + UI + "Panel_Main_Item/Pants",
+		Play("press " + UI + "Panel_InGame_Result/Next", "press " + UI + "Panel_Main_Play_Exhibition/Back", "press " + UI + "Panel_Main/Item", "press " + Box + "OK", "press " + UI + "Panel_Main_Item/Pants",
 			"press " + Costume + "List/RedTrunks", "press " + Costume + "Buy", "press " + Box + "OK", "press " + Costume + "Back", "press " + UI + "Panel_Main_Item/Back",
 			"press " + UI + "Panel_Main/Training", "press " + Box + "OK", "press " + UI + "Panel_Main_Play_Career_Training/List/TrainJab", "press " + UI + "Panel_Main_Play_Career_Training/Buy",
 			"press " + UI + "Panel_Main_Play_Career_Training/Back", "press " + UI + "Panel_Main/Skill", "press " + Box + "OK", "press " + UI + "Panel_Main_Shop_Skill/List/SpeedJab",

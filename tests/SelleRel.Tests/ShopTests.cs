@@ -68,7 +68,7 @@ public class ShopTests
 			else if (shown.Contains("MessageBox [panel]")) Play("press " + Box + "OK");
 			else Play(moves[i % moves.Length], "wait 0.3");
 		}
-		Play("press " + UI + "Panel_InGame_Result/Menu");
+		Play("press " + UI + "Panel_InGame_Result/Next", "press " + UI + "Panel_Main_Play_Exhibition/Back");
 		return all;
 	}
 
