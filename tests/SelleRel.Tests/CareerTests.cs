@@ -98,6 +98,21 @@ public class CareerTests
 	}
 
 	[Fact]
+	public void TheLeagueButtonShowsTheLeaguesProgressAndALockedBoxerItsUnlockConditionAndRefusal()
+	{
+		Start();
+		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "press " + Box + "OK", "press " + Ranking + "Back",
+			"press " + UI + "Panel_Main/Play", "show");
+		Assert.Contains("Panel_Main_Play/Silver/Text \"Silver League - round 0/3\"", shown);
+		shown = Play("press " + UI + "Panel_Main_Play/QuickMatch", "press " + Box + "OK", "press " + UI + "Panel_Main_Play_Exhibition/Next", "show");
+		Assert.Contains("Panel_Main_Play_Exhibition/Unlock \"Beat Rookie to unlock\"", shown);
+		shown += Play("press " + UI + "Panel_Main_Play_Exhibition/Start", "show");
+		Assert.Contains("MessageBox/Message \"This boxer is locked.\"", shown);
+		Assert.DoesNotContain("[ERROR]", shown);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void AfterEachLeagueMatchTheRoundIsDecidedAndRankedTheLeagueIsKeptAfterARestartAndGivingUpEndsIt()
 	{
 		Start();

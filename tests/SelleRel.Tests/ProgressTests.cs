@@ -277,4 +277,21 @@ public class ProgressTests
 		Assert.False(SaveData.IsReviewTime());
 		Assert.Empty(Engine.Exceptions);
 	}
+
+	[Fact]
+	public void TheFirstFullRageOfAQuickMatchShowsTheRagePageThenTheMegaPunchPage()
+	{
+		StartRegistered(("ShowTutorial", 0), ("Review/Showed", 99), ("EventCount/ShowHelp/ArcadeMode", 1), ("Skills/MegaPunch", 5), ("Skills/5", 1));
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "press " + UI + "Panel_Main_Play_Exhibition/Start", "wait 1.2");
+		Assert.DoesNotContain("PopupTutorial", Play("show"));
+		GameManager.instance.player.rageGauge = 1f;
+		string shown = Play("wait 0.2", "show");
+		Assert.Contains("GUICamera/TutorialRage(Clone) \"Rage! While the gauge runs down, your punches hit harder.\"", shown);
+		Assert.True(GameManager.instance.player.isRage);
+		shown = Play("press PopupTutorial(Clone)/Next", "show");
+		Assert.Contains("GUICamera/TutorialMegaPunch(Clone)/Text \"In a rage, press the mega punch button to throw your mega punch!\"", shown);
+		Assert.DoesNotContain("TutorialRage", shown);
+		Assert.DoesNotContain("PopupTutorial", Play("press PopupTutorial(Clone)/Next", "show"));
+		Assert.Empty(Engine.Exceptions);
+	}
 }
