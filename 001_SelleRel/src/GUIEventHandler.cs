@@ -1909,7 +1909,7 @@ public class GUIEventHandler : MonoBehaviour {
 	}
 	public void OnGameCenterNeedAuthenticating() {
 		string msg =  StringTable.instance.GetItem(StringTable.StringId.GameCenter_NotAuthenticated);
-		UIMessageBox.instance.Begin(new UIMessageBox.Func1(UseGameCenter), new UIMessageBox.Func1(EndPopup), string.Empty, msg, UIMessageBox.MessageType.YESNO);
+		UIMessageBox.instance.Begin(new UIMessageBox.Func1(OnMenuPubModeEnableGameCenter), new UIMessageBox.Func1(EndPopup), string.Empty, msg, UIMessageBox.MessageType.YESNO);
 	}
 
 	public void OnGlobalRecordSilver() {

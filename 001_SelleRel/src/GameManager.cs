@@ -259,6 +259,7 @@ public class GameManager : MonoBehaviour {
 		ApplyPlayerStatus();
 		ShopData.instance.DressUp(_player, SaveData.GetWearingItems());
 
+		_player.ResetSkills();
 		foreach(SkillAttribute skill in skillManager._skills) {
 			int level = SaveData.GetSkillLevel(skill.id);
 			// Of the mega punches only the chosen one is given, below.
@@ -749,6 +750,11 @@ public class GameManager : MonoBehaviour {
 		GUIEventHandler.instance.UpdateHealthGauge(target);
 		target.rageGauge += GameEventHandler.CalcRageGauge(target, dp, hp);
 		hitter.rageGauge += GameEventHandler.CalcRageGauge(hitter);
+		// Beaten below his rage point, a boxer takes his revenge once a match: the gauge fills.
+		if(0 < target.revengeChance && target.curDP < target.orgHP * target.ragePoint) {
+			target.revengeChance--;
+			target.rageGauge = 1.0f;
+		}
 
 		if(GameEventHandler.CheckBruise(target, dp, hp)) {
 			target.Bruise();

@@ -153,7 +153,7 @@ public class GravesTests : System.IDisposable
 	}
 
 	[Fact]
-	public void WithGameCenterSwitchedOffTheGraveyardButtonIsOffAndTheGameAsksToSwitchItOn()
+	public void WithGameCenterSwitchedOffTheGraveyardButtonIsOffAndYesToSwitchingItOnOpensTheGraveyard()
 	{
 		Registered(gameCenter: false);
 		// The main menu sets its buttons each time it is shown again.
@@ -163,9 +163,8 @@ public class GravesTests : System.IDisposable
 		Assert.DoesNotContain("MessageBox", shown);
 		shown = Play("press " + UI + "Panel_Main_Play/GameCenterOff", "show");
 		Assert.Contains("Message \"Game Center is off. Turn it on to play the graveyard and see its ranking?\"", shown);
-		Play("press " + UI + "MessageBox/Yes");
+		shown = Play("press " + UI + "MessageBox/Yes", "show");
 		Assert.True(SaveData.IsGameCenterOn());
-		shown = Play("press " + UI + "Panel_Main_Play/Back", "press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Graveyard", "show");
 		Assert.Contains("Panel_Main_Play_Zombie [panel]", shown);
 		Assert.True(GameManager.instance.CheckGameMode(GameModeID.PUB_MODE));
 		Assert.Empty(Engine.Exceptions);

@@ -66,7 +66,7 @@ public class MatchTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
-	// The game scene loaded straight, in quick-match mode, opponent Rookie (60 health); the fight starts
+	// The game scene loaded straight, in quick-match mode (the rage tutorial seen), opponent Rookie (60 health); the fight starts
 	// from the round call when asked to.
 	static GameManager Match(bool fight)
 	{
@@ -74,6 +74,7 @@ public class MatchTests
 		Engine.LoadScene("Game");
 		Engine.Run(0.2f);
 		GameManager gm = GameManager.instance;
+		SaveData.SetEventCount("Tutorial/Rage", 1);
 		gm.ChangeMode(GameModeID.QUICK_MATCH);
 		if (fight)
 		{

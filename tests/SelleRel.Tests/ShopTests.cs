@@ -127,6 +127,23 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ACostumeTabOpensShowingTheStatsOfTheWornOutfit()
+	{
+		Menu(0, 0, () =>
+		{
+			SaveData.SetEventCount("ShowHelp/Costume", 1);
+			SaveData.SetUpgrade(new StatUpgradeInfo(2, 0, 4, 0, 0));
+			SaveData.SetItemPurchased(1, true);
+			SaveData.SetWearedItemID((int)ShopItemInfo.ItemType.PANTS, 1);
+		});
+		string shown = Play("press " + UI + "Panel_Main/Item", "press " + Shop + "Pants", "show");
+		// The trunks add 5 health.
+		Assert.Contains("Panel_Main_Item_Costume/Status/Health/Data \"7\"", shown);
+		Assert.Contains("Panel_Main_Item_Costume/Status/Jab/Data \"4\"", shown);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void ASetIsWornWholeAndAddsItsEffectAndASetOverlappingWhatIsOwnedAsksFirst()
 	{
 		const string Set = UI + "Panel_Main_Item_Set/";
@@ -345,6 +362,7 @@ public class ShopTests
 			SaveData.SetSkillLevel(1, 5);
 			SaveData.SetSkillLevel(2, 3);
 			SaveData.SetEventCount("ShowHelp/ArcadeMode", 1);
+			SaveData.SetEventCount("Tutorial/Rage", 1);
 			SaveData.SetShowTutorial(false);
 		});
 		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "press " + UI + "Panel_Main_Play_Exhibition/Start", "wait 1.2");
@@ -369,6 +387,38 @@ public class ShopTests
 		};
 		Assert.Equal("Speed x1.10", gm.skillManager.GetUpgradeEffectString(gm.skillManager.GetSkillAttribute(1), 5)[0]);
 		Assert.Equal(1.1f * jab(e), jab(p), 3);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void TheSameHitsBringRageSoonerToABoxerWithTheRageSkill()
+	{
+		System.Func<int, int> hitsToRage = level =>
+		{
+			Menu(0, 0, () =>
+			{
+				SaveData.SetSkillLevel(3, level);
+				foreach (string seen in new[] { "ShowHelp/ArcadeMode", "Tutorial/Rage", "Tutorial/MegaPunch" }) SaveData.SetEventCount(seen, 1);
+				SaveData.SetShowTutorial(false);
+			});
+			Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "press " + UI + "Panel_Main_Play_Exhibition/Start", "wait 1.2");
+			GameManager gm = GameManager.instance;
+			Athlete p = gm.player, e = gm.enemy;
+			e.EnableAI(false);
+			int hits = 0;
+			while (!p.isRage && hits < 20)
+			{
+				e.Relax(true);
+				e.DoAction(Athlete.NewActionID.DO_JAB_L);
+				gm.TryToHit(e);
+				p.Relax(true);
+				hits++;
+			}
+			Assert.True(p.isRage);
+			return hits;
+		};
+		int without = hitsToRage(0);
+		Assert.True(hitsToRage(1) < without);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
