@@ -118,9 +118,15 @@ public class CareerTests
 		Start();
 		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "press " + Box + "OK", "press " + Ranking + "Next",
 			"press " + NextMatch + "Start", "wait 1.2");
-		Fight("Panel_InGame_Result [panel]");
+		Assert.Contains("ResultWin(Clone) \"WIN\"", Fight("Panel_InGame_Result [panel]"));
+		// A won match is left from its result through Next alone, without counting as left or played twice.
+		int condition = SaveData.GetCondition();
+		int earned = GameManager.leagueManager.GetTotalEarnedMoney();
+		Assert.True(earned > 0 && condition < 100);
+		Assert.StartsWith("not shown", Play("press " + UI + "Panel_InGame_Result/Menu"));
 		string ranking = Rows(Play("press " + UI + "Panel_InGame_Result/Next", "show"));
 		Assert.Contains("Panel_Main_Play_Career/ST_Data_Round \"1 / 3\"", ranking);
+		Assert.Equal(new[] { 0, condition, earned }, new[] { SaveData.GetMatchLeaveCount(), SaveData.GetCondition(), GameManager.leagueManager.GetTotalEarnedMoney() });
 		// The player's bout and the other bout of the round: two winners, two losers.
 		Assert.Equal(2, Count(ranking, "ST_Data_Lose \"1\""));
 		Assert.Equal(2, Count(ranking, "ST_Data_Lose \"0\""));
@@ -136,24 +142,6 @@ public class CareerTests
 		shown = Rows(Play("press " + UI + "PopupCareerContinue/StartNew", "show"));
 		Assert.Contains("Panel_Main_Play_Career/ST_Data_Round \"0 / 3\"", shown);
 		Assert.Equal(4, Count(shown, "ST_Data_Lose \"0\""));
-		Assert.Empty(Engine.Exceptions);
-	}
-
-	[Fact]
-	public void AWonLeagueMatchIsLeftFromItsResultThroughNextWithoutCountingAsLeftOrPlayedTwice()
-	{
-		Start();
-		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "press " + Box + "OK", "press " + Ranking + "Next",
-			"press " + NextMatch + "Start", "wait 1.2");
-		Assert.Contains("ResultWin(Clone) \"WIN\"", Fight("Panel_InGame_Result [panel]"));
-		int condition = SaveData.GetCondition();
-		int earned = GameManager.leagueManager.GetTotalEarnedMoney();
-		Assert.True(earned > 0 && condition < 100);
-		Assert.StartsWith("not shown", Play("press " + UI + "Panel_InGame_Result/Menu"));
-		string ranking = Rows(Play("press " + UI + "Panel_InGame_Result/Next", "show"));
-		Assert.Contains("Panel_Main_Play_Career/ST_Data_Round \"1 / 3\"", ranking);
-		Assert.Equal(new[] { 0, condition, earned }, new[] { SaveData.GetMatchLeaveCount(), SaveData.GetCondition(), GameManager.leagueManager.GetTotalEarnedMoney() });
-		Assert.Contains("Panel_Main [panel]", Play("press " + Ranking + "Back", "show"));
 		Assert.Empty(Engine.Exceptions);
 	}
 
