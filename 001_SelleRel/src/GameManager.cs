@@ -258,7 +258,13 @@ public class GameManager : MonoBehaviour {
 		_player.SetStats(Constants.instance._PlayerStats);
 		ApplyPlayerStatus();
 		ShopData.instance.DressUp(_player, SaveData.GetWearingItems());
+		ApplyPlayerSkills();
+	}
 
+	/// <summary>
+	/// The player's skills from his base ones: each saved level, then the chosen mega punch.
+	/// </summary>
+	protected void ApplyPlayerSkills() {
 		_player.ResetSkills();
 		foreach(SkillAttribute skill in skillManager._skills) {
 			int level = SaveData.GetSkillLevel(skill.id);
@@ -1328,12 +1334,7 @@ public class GameManager : MonoBehaviour {
 
 		++level;
 		SaveData.SetSkillLevel(skillID, level);
-		if(eSkillType.MEGAPUNCH != skill.type) {
-			_skillManager.Apply(player, skillID, level);
-		}
-		else if(SaveData.GetMegaPunchSkill() == skillID) {
-			_skillManager.Select(player, skillID);
-		}
+		ApplyPlayerSkills();
 
 		FlurryHelper.OnBuySkill(skill, level);
 		CologHelper.OnBuySkill(skill.name, level);

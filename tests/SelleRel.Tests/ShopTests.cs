@@ -391,16 +391,25 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void TheSameHitsBringRageSoonerToABoxerWithTheRageSkill()
+	public void TheSameHitsBringRageSoonerToABoxerWithTheRageSkillWhetherItsLevelIsBoughtOrLoaded()
 	{
-		System.Func<int, int> hitsToRage = level =>
+		// The hits a boxer takes to rage with this Rage level, saved before the start or bought (its
+		// last level) in the skill shop in the same run.
+		System.Func<int, bool, int> hitsToRage = (level, bought) =>
 		{
-			Menu(0, 0, () =>
+			Menu(1000, 0, () =>
 			{
-				SaveData.SetSkillLevel(3, level);
-				foreach (string seen in new[] { "ShowHelp/ArcadeMode", "Tutorial/Rage", "Tutorial/MegaPunch" }) SaveData.SetEventCount(seen, 1);
+				SaveData.SetSkillLevel(3, bought ? level - 1 : level);
+				SaveData.SetUpgrade(new StatUpgradeInfo(0, 1, 0, 0, 0));
+				foreach (string seen in new[] { "ShowHelp/ArcadeMode", "ShowHelp/Skill", "Tutorial/Rage", "Tutorial/MegaPunch" }) SaveData.SetEventCount(seen, 1);
 				SaveData.SetShowTutorial(false);
 			});
+			if (bought)
+			{
+				const string Skills = UI + "Panel_Main_Shop_Skill/";
+				Assert.Contains("Message \"Purchase complete!\"", Play("press " + UI + "Panel_Main/Skill", "press " + Skills + "List/Rage", "press " + Skills + "Buy", "press PopupSkillUpgrade(Clone)/Buy", "show"));
+				Play("press " + Box + "OK", "press " + Skills + "Back");
+			}
 			Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "press " + UI + "Panel_Main_Play_Exhibition/Start", "wait 1.2");
 			GameManager gm = GameManager.instance;
 			Athlete p = gm.player, e = gm.enemy;
@@ -417,8 +426,9 @@ public class ShopTests
 			Assert.True(p.isRage);
 			return hits;
 		};
-		int without = hitsToRage(0);
-		Assert.True(hitsToRage(1) < without);
+		int without = hitsToRage(0, false);
+		Assert.True(hitsToRage(1, false) < without);
+		Assert.Equal(hitsToRage(2, false), hitsToRage(2, true));
 		Assert.Empty(Engine.Exceptions);
 	}
 }
