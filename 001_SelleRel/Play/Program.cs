@@ -14,6 +14,8 @@ public static class Program
 	{
 		int photo = Array.IndexOf(args, "--photo");
 		if (0 <= photo && photo + 1 < args.Length) PhotoLibrary.Photo = args[photo + 1];
+		int language = Array.IndexOf(args, "--language");
+		if (0 <= language && language + 1 < args.Length) Engine.Language = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[language + 1]);
 		Start(Array.IndexOf(args, "Android") > 0 ? RuntimePlatform.Android : RuntimePlatform.IPhonePlayer);
 		string line;
 		while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)

@@ -35,6 +35,22 @@ public class StartTests
 	}
 
 	[Fact]
+	public void OnAKoreanPhoneThePlayPanelShowsItsButtonsAndNoStringOfTheTableIsEmpty()
+	{
+		Engine.Language = SystemLanguage.Korean;
+		Program.Start(RuntimePlatform.IPhonePlayer);
+		SaveData.SetPlayerName("Rocky");
+		SaveData.SetPlayerCountry("kr");
+		Program.Start(RuntimePlatform.IPhonePlayer);
+		string shown = Play("touch 240 160", "wait 0.5", "press /UI/PanelManager/Panel_Main/Play", "show");
+		Assert.Contains("Panel_Main_Play/QuickMatch/Text \"Exhibition 0/3\"", shown);
+		Assert.Contains("Panel_Main_Play/Silver/Text \"Silver League\"", shown);
+		foreach (StringTable.StringId id in System.Enum.GetValues(typeof(StringTable.StringId)))
+			Assert.NotEqual("", StringTable.instance.GetItem(id));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void OnAndroidTheLicenceCheckRefusesAndTheNextTouchQuits()
 	{
 		Program.Start(RuntimePlatform.Android);
