@@ -174,6 +174,7 @@ public class GameManager : MonoBehaviour {
 		InitEconomy();
 
 		theAssociation.Load();
+		leagueManager.Load();
 		_matchMission.Init();
 		_matchMission.Load();
 		InitPlayer();

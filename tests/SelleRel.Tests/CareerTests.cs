@@ -133,7 +133,8 @@ public class CareerTests
 		Assert.Contains("Panel_Main_Play_Career_NextMatch/Name2P \"Brawler\"", Play("press " + Ranking + "Next", "show"));
 
 		Start();
-		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "show");
+		Assert.Contains("Panel_Main_Play/Silver/Text \"Silver League - round 1/3\"", Play("press " + UI + "Panel_Main/Play", "show"));
+		string shown = Play("press " + UI + "Panel_Main_Play/Silver", "show");
 		Assert.Contains("PopupCareerContinue [panel]", shown);
 		Assert.Equal(ranking, Rows(Play("press " + UI + "PopupCareerContinue/Continue", "show")));
 
