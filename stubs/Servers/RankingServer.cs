@@ -87,12 +87,16 @@ public class RankingServer : IDisposable
 			try { context = listener.GetContext(); }
 			catch (Exception) { return; }
 
-			byte[] body = new byte[0];
-			try { body = Answer(context.Request.Url.AbsolutePath); }
-			catch (Exception) { context.Response.StatusCode = 400; }
-			context.Response.ContentType = "text/xml; charset=utf-8";
-			context.Response.OutputStream.Write(body, 0, body.Length);
-			context.Response.Close();
+			try
+			{
+				byte[] body = new byte[0];
+				try { body = Answer(context.Request.Url.AbsolutePath); }
+				catch (Exception) { context.Response.StatusCode = 400; }
+				context.Response.ContentType = "text/xml; charset=utf-8";
+				context.Response.OutputStream.Write(body, 0, body.Length);
+				context.Response.Close();
+			}
+			catch (Exception) { return; }
 		}
 	}
 
