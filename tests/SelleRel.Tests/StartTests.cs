@@ -13,6 +13,7 @@ public class StartTests
 	{
 		Engine.DataDir = Path.Combine(Path.GetTempPath(), "sellerel-start-" + System.Guid.NewGuid().ToString("N"));
 		Engine.Language = SystemLanguage.English;
+		GameManager.theAssociation = new BoxerAssociation();
 	}
 
 	[Fact]
