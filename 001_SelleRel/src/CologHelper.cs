@@ -27,11 +27,12 @@ public class CologHelper : MonoBehaviour {
 										Setting.instance.GetStringValue("/setting/version_name"));
         
         OnLaunch();
-
-        // Paired with the removal in OnDisable, so a disabled helper does not receive purchase
-        // callbacks.
-        PurchaseManager.sPurchaseSuccessful += OnInAppPurchaseSuccessful;
 	}
+    // Paired with the removal in OnDisable, so a disabled helper does not receive purchase
+    // callbacks.
+    void OnEnable() {
+        PurchaseManager.sPurchaseSuccessful += OnInAppPurchaseSuccessful;
+    }
     void OnDisable() {
         PurchaseManager.sPurchaseSuccessful -= OnInAppPurchaseSuccessful;
     }

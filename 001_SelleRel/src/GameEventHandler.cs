@@ -525,6 +525,11 @@ public class GameEventHandler {
 		case 3:
 			return "3rd";
 		default:
+			if (ranking % 100 / 10 != 1) {
+				if (ranking % 10 == 1) return string.Format("{0}st", ranking);
+				if (ranking % 10 == 2) return string.Format("{0}nd", ranking);
+				if (ranking % 10 == 3) return string.Format("{0}rd", ranking);
+			}
 			return string.Format("{0}th", ranking);
 		}
 	}

@@ -8,8 +8,8 @@ public class LoadingScene : MonoBehaviour {
 	void Awake() {
 		// Easing tables must be ready before any tween runs in the loaded scene.
 		MotionTweener.Init();
-		// 0 maps to SleepTimeout.NeverSleep, so the screen stays on.
-		Screen.sleepTimeout = 0;
+		// The screen stays on.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		SaveData.CheckUnique();
 	}
 	// Use this for initialization

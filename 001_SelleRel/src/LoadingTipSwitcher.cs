@@ -79,7 +79,7 @@ public class LoadingTipSwitcher : MonoBehaviour
 				ResetRandomIndex();
 				Debug.Log((object)"ResetRandomIndex");
 			}
-			int num = UnityEngine.Random.Range(0, _randomIndices.Count - 1);
+			int num = UnityEngine.Random.Range(0, _randomIndices.Count);
 			if (_randomIndices == null || _randomIndices.Count == 0)
 			{
 				Debug.Log((object)"Wrong Random Indices");

@@ -122,6 +122,7 @@ public class KoccaSocket : GameSocket {
 		if (this._reserveClose) {
 			this._reserveClose = false;
 			this.ForceDisconnect();
+			this._handler.RemoveKoccaSocket(this);
 		}
 	}
 	
@@ -746,6 +747,10 @@ public class NetEventHandler : MonoBehaviour
         catch (Exception e)
         {
             Debug.Log(e.Message);
+			if (null != _GravesPanel)
+			{
+				_GravesPanel.SendMessage("OnFailReqestRankingScores", e.Message, SendMessageOptions.DontRequireReceiver);
+			}
         }
         finally
         {

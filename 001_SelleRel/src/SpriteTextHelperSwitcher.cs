@@ -41,7 +41,7 @@ public class SpriteTextHelperSwitcher : MonoBehaviour
 			if(_randomIndices.Count == 0)
 				ResetRandomIndex();
 			
-			var idx = UnityEngine.Random.Range(0, _randomIndices.Count - 1);
+			var idx = UnityEngine.Random.Range(0, _randomIndices.Count);
 			if (idx < _randomIndices.Count)
 			{
 				stringId = _randomIndices[idx];

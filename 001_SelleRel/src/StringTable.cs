@@ -1089,9 +1089,10 @@ public class StringTable : MonoBehaviour
         // This is cleared before each try. A failure from an earlier load must not trigger the XML
         // fallback.
         lastError = null;
+        FileStream filestream = null;
         try
         {
-            FileStream filestream = new System.IO.FileStream(filepath, System.IO.FileMode.Open);
+            filestream = new System.IO.FileStream(filepath, System.IO.FileMode.Open);
 
             BinaryReader binReader = new BinaryReader(filestream);
 
@@ -1107,13 +1108,11 @@ public class StringTable : MonoBehaviour
                 // 4. string
                 string value = binReader.ReadString();
 
-                // A duplicate id makes Add throw. Entries added before the throw stay in _items
-                // when the XML fallback runs.
+                // A duplicate id makes Add throw. Refresh empties _items again before the XML
+                // fallback runs.
                 _items.Add(id, value);
             }
 
-            // This is reached only on success. If an exception happens, the catch block runs
-            // without closing the stream.
             filestream.Close();
         }
         catch (System.Exception e)
@@ -1121,6 +1120,10 @@ public class StringTable : MonoBehaviour
 
             lastError = e;
             Debug.Log(e.ToString());
+        }
+        finally
+        {
+            if (filestream != null) filestream.Close();
         }
     }
 
@@ -1181,6 +1184,7 @@ public class StringTable : MonoBehaviour
             // Any exception counts as failure here, including one thrown partway through the file.
             if (lastError != null)
             {
+                _items.Clear();
                 LoadFromXml();
             }
         }
@@ -1199,15 +1203,13 @@ public class StringTable : MonoBehaviour
     void ParserItem(XmlReader reader)
     {
         string id_str = reader.GetAttribute("StringId");
-        // An Item without a StringId is ignored. Its SubItem children are then read by the outer
-        // loop, which only acts on "Item" elements.
-        if (string.IsNullOrEmpty(id_str) == true)
+        // An Item without a StringId, or with a name that is not a StringId member, is ignored. Its
+        // SubItem children are then read by the outer loop, which only acts on "Item" elements.
+        if (string.IsNullOrEmpty(id_str) == true || Enum.IsDefined(typeof(StringId), id_str) == false)
         {
             return;
         }
 
-        // Enum.Parse throws on a name that is not a StringId member. Nothing here catches that, so
-        // the rest of the XML load stops.
         StringId id = (StringId)Enum.Parse(typeof(StringId), id_str);
 
         Dictionary<string, string> values = new Dictionary<string, string>();
@@ -1305,9 +1307,8 @@ public class StringTable : MonoBehaviour
             return src;
         }
 
-        // This looks for ']' from index, not from the '[' just found. A ']' that comes before that
-        // '[' makes to smaller than from, and the Substring call below then throws.
-        int to = src.IndexOf("]", index);
+        // This looks for ']' from the '[' just found, so a ']' before it is plain text.
+        int to = src.IndexOf("]", from);
         if(to == -1)
         {
             return src;

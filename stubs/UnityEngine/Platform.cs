@@ -103,6 +103,11 @@ namespace UnityEngine
 		public static int sleepTimeout { set { sleep = value; } }
 	}
 
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+	}
+
 	public static class SystemInfo
 	{
 		static bool android { get { return Engine.Platform == RuntimePlatform.Android; } }

@@ -52,6 +52,27 @@ public class StartTests
 	}
 
 	[Fact]
+	public void AStringFileThatBreaksOffLeavesTheTitleToTheXmlTexts()
+	{
+		string file = Path.Combine(Application.dataPath, "Resources/Strings/StringTable.Japanese");
+		using (BinaryWriter writer = new BinaryWriter(File.Create(file)))
+		{
+			writer.Write(2);
+			writer.Write((int)StringTable.StringId.Loading_GameTip001);
+			writer.Write("Old tip");
+		}
+		try
+		{
+			Engine.Language = SystemLanguage.Japanese;
+			Program.Start(RuntimePlatform.IPhonePlayer);
+			Assert.Contains("A_Title/Text \"画面をタッチしてください\"", Play("show"));
+			Assert.Equal("Swipe up to throw an uppercut.", StringTable.instance.GetItem(StringTable.StringId.Loading_GameTip001));
+			Assert.Empty(Engine.Exceptions);
+		}
+		finally { File.Delete(file); }
+	}
+
+	[Fact]
 	public void OnAndroidTheLicenceCheckRefusesAndTheNextTouchQuits()
 	{
 		Program.Start(RuntimePlatform.Android);
