@@ -130,6 +130,7 @@ public class Multiparts : MonoBehaviour
 			foreach (SkinnedMeshRenderer skinnedMeshRenderer in skinModelData.renderers) {
 				Destroy(skinnedMeshRenderer.gameObject);
 			}
+			Destroy(skinModelData.material);
 		}
 		_skinModels.Clear();
 	}
@@ -166,12 +167,10 @@ public class Multiparts : MonoBehaviour
 					return;
 				}
 				
-				// Bones missing from this skeleton are dropped. The bone list can then be shorter
-				// than the mesh's bind poses expect.
+				// A bone missing from this skeleton is bound to its root, so the bone list keeps the
+				// order of the mesh's bind poses.
 				foreach (Transform t in r.bones) {
-					if (_transforms.ContainsKey(t.name)) {
-						bones.Add(_transforms[t.name]);
-					}
+					bones.Add(_transforms.ContainsKey(t.name) ? _transforms[t.name] : _transfrom);
 				}
 				
 				meshInstances.Add (new CombineInstance()
@@ -189,9 +188,9 @@ public class Multiparts : MonoBehaviour
 			
 			foreach (MeshRenderer renderer in go.GetComponentsInChildren<MeshRenderer>()) {
 
-				// The same texture gets Apply once for each MeshRenderer. The first Apply may make
-				// it non-readable when textureMakeNoLongerReadable is set.
-				TextureUtil.Apply( elementTexture, textureUpdateMipmaps, textureMakeNoLongerReadable );
+				// The same texture gets Apply once for each MeshRenderer. It stays readable, because
+				// it is packed into the atlas below.
+				TextureUtil.Apply( elementTexture, textureUpdateMipmaps, false );
 				MergeMeshRenderer( renderer, elementTexture );
 			}
 			
@@ -300,9 +299,7 @@ public class Multiparts : MonoBehaviour
 				}
 
 				foreach (Transform t in r.bones) {
-					if (_transforms.ContainsKey(t.name)) {
-						bones.Add(_transforms[t.name]);
-					}
+					bones.Add(_transforms.ContainsKey(t.name) ? _transforms[t.name] : _transfrom);
 				}
 
 				meshInstances.Add (new CombineInstance()
@@ -320,7 +317,7 @@ public class Multiparts : MonoBehaviour
 			foreach (MeshRenderer renderer in go.GetComponentsInChildren<MeshRenderer>()) {
 
 				if (false == useCache) {
-					TextureUtil.Apply( elementTexture, textureUpdateMipmaps, textureMakeNoLongerReadable );
+					TextureUtil.Apply( elementTexture, textureUpdateMipmaps, false );
 				}
 				MergeMeshRenderer(renderer, elementTexture);
 			}
@@ -372,6 +369,7 @@ public class Multiparts : MonoBehaviour
 			return;
 		}
 		mr.transform.parent = parent;
+		_destroyableObjects.Add(mr.gameObject);
 
 		if (null != texture) {
 			// Every textured renderer gets its own copy of _material, which is destroyed with the
@@ -474,9 +472,9 @@ public class Multiparts : MonoBehaviour
 					for (var i = 0; i < renderer.bones.Length; i++)
 					{
 						string name = renderer.bones[i].name;
-						// The indexer throws KeyNotFoundException if a part bone has no same-named
-						// transform on this skeleton.
-						bones[i] = _transforms[name];
+						// A part bone with no same-named transform on this skeleton is bound to its
+						// root.
+						bones[i] = _transforms.ContainsKey(name) ? _transforms[name] : _transfrom;
 					}
 
 					renderer.bones = bones;
@@ -485,7 +483,7 @@ public class Multiparts : MonoBehaviour
 
 					// Moves the children of the renderer back under go. They are destroyed with
 					// go, and the renderer now lives under this object.
-					for (int j = 0; j < renderer.transform.childCount; j++)
+					for (int j = renderer.transform.childCount - 1; j >= 0; j--)
 					{
 						Transform child = renderer.transform.GetChild(j);
 						child.parent = go.transform;
@@ -530,6 +528,7 @@ public class Multiparts : MonoBehaviour
 			{
 				Destroy(r.gameObject);
 			}
+			Destroy(skinDatel.material);
 			_skinModels.Remove(modelName);
 		}
 	}
@@ -564,9 +563,9 @@ public class Multiparts : MonoBehaviour
 			
 			if (null == t) {
 				Debug.LogError("부착 노드를 찾지 못했습니다.");
-				// Returns instead of continuing, so later link elements are not attached. The
-				// instance stays unparented but is still destroyed later.
-				return;
+				// Later link elements are still attached. This instance stays unparented but is
+				// still destroyed later.
+				continue;
 			}
 			
 			// Resets the local transform so the accessory sits exactly at the node's pivot,
@@ -614,7 +613,7 @@ public class Multiparts : MonoBehaviour
 			
 			if (null == t) {
 				Debug.LogError("부착 노드를 찾지 못했습니다.");
-				return;
+				continue;
 			}
 			
 			go.transform.parent = t;

@@ -29,7 +29,7 @@ public class RandomSelectTexture : MonoBehaviour {
 					float height = mat.mainTexture.height;
 
 					Rect rc = _textureRects[ i ];
-					mat.mainTextureOffset = new Vector2( rc.x / width, 1f - rc.y / height ); 
+					mat.mainTextureOffset = new Vector2( rc.x / width, 1f - (rc.y + rc.height) / height ); 
 					mat.mainTextureScale = new Vector2( rc.width / width, rc.height / height ); 
 					
 					

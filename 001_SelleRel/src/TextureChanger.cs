@@ -20,7 +20,7 @@ public class TextureChanger : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		foreach (TextureChangerParam param in _animations) {
-			if (param.name.Length == 0 && null == param.texture)
+			if (param.name.Length == 0 || null == param.texture)
 				continue;
 
 			// Names are stored lowercased, so Play only finds names passed in lowercase.

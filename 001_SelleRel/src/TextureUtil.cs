@@ -24,6 +24,7 @@ public class TextureUtil
 				if ( null == texture ) { 
 					break; 
 				} 
+				Object.Destroy( texture );
 				result <<= 1; 
 			} 
 		} catch {}
@@ -46,7 +47,7 @@ public class TextureUtil
 		byte[] bytes = texture.EncodeToPNG();
 
 		if (null != bytes && 0 < bytes.Length) {
-			System.IO.FileStream fsw = new System.IO.FileStream( filename, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.Write);
+			System.IO.FileStream fsw = new System.IO.FileStream( filename, System.IO.FileMode.Create, System.IO.FileAccess.Write);
 			System.IO.BinaryWriter bwply = new System.IO.BinaryWriter(fsw);
 
 			bwply.Write( bytes );
@@ -181,6 +182,9 @@ public class TextureUtil
 	public static Texture2D CreateTexture( string diffuse, params TextureBlendParam[] param )
 	{
 		Texture2D diffTex = TextureUtil.Load( diffuse );
+		if ( null == diffTex ) {
+			return null;
+		}
 		Texture2D destTex = new Texture2D( diffTex.width, diffTex.height, diffTex.format, false );
 
 		destTex.SetPixels( diffTex.GetPixels() );

@@ -36,7 +36,7 @@ public class UICustomFace : UIPanel {
 	public void Awake() 
 	{ 
 		_TM=transform; 
-		// The starting rotation is kept so OnEnable can rebuild the rotation as origin minus the
+		// The starting rotation is kept so OnEnable can rebuild the rotation as origin plus the
 		// accumulated angle.
 		_origin=transform.localRotation.eulerAngles;
 	}
@@ -48,8 +48,8 @@ public class UICustomFace : UIPanel {
 	{
 		if(!m_started) { return; }
 		_TM.localRotation=Quaternion.identity;
-		// The accumulated angle is applied with the opposite sign to Rotate, which adds it.
-		_TM.Rotate(_origin.x, _origin.y, _origin.z-_rotate);
+		// The accumulated angle is applied with the same sign as Rotate, which adds it.
+		_TM.Rotate(_origin.x, _origin.y, _origin.z+_rotate);
 	}
 	public void Rotate(float angle)
 	{
@@ -159,6 +159,8 @@ public class UICustomFace : UIPanel {
 		if(null == renderer || null == renderer.material) {
 			Debug.Log("No Renderer or Material");
 		} else {
+			// The texture of the photo picked before is released.
+			if(null != _FilePathName) { Destroy(renderer.material.mainTexture); }
 			renderer.material.mainTexture	=texture;
 			renderer.material.mainTextureOffset=new Vector2(0.0f, 0.0f);
 			// Scales the shorter side up so the texture covers a square area, e.g. 800 by 600

@@ -83,6 +83,31 @@ public class RegisterTests
 		Assert.Empty(Engine.Exceptions);
 	}
 
+	[Fact]
+	public void AFaceTurnedBeforeLeavingTheRegistrationIsTurnedTheSameWayWhenItComesBackAndSavedWholeOverALargerOne()
+	{
+		// The face of an earlier preview, a noisy picture whose file is larger than the next face's.
+		PngBuilder noisy = PngBuilder.Create(256, 256, false);
+		System.Random random = new System.Random(1);
+		for (int y = 0; y < 256; y++)
+			for (int x = 0; x < 256; x++)
+				noisy.SetPixel((byte)random.Next(256), (byte)random.Next(256), (byte)random.Next(256), x, y);
+		string temp = Path.Combine(Engine.DataDir, "~temp.png");
+		using (FileStream f = File.Create(temp)) noisy.Save(f);
+		SaveData.SetEventCount("ShowHelp/Challenger", 1);
+		Start();
+		// The photo turned a quarter round to the left, the panel left and opened again: its upper left corner shows white.
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Register", "press " + Reg + "/Photo", "hold " + Reg + "/RotateLeft 1",
+			"press " + Reg + "/Back", "press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Register", "press " + Reg + "/Next");
+		byte[] saved = File.ReadAllBytes(temp);
+		Png face = Png.Open(saved);
+		Assert.Equal(new Pixel(255, 255, 255), face.GetPixel(0, 0));
+		Assert.Equal(new Pixel(255, 0, 0), face.GetPixel(255, 255));
+		// The file ends where the new face's PNG ends, with nothing of the earlier one after it.
+		Assert.Equal("IEND", System.Text.Encoding.ASCII.GetString(saved, saved.Length - 8, 4));
+		Assert.Empty(Engine.Exceptions);
+	}
+
 	// A boxer registered earlier on this phone, with a photo face.
 	void Registered(string name)
 	{
