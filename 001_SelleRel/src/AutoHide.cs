@@ -24,7 +24,7 @@ public class AutoHide : MonoBehaviour {
 			this.transform.localScale = Vector3.zero;
 			this.gameObject.SetActiveRecursively( false );
 		} else {
-			this.enabled = false;
+			this.gameObject.active = false;
 		}
 	}
 }

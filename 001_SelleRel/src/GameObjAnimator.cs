@@ -16,6 +16,7 @@ public class GameObjAnimator : MonoBehaviour, AnimTarget {
 	protected GameObject _gameObj;
 	protected float _startTime;
 	protected Animator _animator;
+	protected bool _endAnimStarted;
 
 	void Awake() {
 		_TM = transform;
@@ -48,9 +49,10 @@ public class GameObjAnimator : MonoBehaviour, AnimTarget {
 		float elapsedTime = Time.time - _startTime;
 
 		// The end animation starts only once the start animation is finished and released, even
-		// when _endAnimStartTime has already passed.
-		if( elapsedTime >= _endAnimStartTime && _animator == null ) {
+		// when _endAnimStartTime has already passed, and plays once.
+		if( elapsedTime >= _endAnimStartTime && _animator == null && !_endAnimStarted ) {
 			_animator = _endAnim.CreateAnimator( this );
+			_endAnimStarted = true;
 		}
 
 		// A negative _gameObjDestroyTime turns automatic destruction off.

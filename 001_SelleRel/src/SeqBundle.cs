@@ -55,6 +55,7 @@ public class SeqBundle : MonoBehaviour
 	{
 		if ( _curSeqUnit != null ) {
 			_curSeqUnit.EndSeq();
+			_curSeqUnit = null;
 		}
 		
 		if ( _destroyTargetOnEnd ) {
@@ -82,7 +83,8 @@ public class SeqBundle : MonoBehaviour
 
 
 	/// <summary>
-	/// destroyOnEnd is not stored here, so _destroyTargetOnEnd keeps its earlier value.
+	/// Keeps destroyOnEnd for End; a target kept for destroy-on-end is destroyed when another
+	/// takes its place.
 	/// </summary>
 	public void	SetTarget ( GameObject target1, bool destroyOnEnd )
 	{ 
@@ -90,6 +92,7 @@ public class SeqBundle : MonoBehaviour
 			CommonAction.SafeDestroy( _target );
 		}
 		_target = target1;
+		_destroyTargetOnEnd = destroyOnEnd;
 	}
 
 	protected virtual void	Update ()

@@ -18,7 +18,7 @@ public class SeqUnitCreateGameObject : SeqUnit
 	{
 		if ( _prefab != null ) {
 			if ( _attachToBundleTarget ) {
-				CommonAction.CreateGameObjectAndAttach( _prefab, _seqBundle.target );
+				_createdObj = CommonAction.CreateGameObjectAndAttach( _prefab, _seqBundle.target );
 			}
 			else {
 				_createdObj = (GameObject)Instantiate( _prefab );

@@ -84,9 +84,8 @@ public class SeqUnitMotionTween : SeqUnit
 	{
 		if ( _seqBundle.target == null ) {
 			Debug.Log( "Target is null (" + _comment + ")" );
+			return;
 		}
-        // The target's transform is read even after the null log above, so a missing target throws
-        // here.
         _animTarget.Init( _seqBundle.target.transform, _animMaterial, _colorName );
 
 		// A new animator is created per BeginSeq; EndSeq and completion in Update both release it

@@ -37,8 +37,8 @@ public class SeqUnitPlaySound : SeqUnit
 		manager.SetAudioVolume( _AudioIndex, _Volume );
 
 		// Every listed clip plays on the same AudioSource, so only the last one is heard.
-		foreach ( int index in _SoundIndex ) {
-			manager.PlaySound1( _AudioIndex, index, IsLoop( index ) );
+		for ( int i = 0; i < _SoundIndex.Length; ++i ) {
+			manager.PlaySound1( _AudioIndex, _SoundIndex[i], IsLoop( i ) );
 		}
 	}
 
@@ -71,8 +71,7 @@ public class SeqUnitPlaySound : SeqUnit
 	}
 
 	/// <summary>
-	/// Indexes _Loop by the value passed; in Play that is the sound index itself, not its position
-	/// in _SoundIndex.
+	/// Indexes _Loop by a position in _SoundIndex.
 	/// </summary>
 	protected bool IsLoop ( int index )
 	{

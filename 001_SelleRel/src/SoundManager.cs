@@ -62,8 +62,8 @@ public class SoundManager : MonoBehaviour
 	{
 		BgmSet next = null;
 		if ( false == _searchBgm.TryGetValue( name, out next ) ) return;
-		// Asking for the current set does nothing, so the playing track keeps going.
-		if ( next == currentBgm ) return;
+		// Asking for the current set while it plays does nothing, so the playing track keeps going.
+		if ( next == currentBgm && false == _isBGMStopped ) return;
 		currentBgm = next;
 		PlayNextBgm();
 	}

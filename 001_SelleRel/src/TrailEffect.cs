@@ -69,8 +69,15 @@ public class TrailEffect : MonoBehaviour {
 
 	// 表示切り替え検知
 	void OnDisable () {
-		// Disabling destroys the particles, and Start does not run again on re-enable.
+		// Disabling destroys the particles; OnEnable makes them again.
 		OnDestroy();
+	}
+
+	void OnEnable () {
+		// The first enable comes before Start, which makes the particles itself.
+		if (_tm != null) {
+			Start();
+		}
 	}
 
 	public void OnDestroy()
