@@ -33,15 +33,14 @@ public class BruiseSet {
 	}
 	
 	/// <summary>
-	/// Random.Range with ints excludes the max, so Count - 1 means the last remaining object is
-	/// never picked while others remain; a single remaining object is still chosen.
+	/// Random.Range with ints excludes the max, so Count lets every remaining object be picked.
 	/// </summary>
 	public GameObject Pop() {
 		GameObject go = null;
 		if(_lefts.Count == 0) {
 			return null;	
 		}
-		int index = Random.Range(0, _lefts.Count - 1);
+		int index = Random.Range(0, _lefts.Count);
 		go = _lefts[index];
 		CommonAction.Show(go, true);
 		_lefts.RemoveAt(index);

@@ -114,7 +114,7 @@ public class MotionTweener {
 		if( t == 0 ) {
 			return startValue;
 		}
-		if( (t/2)==2 ) {
+		if( t == 2 ) {
 			return startValue + deltaValue;
 		}
 		float p = duration * 0.45f;
@@ -128,7 +128,7 @@ public class MotionTweener {
 			float _f0 = 2f;
 			float _f1 = 10f;
 			t -= 1f;
-			return a * (b * Mathf.Pow (_f0, _f1 * t) * Mathf.Sin((t * duration - s) * (2f * Mathf.PI) / p) + startValue);
+			return a * (b * Mathf.Pow (_f0, _f1 * t) * Mathf.Sin((t * duration - s) * (2f * Mathf.PI) / p)) + startValue;
 			
 			
 			
@@ -139,7 +139,7 @@ public class MotionTweener {
 			float _f0 = 2;
 			float _f1 = -10;
 			t-=1;
-			return x * Mathf.Pow(_f0, _f1 * t) * Mathf.Sin(t * duration - s) * (2 * Mathf.PI) / p * 0.5f + deltaValue + startValue;
+			return x * Mathf.Pow(_f0, _f1 * t) * Mathf.Sin((t * duration - s) * (2 * Mathf.PI) / p) * 0.5f + deltaValue + startValue;
 		}
 			
 	}
@@ -170,7 +170,7 @@ public class MotionTweener {
 		float c = deltaValue;
 		float b = startValue;
 			
-		if( t / 2 < 1 ) {
+		if( t < 1 ) {
 			s = s * 1.525f;
 			return c / 2 * (t * t * ((s + 1) * t - s)) + b;
 		}
