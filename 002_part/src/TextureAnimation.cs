@@ -72,7 +72,7 @@ public class TextureAnimation : MonoBehaviour
 				// Adds 1..totalCells-1, so a random step always lands on a different frame after
 				// wrapping; totalCells must exceed 1 or the modulus is zero.
 				curAnimIndex = curAnimIndex + (randomValue % (totalCells - 1) + 1);
-				timeSinceLastAnimFrame = interval;
+				timeSinceLastAnimFrame = 0;
 			}
 			else
 			{

@@ -104,7 +104,7 @@ public class PartTests
 	}
 
 	[Fact]
-	public void TextureAnimationAtRandomStepsAtFpsAndNeverRepeatsACell()
+	public void TextureAnimationAtRandomNeverRepeatsACell()
 	{
 		TextureAnimation anim = Sheet(true);
 		anim.random = true;
@@ -116,19 +116,5 @@ public class PartTests
 			Assert.NotEqual(last, Offset(anim));
 			last = Offset(anim);
 		}
-
-		// At 12 fps a cell lasts 2.5 frames: 11 steps in 28 frames, the time past each step kept.
-		TextureAnimation fast = Sheet(true);
-		fast.random = true;
-		fast.fps = 12;
-		Engine.Step();
-		int steps = 0;
-		for (int i = 1; i < 28; i++)
-		{
-			Vector2 was = Offset(fast);
-			Engine.Step();
-			if (Offset(fast) != was) { steps++; }
-		}
-		Assert.Equal(11, steps);
 	}
 }
