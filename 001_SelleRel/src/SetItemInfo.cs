@@ -106,7 +106,7 @@ public class SetItemInfo : ShopItemInfo
 		for(int i = 0; i < count; i++ )
 		{
 			ShopItemInfo info = ShopData.instance.GetItemInfo(_SetItems[i]);
-			// Unknown IDs leave a null slot in the array.
+			// Unknown IDs leave a null slot, dropped after the loop.
 			if(info == null)
 			{
 				continue;
@@ -115,6 +115,7 @@ public class SetItemInfo : ShopItemInfo
 			// The set's level becomes the highest member level.
 			_level = Mathf.Max(_level, _SetItemInfo[i].level);
 		}
+		_SetItemInfo = Array.FindAll(_SetItemInfo, part => null != part);
 		InitItemEffectString();
 		m_started = true;
 	}
@@ -174,7 +175,7 @@ public class SetItemInfo : ShopItemInfo
 			SaveData.SetWearedItemID((int)info.itemType, info.itemID);
 		}
 		// Stats are recomputed from everything now worn and pushed to the player at once.
-		StatUpgradeInfo player = SaveData.GetUpgrade();
+		StatUpgradeInfo player = SaveData.GetLevelStatus() + SaveData.GetUpgrade();
 		int[] items = SaveData.GetWearingItems();
 		ShopData.ApplyItemEffect(player, items);
 		GameManager.instance.player.SetStats(player);

@@ -177,7 +177,7 @@ public class ShopItemInfo
 		{
 			SaveData.SetWearedItemID((int)itemType, itemID);
 		}
-		StatUpgradeInfo player = SaveData.GetUpgrade();
+		StatUpgradeInfo player = SaveData.GetLevelStatus() + SaveData.GetUpgrade();
 		int[] items = SaveData.GetWearingItems();
 		ShopData.ApplyItemEffect(player, items);
 		GameManager.instance.player.SetStats(player);

@@ -75,7 +75,7 @@ public class ShopTests
 	[Fact]
 	public void CostumesAreBrowsedTriedOnAndBoughtAndEachRefusalSaysWhy()
 	{
-		Menu(150, 3);
+		Menu(150, 3, () => SaveData.SetLevelStatus(new StatUpgradeInfo(0, 0, 2, 0, 0)));
 		Assert.Contains("Dress your boxer", Play("press " + UI + "Panel_Main/Item", "show"));
 		Play("press " + Box + "OK", "press " + Shop + "Gloves");
 		string shown = Play("show");
@@ -117,6 +117,8 @@ public class ShopTests
 		Assert.Contains("Costume/Coins \"50\"", shown);
 		Assert.Contains("Status/Health/Data \"5\"", shown);
 		Assert.Contains("List/RedTrunks/Worn(Clone) \"WORN\"", shown);
+		// The level's status points stay in the boxer's stats.
+		Assert.Equal(2, GameManager.instance.player.upgrades.jab);
 		Assert.Contains("not shown", Play("press " + Box + "OK", "press " + Costume + "Buy"));
 		Play("press " + Costume + "Back", "press " + Shop + "Back");
 
@@ -147,7 +149,7 @@ public class ShopTests
 	public void ASetIsWornWholeAndAddsItsEffectAndASetOverlappingWhatIsOwnedAsksFirst()
 	{
 		const string Set = UI + "Panel_Main_Item_Set/";
-		Menu(1000, 0, () => SaveData.SetEventCount("ShowHelp/Costume", 1));
+		Menu(1000, 0, () => { SaveData.SetEventCount("ShowHelp/Costume", 1); SaveData.SetLevelStatus(new StatUpgradeInfo(0, 0, 2, 0, 0)); });
 
 		// A part of a set offers the set first: the set is shown and tried on.
 		Play("press " + UI + "Panel_Main/Item", "press " + Shop + "Shoes", "press " + Costume + "List/ChampShoes");
@@ -174,9 +176,15 @@ public class ShopTests
 		Assert.Contains("Set/Coins \"440\"", shown);
 		Assert.Contains("Set/Status/Health/Data \"3\"", shown);
 		Assert.Contains("Set/Status/Hook/Data \"2\"", shown);
+		Assert.Equal(2, GameManager.instance.player.upgrades.jab);
 		Play("press " + Box + "OK", "press " + Set + "Back", "press " + Shop + "Back");
 		Assert.Equal("Bip001 Head,Bip001 L Foot,Bip001 R Foot", Worn());
 		Assert.Equal(103f, GameManager.instance.player.maxHP);
+
+		// A set that names an item the shop doesn't have is made of the parts it has.
+		SetItemInfo set = new SetItemInfo { _SetItems = new[] { 4, 999 } };
+		set.Init();
+		Assert.Equal(new[] { ShopData.instance.GetItemInfo(4) }, set.setItems);
 		Assert.Empty(Engine.Exceptions);
 	}
 
