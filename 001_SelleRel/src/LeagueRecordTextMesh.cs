@@ -94,22 +94,22 @@ public class LeagueRecordTextMesh : MonoBehaviour
 		case eRecordType.OFFENSE_MONEY:
 			_deltaValue = GameManager.instance.curGameMode.GetRewardValue(eRewardType.OFFENSE, true);
 			break;
-		// Rank cases set the text and return here, before the timing and _initialized below run.
+		// Rank cases set the grade text; their delta stays zero, so the text below is kept.
 		case eRecordType.OFFENSE_RANK:
-			text = GameEventHandler.GetGradeString(GameManager.instance.curGameMode.GetRewardValue(eRewardType.OFFENSE, true));
-			return;
+			text = GameEventHandler.GetGradeString(GameManager.instance.curGameMode.GetRewardGrade(eRewardType.OFFENSE));
+			break;
 		case eRecordType.DEFENSE_MONEY:
 			_deltaValue = GameManager.instance.curGameMode.GetRewardValue(eRewardType.DEFENSE, true);
 			break;
 		case eRecordType.DEFENSE_RANK:
-			text = GameEventHandler.GetGradeString(GameManager.instance.curGameMode.GetRewardValue(eRewardType.DEFENSE, true));
-			return;
+			text = GameEventHandler.GetGradeString(GameManager.instance.curGameMode.GetRewardGrade(eRewardType.DEFENSE));
+			break;
 		case eRecordType.BONUS_MONEY:
 			_deltaValue = GameManager.instance.curGameMode.GetRewardValue(eRewardType.BONUS, true);
 			break;
 		case eRecordType.BONUS_RANK:
-			text = GameEventHandler.GetGradeString(GameManager.instance.curGameMode.GetRewardValue(eRewardType.BONUS, true));
-			return;
+			text = GameEventHandler.GetGradeString(GameManager.instance.curGameMode.GetRewardGrade(eRewardType.BONUS));
+			break;
 		case eRecordType.MISSION_MONEY:
 			_deltaValue = GameManager.instance.matchMission.reward;
 			break;

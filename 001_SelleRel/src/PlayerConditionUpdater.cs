@@ -27,6 +27,8 @@ public class PlayerConditionUpdater : MonoBehaviour
 		{
 			_conditionBar = base.gameObject.GetComponentInChildren<UIProgressBar>();
 		}
+		// The first OnEnable ran before the bar was found, so the bar is filled here.
+		Refresh();
 	}
 
 	private void OnEnable()

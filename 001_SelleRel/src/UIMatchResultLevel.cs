@@ -173,10 +173,10 @@ public class UIMatchResultLevel : MonoBehaviour
 	{
 		_barExp.Value = _curAnim.to;
 		
-		// OnLevelUp runs at the end of every step, so with two steps on a level-up the text,
-		// effect and event fire twice.
+		// OnLevelUp runs once, at the end of the first step, when the bar is full.
 		if (isLevelUp) {
 			OnLevelUp();
+			isLevelUp = false;
 		}
 		
 		_curAnim = null;

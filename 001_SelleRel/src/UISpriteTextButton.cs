@@ -20,8 +20,10 @@ public class UISpriteTextButton : UIButton
 	public override void Hide (bool tf)
 	{
 		base.Hide(tf);
-		// The array is set only in Start at runtime; Hide called before that would iterate a null
-		// array.
+		// Hide can come before Start sets the array (base.Start hides at start), so the texts are
+		// looked up here then.
+		if (null == sprites)
+			sprites = base.GetComponentsInChildren<SpriteText>();
 		foreach(var sp in sprites)
 		{
 			sp.Hide(tf);

@@ -192,6 +192,12 @@ public class CareerTests
 		Assert.Contains("MessageBox/Message \"Your boxer is cured.\"", Play("press PopupHospital(Clone)/OK", "show"));
 		Assert.Equal(new[] { 60, 50 }, new[] { SaveData.GetCondition(), SaveData.GetCoin() });
 		Assert.Contains("Panel_Main_Play_Career [panel]", Play("press " + Box + "OK", "show"));
+		// A condition bar shows the condition from its first frame.
+		GameObject bar = new GameObject("condition");
+		UIProgressBar conditionBar = bar.AddComponent<UIProgressBar>();
+		bar.AddComponent<PlayerConditionUpdater>();
+		Engine.Run(0.1f);
+		Assert.Equal(0.6f, conditionBar.Value, 3);
 
 		// Still below the warning, and now short of the fee; saying no goes on to the match.
 		shown = Play("press " + Ranking + "Next", "press " + Box + "Yes", "press PopupHospital(Clone)/OK", "show");

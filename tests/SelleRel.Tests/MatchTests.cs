@@ -169,6 +169,15 @@ public class MatchTests
 		Assert.Equal("Result", gm.fsm.Fsm.ActiveState.Name);
 		Assert.Contains("ResultWin(Clone) \"WIN\"", Play("wait 1.5", "show"));
 		Assert.True(gm.wonMatch && !gm.wonKO);
+
+		// A rank record of the result shows the grade of the match's offense, then finishes.
+		GameObject rank = new GameObject("rank");
+		SpriteText grade = rank.AddComponent<SpriteText>();
+		LeagueRecordTextMesh record = rank.AddComponent<LeagueRecordTextMesh>();
+		record._type = LeagueRecordTextMesh.eRecordType.OFFENSE_RANK;
+		Engine.Run(0.2f);
+		Assert.Equal(GameEventHandler.GetGradeString(gm.curGameMode.GetRewardGrade(eRewardType.OFFENSE)), grade.Text);
+		Assert.False(record.enabled);
 		Assert.Empty(Engine.Exceptions);
 	}
 }

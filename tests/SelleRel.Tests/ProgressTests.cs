@@ -108,6 +108,14 @@ public class ProgressTests
 		Assert.Contains("Panel_Main [panel]", shown);
 		Assert.DoesNotContain("Panel_InGame_VS", shown);
 		Assert.False(GameManager.instance.isPlaying);
+
+		// A text button hidden at start hides its texts with it.
+		GameObject textButton = new GameObject("TextButton");
+		SpriteText label = new GameObject("Text").AddComponent<SpriteText>();
+		label.transform.parent = textButton.transform;
+		textButton.AddComponent<UISpriteTextButton>().hideAtStart = true;
+		Engine.Run(0.1f);
+		Assert.True(label.IsHidden());
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -125,6 +133,7 @@ public class ProgressTests
 		Assert.Equal(2, PlayerPrefs.GetInt("Level"));
 		Assert.Contains("ResultLevel(Clone)/SpriteText_Data_Level \"2\"", shown);
 		Assert.Contains("ResultLevel(Clone)/SP2_Levelup \"LEVEL UP!\"", shown);
+		Assert.DoesNotContain("LevelUp(Clone) \"LEVEL UP\"\nGUICamera/LevelUp(Clone)", shown);
 		Assert.Contains("MessageBox/Message \"Level up! Each level gives a status point: spend it on a stat.\"", shown);
 		Assert.Contains("PopupLevelStatus/Points \"1\"", shown);
 
