@@ -113,7 +113,7 @@ public class UIPopupAchievementComplete : UIPanel
 	public void Close()
 	{
 		// Queued completions are shown one after another in this same popup. EndPopup and the
-		// callback run only after the queue is empty.
+		// callback run only after the queue is empty, and the callback is then let go.
 		AchievementData achievementData = GameManager.instance.achievementManager.DequeueComplete();
 		if (achievementData != null)
 		{
@@ -125,5 +125,6 @@ public class UIPopupAchievementComplete : UIPanel
 		{
 			scriptWithMethodToInvoke.Invoke(methodToInvoke, 0f);
 		}
+		scriptWithMethodToInvoke = null;
 	}
 }

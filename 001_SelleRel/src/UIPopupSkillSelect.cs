@@ -55,10 +55,10 @@ public class UIPopupSkillSelect : UIPanel {
 				continue;
 			// create icon
 			UIListItem t = listItems.CreateItem(iconPrefab);
-			// The level label below still uses t.gameObject, so a null item here would fail there.
-			if (null != t) {
-				t.data = s;
-			}
+			// A prefab that makes no list item is skipped like a missing one.
+			if (null == t)
+				continue;
+			t.data = s;
 
 			// create 'LV' if required
 			if (1 < s.maxLevel) {

@@ -276,6 +276,8 @@ public class UITextUpdater : MonoBehaviour
 	public void OnLevelChanged() {
 		switch (_type) {
 		case eTextType.Level:
+		case eTextType.LeftStatusPoint:
+		case eTextType.LevelUpCost:
 			Refresh();
 			break;
 		}
