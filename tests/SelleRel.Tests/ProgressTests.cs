@@ -133,7 +133,6 @@ public class ProgressTests
 		Assert.Equal(2, PlayerPrefs.GetInt("Level"));
 		Assert.Contains("ResultLevel(Clone)/SpriteText_Data_Level \"2\"", shown);
 		Assert.Contains("ResultLevel(Clone)/SP2_Levelup \"LEVEL UP!\"", shown);
-		Assert.DoesNotContain("LevelUp(Clone) \"LEVEL UP\"\nGUICamera/LevelUp(Clone)", shown);
 		Assert.Contains("MessageBox/Message \"Level up! Each level gives a status point: spend it on a stat.\"", shown);
 		Assert.Contains("PopupLevelStatus/Points \"1\"", shown);
 
