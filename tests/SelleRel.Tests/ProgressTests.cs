@@ -108,6 +108,14 @@ public class ProgressTests
 		Assert.Contains("Panel_Main [panel]", shown);
 		Assert.DoesNotContain("Panel_InGame_VS", shown);
 		Assert.False(GameManager.instance.isPlaying);
+
+		// A text button hidden at start hides its texts with it.
+		GameObject textButton = new GameObject("TextButton");
+		SpriteText label = new GameObject("Text").AddComponent<SpriteText>();
+		label.transform.parent = textButton.transform;
+		textButton.AddComponent<UISpriteTextButton>().hideAtStart = true;
+		Engine.Run(0.1f);
+		Assert.True(label.IsHidden());
 		Assert.Empty(Engine.Exceptions);
 	}
 
