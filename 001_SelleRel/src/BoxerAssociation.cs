@@ -70,11 +70,22 @@ public class BoxerAssociation
 			return _rankingList.Count; 
 		}
 	}
+	/// <summary>
+	/// Counts the custom fighters in the ranking list, so one marked deleted is not counted.
+	/// </summary>
 	public int customBoxerCount 
 	{ 
 		get
 		{ 
-			return _customboxers.Count; 
+			int count = 0;
+			foreach(BoxerData data in _rankingList)
+			{
+				if(data.custom)
+				{
+					++count;
+				}
+			}
+			return count; 
 		}
 	}
 			
@@ -280,7 +291,7 @@ public class BoxerAssociation
 			_rankingList.Clear();
 			foreach(var data in _boxers.Values)
 			{
-				if(data.hide)
+				if(data.hide || data.deleted)
 				{
 					continue;
 				}
@@ -391,6 +402,11 @@ public class BoxerAssociation
 		}
 		
 		string lower = name.ToLower();
+		// The deleted fighter's name leaves the list, so the new one is listed once.
+		if(boxer!=null)
+		{
+			_customboxers.Remove(boxer.realName);
+		}
 
 		//Create boxer
 		boxer = new BoxerData(name);

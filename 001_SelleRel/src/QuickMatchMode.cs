@@ -284,6 +284,7 @@ public class QuickMatchMode : GameMode
         // unchanged.
         if ( SaveData.DidRewardUnlockBoxerAll() == false && GameManager.theAssociation.isClearAll ) {
 			RewardClearAll();
+			_clearAll = true;
 			return ;
 		}
 
@@ -393,9 +394,12 @@ public class QuickMatchMode : GameMode
 			float	maxW = cnt * itemWidth + ( cnt - 1.0f) * cw;
 			pos.y += itemHeight * 0.9f;
 			pos.x += (-maxW + itemWidth) * 0.5f;
-			// An icon whose prefab failed to load is still null in the array here.
+			// An icon whose prefab failed to load is still null in the array here; its place stays
+			// empty.
 			foreach ( GameObject obj in _itemIcons ) {
-				obj.transform.localPosition = pos;
+				if ( null != obj ) {
+					obj.transform.localPosition = pos;
+				}
 				pos.x += itemWidth + cw;
 			}
 

@@ -927,11 +927,14 @@ public class SaveData
 
         SetMatchResults(mode, results);
 
-        int[] myRound = GetWinRound(mode);
-        if (null == myRound || 0 == myRound.Length)
-            myRound = new int[3];
-        ++myRound[round];
-        SetWinRound(mode, myRound);
+        if (win && ko)
+        {
+            int[] myRound = GetWinRound(mode);
+            if (null == myRound || 0 == myRound.Length)
+                myRound = new int[3];
+            ++myRound[round];
+            SetWinRound(mode, myRound);
+        }
     }
 
     public static int[] GetMatchResults(string mode)

@@ -169,6 +169,42 @@ public class MatchTests
 		Assert.Equal("Result", gm.fsm.Fsm.ActiveState.Name);
 		Assert.Contains("ResultWin(Clone) \"WIN\"", Play("wait 1.5", "show"));
 		Assert.True(gm.wonMatch && !gm.wonKO);
+		// A win on points counts as such, and not in the knockout wins' rounds.
+		Assert.Equal(1, SaveData.GetMatchResults("QUICK_MATCH")[(int)SaveData.eMatchResultSave.TKO_WIN]);
+		Assert.Equal(0, System.Linq.Enumerable.Sum(SaveData.GetWinRound("QUICK_MATCH")));
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
+	public void BeatingTheLastUnbeatenBoxerShowsTheClearAllNoticeAndABoxerDeletedDuringALeagueIsNotCounted()
+	{
+		// Brawler and Champ beaten before, and a boxer of the player's own deleted while he was in a league: his
+		// entry stays, marked deleted.
+		Engine.Reset();
+		PlayerPrefsX.SetString("DeviceID", Engine.DeviceId);
+		PlayerPrefsX.SetString("ID", "Rocky");
+		PlayerPrefsX.SetString("Country", "us");
+		SaveData.SetEventCount("ShowHelp/ArcadeMode", 1);
+		foreach (string boxer in new[] { "Brawler", "Champ" })
+		{
+			SaveData.SetBoxerUnlocked(boxer, true);
+			SaveData.SetMatchRecord(boxer, 1, 0);
+		}
+		PlayerPrefsX.SetInt("BoxerAssociation/NumCustomBoxer", 1);
+		PlayerPrefsX.SetString("BoxerAssociation/NameList/0", "Drago");
+		PlayerPrefsX.SetString("BoxerAssociation/CustomBoxers/Drago/Reference", "Rookie");
+		PlayerPrefsX.SetBool("BoxerAssociation/CustomBoxers/Drago/Deleted", true);
+		Program.Start(RuntimePlatform.IPhonePlayer);
+		string shown = Play("touch 240 160", "wait 0.5", "press " + UI + "Panel_Main/Play", "show");
+		Assert.Contains("Panel_Main_Play/QuickMatch/Text \"Exhibition 2/3\"", shown);
+		shown = Play("press " + UI + "Panel_Main_Play/QuickMatch", "show");
+		Assert.Contains("Panel_Main_Play_Exhibition/Name2P \"Rookie\"", shown);
+
+		Play("press " + UI + "Panel_Main_Play_Exhibition/Start", "wait 1.2");
+		shown = Fight("MessageBox/Title \"You have beaten every boxer!\"");
+		Assert.Contains("ResultWin(Clone) \"WIN\"", shown);
+		Assert.Contains("MessageBox/Title \"You have beaten every boxer!\"", shown);
+		Assert.True(SaveData.DidRewardUnlockBoxerAll());
 		Assert.Empty(Engine.Exceptions);
 	}
 }

@@ -150,6 +150,29 @@ public class RegisterTests
 	}
 
 	[Fact]
+	public void ABoxerDeletedDuringALeagueStaysOutOfTheListAfterARestartAndHisNameIsRegisteredAgainOnceAndFree()
+	{
+		// Drago was deleted while he was in a league: his entry stays, marked deleted.
+		Registered("Drago");
+		PlayerPrefsX.SetBool("BoxerAssociation/CustomBoxers/Drago/Deleted", true);
+		SaveData.SetEventCount("ShowHelp/Challenger", 1);
+		Start();
+		string shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "press " + Box + "OK", "press " + Quick + "Prev", "show");
+		Assert.Contains("Name2P \"Champ\"", shown);
+		shown = Play("press " + Quick + "Back") + RegisterUpToTheFee("Drago");
+		Assert.Contains("_Skin/Fee/Price \"Free\"", shown);
+		Play("press " + Box + "OK");
+		Assert.Equal(1, PlayerPrefsX.GetInt("BoxerAssociation/NumCustomBoxer"));
+		Assert.Equal("Drago", PlayerPrefsX.GetString("BoxerAssociation/NameList/0"));
+		Assert.False(PlayerPrefsX.GetBool("BoxerAssociation/CustomBoxers/Drago/Deleted"));
+
+		Start();
+		shown = Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/QuickMatch", "press " + Quick + "Next", "show");
+		Assert.Contains("Name2P \"Drago\"", shown);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	[Fact]
 	public void RegisteringABoxerCountsTowardsTheRegistrationAchievement()
 	{
 		SaveData.SetEventCount("ShowHelp/Challenger", 1);
