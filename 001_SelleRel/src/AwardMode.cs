@@ -218,9 +218,12 @@ public class AwardMode : GameMode
             _boxers[i] = a;
             ++extraInstanceIndex;
         }
-        // Example: rankingIndex 5 gives 6 > 3, so the player stands in slot 3.
+        // Example: rankingIndex 5 gives 6 > 3, so the player stands in slot 3. A podium finish
+        // leaves it empty, also after an earlier ceremony filled it.
         if (league.player.rankingIndex + 1 > AWARD_RANKING)
             _boxers[AWARD_RANKING] = GameManager.instance.player;
+        else
+            _boxers[AWARD_RANKING] = null;
 
         // Animation i goes to slot i. Null slots and slots past the end of the clip list are
         // skipped, but the index still advances.

@@ -283,8 +283,8 @@ public class GameCenterHelper : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A new score replaces a queued one for the same leaderboard only when lower; an equal or
-	/// higher new score leaves the queued value.
+	/// A new score replaces a queued one for the same leaderboard only when higher, as the
+	/// leaderboards rank higher scores first; an equal or lower new score leaves the queued value.
 	/// </summary>
 	public void PushScore(int score, string identifier) {
 
@@ -294,7 +294,7 @@ public class GameCenterHelper : MonoBehaviour {
 
 		int bestScore = -1;
 		if (_scoresToReport.TryGetValue(identifier, out bestScore)) {
-			if (bestScore <= score) {
+			if (bestScore >= score) {
 				return;
 			}
 		}

@@ -169,6 +169,16 @@ public class CareerTests
 		Assert.Contains("Panel_InGame_Result [panel]", Play("press " + Box + "OK", "show"));
 		Assert.Contains("Panel_Main [panel]", Play("press " + UI + "Panel_InGame_Result/Next", "show"));
 		Assert.Equal(coins, SaveData.GetCoin());
+
+		// The next league, played out with the player on top (as LeaguePlayedOut saves it): in this ceremony no one
+		// stands off the podium.
+		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "press " + Box + "OK", "press " + Ranking + "Back");
+		PlayerPrefsX.SetInt("WorldSeries/CurRound", 3);
+		PlayerPrefsX.SetInt("WorldSeries/Entry0/KO", 4);
+		PlayerPrefsX.SetBool("WorldSeries/Championship", true);
+		Assert.Contains("GUICamera/Podium1st(Clone) \"CHAMPION\"", Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Silver", "wait 3", "show"));
+		Assert.Equal(GameManager.instance.player.gameObj, ((AwardMode)GameManager.instance.curGameMode).GetTarget(0));
+		Assert.Null(((AwardMode)GameManager.instance.curGameMode).GetTarget(3));
 		Assert.Empty(Engine.Exceptions);
 	}
 

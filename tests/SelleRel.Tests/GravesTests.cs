@@ -228,6 +228,10 @@ public class GravesTests : System.IDisposable
 		GameCenterBinding.leaderboards.Clear();
 		GameCenterBinding.shownLeaderboard = null;
 		Registered();
+		// A league score queued while not signed in, then a better one on the same leaderboard: the better one waits.
+		string league = GameCenterHelper.GetLeagueLeaderboardId("Silver");
+		GameCenterHelper.instance.PushScore(1000, league);
+		GameCenterHelper.instance.PushScore(3000, league);
 		Play("press " + UI + "Panel_Main/Play", "press " + UI + "Panel_Main_Play/Graveyard", "press " + UI + "Panel_Main_Play_Zombie/Start", "wait 1.5");
 		Assert.Contains(Result + "Score \"2\"", Graveyard(2));
 
@@ -237,6 +241,7 @@ public class GravesTests : System.IDisposable
 		string board = Constants.bundleID + ".graves";
 		Assert.Equal(board, GameCenterBinding.shownLeaderboard);
 		Assert.Equal(2, GameCenterBinding.leaderboards[board][GameCenterBinding.playerIdentifier()]);
+		Assert.Equal(3000, GameCenterBinding.leaderboards[league][GameCenterBinding.playerIdentifier()]);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
