@@ -442,13 +442,13 @@ public class Constants : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Exp exactly on a threshold stays with the lower level's start here, while GetLevel already
-	/// counts it as the next level; exp 100 with thresholds 100 and 300 gives 0, not 100.
+	/// Exp exactly on a threshold starts the next level here, as GetLevel counts it; exp 100 with
+	/// thresholds 100 and 300 gives 100.
 	/// </summary>
 	public int GetFromExp(int exp) {
 		int from = 0;
 		foreach(var lvl in _levels) {
-			if(exp <= lvl._exp) {
+			if(exp < lvl._exp) {
 				break;
 			}
 			from = lvl._exp;
@@ -457,13 +457,13 @@ public class Constants : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Exp above the last threshold returns int.MaxValue, so progress toward the next level is
-	/// never full.
+	/// Exp at or above the last threshold returns int.MaxValue, so progress toward the next level
+	/// is never full.
 	/// </summary>
 	public int GetToExp(int exp) {
 		int to = int.MaxValue;
 		foreach(var lvl in _levels) {
-			if(exp <= lvl._exp) {
+			if(exp < lvl._exp) {
 				to = lvl._exp;
 				break;
 			}

@@ -49,9 +49,9 @@ public class UIGravesResult : MonoBehaviour
 	{
 		if(null==scoreText) { return; }
 		
-		// A zero score gives a zero duration; the division then yields NaN, or infinity before the
-		// start time.
-		float t=Mathf.Clamp01((Time.time-startTime)/duration);
+		// A zero score gives a zero duration, done as soon as the start time comes; before it the
+		// division yields negative infinity, clamped to 0.
+		float t=(duration<=Time.time-startTime)? 1.0f : Mathf.Clamp01((Time.time-startTime)/duration);
 		curScore=Mathf.FloorToInt(Mathf.Lerp(0.0f, (float)score, t));
 		scoreText.Text=curScore.ToString();
 		if(0.0f<t && false==playingSound && false==string.IsNullOrEmpty(soundScoring)) { 
