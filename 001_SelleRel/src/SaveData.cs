@@ -930,7 +930,8 @@ public class SaveData
         int[] myRound = GetWinRound(mode);
         if (null == myRound || 0 == myRound.Length)
             myRound = new int[3];
-        ++myRound[round];
+        if (win && ko)
+            ++myRound[round];
         SetWinRound(mode, myRound);
     }
 
