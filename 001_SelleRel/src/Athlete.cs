@@ -360,12 +360,15 @@ public class Athlete : Character
 	
 	/// <summary>
 	/// Consumption is frozen while the fighter is down. Time spent down is not charged later
-	/// either, because the clock is only advanced here.
+	/// either, because the clock is moved on while he is down.
 	/// </summary>
 	public void ConsumeRage(float elapsedMatchTime)
 	{
 		if (down || isRage == false)
+		{
+			lastUpdateTimeRage = elapsedMatchTime;
 			return ;		
+		}
 		
 		float 				dt		=	elapsedMatchTime  - lastUpdateTimeRage;
 		float	 			hp	 	= 	GameEventHandler.CalcRageGauge(dt , rageConsume);
@@ -609,7 +612,7 @@ public class Athlete : Character
 	
 	public static SideType GetSideType(ActionID action)
 	{
-		if ((int)action > (int)(ActionID.IDLE) && (int)action < 6)
+		if ((int)GetActionType(action) > (int)(ActionID.IDLE) && (int)GetActionType(action) < 6)
 			return (SideType)((action & (ActionID)(1<<4)) != 0 ? 1 << 4 : 0);
 		else 
 			return SideType.LEFT;

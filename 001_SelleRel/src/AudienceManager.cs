@@ -35,8 +35,8 @@ public class AudienceManager : MonoBehaviour
         _flashRoot.transform.parent = Constants.instance.guiCamera.transform;
         _flashRoot.transform.localPosition = _FlashOffset;
 
-        // Tween types 13 and 3, a rise of 0.06 above seat height, a top height between 0.1 and
-        // 0.13 and a cycle of 0.3 to 0.5 seconds.
+        // Tween types 13 and 3, a rise of 0.06 above seat height, a top height of 0.1 to 0.13
+        // above it and a cycle of 0.3 to 0.5 seconds.
         StartRandomAnim(13, 3, 0.06f, 0.1f, 0.13f, 0.3f, 0.5f);
     }
 
@@ -129,12 +129,12 @@ public class AudienceManager : MonoBehaviour
     {
         foreach (Audience audience in _audienceList)
         {
-            // Top height is drawn uniformly between maxY1 and maxY2 for each member; minYOffset is
-            // added to its seat height.
+            // Top height is drawn uniformly between maxY1 and maxY2 for each member; it and
+            // minYOffset are added to its seat height.
             float maxY = maxY1 + Random.value * (maxY2 - maxY1);
             float animDuration = animDurationMin + Random.value * (animDurationMax - animDurationMin);
 
-            audience.SetAnim(audience.orgY + minYOffset, maxY, upTweenType, downTweenType, animDuration);
+            audience.SetAnim(audience.orgY + minYOffset, audience.orgY + maxY, upTweenType, downTweenType, animDuration);
         }
     }
 

@@ -61,9 +61,12 @@ public class FightingState : GameState
 	public override void OnLeaveState()
 	{
 		GameManager.instance.enemy.EnableAI(false);
-		// Camera follow is only switched on in OnEnterState when a camera exists, yet it is
-		// switched off here without that check.
-		GameCamera.instance.followToPlayer = false;
+		// Camera follow is switched on in OnEnterState only when a camera exists, and off here the
+		// same way.
+		if (null != GameCamera.instance)
+		{
+			GameCamera.instance.followToPlayer = false;
+		}
 	}
 	
 	public override void OnBackButton()

@@ -72,10 +72,10 @@ public class GameCamera : MonoBehaviour
 			// The enemy direction is measured from a point shifted sideways from the player, so
 			// the camera frames both fighters from off-centre rather than straight behind.
 			Vector3 toEnemy = (epos - (ppos - cxv * _xOffsetFromPlayer));
-			toEnemy.Normalize();
-			// The vertical component is dropped after normalising, so the horizontal length can be
-			// below 1 when the fighters differ in height.
+			// The vertical component is dropped before normalising, so the horizontal length is 1
+			// even when the fighters differ in height.
 			toEnemy.y = 0.0f;
+			toEnemy.Normalize();
 
 			Vector3 pranDest = ppos - toEnemy * _distFromPlayer;
 			pranDest -= cxv * _xOffsetPos;
@@ -89,8 +89,8 @@ public class GameCamera : MonoBehaviour
 			SetRotate(q.eulerAngles.y);
 		}
 
-		// Shake jitter is added on top of the follow position; with following off it accumulates
-		// on the previous frame's position and the camera drifts.
+		// Shake jitter is added on top of the follow position; with following off the last frame's
+		// jitter is taken off first, so the camera shakes about where it stood.
 		if (_ShakeTime != 0.0f)
 		{
 			UpdateShake();
@@ -121,6 +121,11 @@ public class GameCamera : MonoBehaviour
 		// Counts down in real frame time; once it goes below zero it is pinned to zero, which ends
 		// the shake check in LateUpdate.
 		_ShakeTime -= Time.deltaTime;
+		if (!_followToPlayer)
+		{
+			_TM.position -= _ShakedPos;
+		}
+		_ShakedPos = Vector3.zero;
 
 		if (_ShakeTime < 0.0f)
 		{
@@ -128,7 +133,8 @@ public class GameCamera : MonoBehaviour
 		}
 		else
 		{
-			_TM.position = CalcShakePos(_TM.position);
+			_ShakedPos = CalcShakePos(Vector3.zero);
+			_TM.position += _ShakedPos;
 		}
 	}
 

@@ -102,11 +102,8 @@ public class KnockOutState : GameState {
 		GameManager.instance.curGameMode.ShowHideUI();
 		
 		Transform panelDown = GUIEventHandler.instance._InGameDown.mainPanel.transform;
-		Transform panelVS = GUIEventHandler.instance._InGameVS.mainPanel.transform;
-		// Restoring swaps positions: the down panel takes the VS position and the VS panel gets
-		// the saved down-panel position.
-		panelDown.position = panelVS.position;
-		panelVS.position = _backupPos;
+		// The down panel goes back to the place saved on entry; the VS panel never moved.
+		panelDown.position = _backupPos;
 		
 		GameManager.instance.enemy.Relax(true);
 		

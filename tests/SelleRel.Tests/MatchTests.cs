@@ -119,6 +119,10 @@ public class MatchTests
 		Assert.Equal(NewAttackResult.eResult.COUNTER, Punch(p, Athlete.NewActionID.DO_HOOK_L, e));
 		Assert.Equal(new[] { 10f, 41f }, new[] { e.curDP, e.curHP });
 		Assert.Equal(10f, e.damages[(int)GameManager.DamageType.COUNTER]);
+
+		// An action's side is its right-side bit.
+		Assert.Equal(Athlete.SideType.RIGHT, Athlete.GetSideType(Athlete.ActionID.HOOK_RIGHT));
+		Assert.Equal(Athlete.SideType.LEFT, Athlete.GetSideType(Athlete.ActionID.HOOK_LEFT));
 		Assert.Empty(Engine.Exceptions);
 	}
 
@@ -139,12 +143,17 @@ public class MatchTests
 		Assert.Equal(e.curHP, e.curDP, 3);
 
 		p.curDP = 5f;
+		Transform down = GUIEventHandler.instance._InGameDown.mainPanel.transform, vs = GUIEventHandler.instance._InGameVS.mainPanel.transform;
+		down.position = new Vector3(0f, -5f, 0f);
 		Punch(e, Athlete.NewActionID.DO_JAB_R, p);
 		Engine.Run(0.2f);
 		Assert.True(gm.CheckGameState(GameManager.GameStateID.KNOCK_OUT));
 		Assert.Contains("Panel_InGame_Down/Text \"TAP TO GET UP\"", Play("show"));
+		Assert.Equal(vs.position, down.position);
 		for (int i = 0; i < 150 && gm.CheckGameState(GameManager.GameStateID.KNOCK_OUT); i++) { Engine.Tap(240f, 160f); Engine.Run(0.07f); }
 		Assert.True(gm.CheckGameState(GameManager.GameStateID.REFEREE));
+		// Back up, the down panel is where it was and the VS panel where it always is.
+		Assert.Equal(new[] { new Vector3(0f, -5f, 0f), Vector3.zero }, new[] { down.position, vs.position });
 		Engine.Run(2f);
 
 		e.curDP = 5f;
@@ -169,6 +178,50 @@ public class MatchTests
 		Assert.Equal("Result", gm.fsm.Fsm.ActiveState.Name);
 		Assert.Contains("ResultWin(Clone) \"WIN\"", Play("wait 1.5", "show"));
 		Assert.True(gm.wonMatch && !gm.wonKO);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// A raging boxer knocked down spends his rage only for the time he fights on his feet, none for the time down.
+	[Fact]
+	public void ARagingBoxerSpendsNoRageWhileHeIsDown()
+	{
+		GameManager gm = Match(true);
+		Athlete p = gm.player, e = gm.enemy;
+		e.rageGauge = 1f;
+		e.curDP = 5f;
+		Punch(p, Athlete.NewActionID.DO_JAB_L, e);
+		Engine.Run(0.2f);
+		Assert.True(gm.CheckGameState(GameManager.GameStateID.WAITING));
+		float downTill = gm.elapsedMatchTime;
+		for (int i = 0; i < 600 && !gm.CheckGameState(GameManager.GameStateID.FIGHTING); i++) Engine.Run(1f / 30f);
+		Engine.Run(0.5f);
+		Assert.True(e.isRage);
+		Assert.Equal(1f - e.rageConsume * (gm.elapsedMatchTime - downTill), e.rageGauge, 3);
+		Assert.Empty(Engine.Exceptions);
+	}
+
+	// Around the ring: the crowd bobs above its seats, back rows too, and a camera shake ends where it began.
+	[Fact]
+	public void TheCrowdBobsAboveItsSeatsAndTheCameraShakesInPlace()
+	{
+		Match(false);
+		AudienceManager crowd = AudienceManager.instance;
+		crowd._audiencePrefabs = new[] { new GameObject("Fan") };
+		crowd.DeployAudiences(120);
+		Transform[] fans = GameObject.Find("Audiences").GetComponentsInChildren<Transform>();
+		float[] seats = System.Array.ConvertAll(fans, f => f.position.y);
+		crowd.StartRandomAnim(13, 3, 0.06f, 0.1f, 0.13f, 0.3f, 0.5f);
+		for (int step = 0; step < 10; step++)
+		{
+			Engine.Run(0.1f);
+			for (int i = 1; i < fans.Length; i++) Assert.True(fans[i].position.y >= seats[i]);
+		}
+
+		Transform camera = GameCamera.instance.transform;
+		Vector3 from = camera.position;
+		GameCamera.instance.Shake(0.5f, 0.05f);
+		Engine.Run(1f);
+		Assert.True(Vector3.Distance(from, camera.position) < 1e-5f);
 		Assert.Empty(Engine.Exceptions);
 	}
 }
