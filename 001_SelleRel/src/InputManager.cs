@@ -360,6 +360,8 @@ public class InputManager : MonoBehaviour
 
         if( !_inputEnabled )
             return;
+
+        AnaylizeKeyboardInputs();
 	}
 	#endregion
 

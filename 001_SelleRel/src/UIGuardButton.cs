@@ -11,10 +11,10 @@ public class UIGuardButton : UIButton
     public override void OnInput(POINTER_INFO ptr)
     {
         // Base input runs before the enabled check, so a disabled button still updates its own
-        // visual state.
+        // visual state; a guard pressed before the button was disabled still ends on its release.
         base.OnInput(ptr);
 
-        if (!m_controlIsEnabled) return;
+        if (!m_controlIsEnabled && !_pressed) return;
 
         switch (ptr.evt)
         {
@@ -27,6 +27,7 @@ public class UIGuardButton : UIButton
                 break;
 
             case POINTER_INFO.INPUT_EVENT.RELEASE:
+            case POINTER_INFO.INPUT_EVENT.RELEASE_OFF:
             // RELOAD_PRESS also ends the guard, just like a release.
             case POINTER_INFO.INPUT_EVENT.RELOAD_PRESS:
                 _pressed = false;
@@ -51,8 +52,13 @@ public class UIGuardButton : UIButton
 
     protected override void OnDisable()
     {
-        // Disabling mid-press stops the per-frame guard, though it does not call DoRelax or
-        // restore touches.
+        // Disabling mid-press ends the guard as a release does: the per-frame guard stops, the
+        // player relaxes and touches come back.
+        if (_pressed)
+        {
+            GameManager.instance.DoRelax();
+            InputManager.instance.usingTouches = true;
+        }
         _pressed = false;
     }
 

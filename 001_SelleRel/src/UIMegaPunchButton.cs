@@ -12,8 +12,9 @@ public class UIMegaPunchButton : UIButton
 
     public override void OnInput(POINTER_INFO ptr)
     {
-        // Disabled buttons ignore input entirely, including base handling.
-        if (!m_controlIsEnabled) { return; }
+        // Disabled buttons ignore a press, including base handling; a release still gives input
+        // back, as the button can be hidden and disabled while it is held.
+        if (!m_controlIsEnabled && ptr.evt == POINTER_INFO.INPUT_EVENT.PRESS) { return; }
 
         base.OnInput(ptr);
 
@@ -27,6 +28,7 @@ public class UIMegaPunchButton : UIButton
                 break;
 
             case POINTER_INFO.INPUT_EVENT.RELEASE:
+            case POINTER_INFO.INPUT_EVENT.RELEASE_OFF:
             case POINTER_INFO.INPUT_EVENT.RELOAD_PRESS:
                 InputManager.instance.inputEnabled = true;
                 break;

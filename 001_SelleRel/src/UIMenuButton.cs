@@ -20,7 +20,6 @@ public class UIMenuButton : UIButton
 			break;
 			
 		case POINTER_INFO.INPUT_EVENT.PRESS:
-		case POINTER_INFO.INPUT_EVENT.RELEASE_OFF:
 			SetControlState(UIButton.CONTROL_STATE.ACTIVE);
 			break;
 			
@@ -30,6 +29,7 @@ public class UIMenuButton : UIButton
 			break;
 			
 		case POINTER_INFO.INPUT_EVENT.MOVE_OFF:
+		case POINTER_INFO.INPUT_EVENT.RELEASE_OFF:
 			SetControlState(UIButton.CONTROL_STATE.NORMAL);
 			break;
 		}

@@ -49,6 +49,7 @@ public class UIPressButton : UIButton
                 break;
 
             case POINTER_INFO.INPUT_EVENT.RELEASE:
+            case POINTER_INFO.INPUT_EVENT.RELEASE_OFF:
             case POINTER_INFO.INPUT_EVENT.RELOAD_PRESS:
                 SetControlState(UIButton.CONTROL_STATE.NORMAL);
                 _Pressed = false;

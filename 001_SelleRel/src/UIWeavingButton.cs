@@ -21,6 +21,7 @@ public class UIWeavingButton : UIButton
                 break;
 
             case POINTER_INFO.INPUT_EVENT.RELEASE:
+            case POINTER_INFO.INPUT_EVENT.RELEASE_OFF:
             case POINTER_INFO.INPUT_EVENT.RELOAD_PRESS:
                 InputManager.instance.usingTouches = true;
                 break;

@@ -346,6 +346,12 @@ public class ShopTests
 		Assert.Contains("not shown", Play("press " + UI + "Panel_InGame_VS/MegaPunch"));
 		gm.enemy.EnableAI(false);
 		gm.player.rageGauge = 1f;
+		// A finger kept on the button while the rage runs out: the button goes from under it, and lifting the
+		// finger gives the fight its input back.
+		Assert.Equal("", Play("hold " + UI + "Panel_InGame_VS/MegaPunch 5.5"));
+		Assert.Contains("not shown", Play("press " + UI + "Panel_InGame_VS/MegaPunch"));
+		Assert.True(InputManager.instance.inputEnabled);
+		gm.player.rageGauge = 1f;
 		Assert.Equal("", Play("press " + UI + "Panel_InGame_VS/MegaPunch", "wait 3"));
 		float hit = 10f * GameEventHandler.CalcLevelPower(1);
 		float taken = gm.enemy.damages[(int)GameManager.DamageType.MEGA_PUNCH];
