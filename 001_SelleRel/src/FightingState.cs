@@ -24,8 +24,8 @@ public class FightingState : GameState
 		// Exact comparison relies on the round time being clamped to zero rather than going
 		// negative.
 		if (0f == leftTime) {
-			// curRound is zero-based here: with roundCount 3, rounds 0 and 1 go to the corner and
-			// round 2 goes to the decision.
+			// curRound counts from 1: with roundCount 3, rounds 1 and 2 go to the corner and round 3
+			// goes to the decision.
 			if (manager.curRound + 1 > Constants.instance.roundCount) { // last round is over
 				manager.StateInput(GameManager.GameStateID.DECISION);
 				manager.FsmEvent("result");
