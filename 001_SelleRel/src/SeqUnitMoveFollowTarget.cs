@@ -12,11 +12,11 @@ public class SeqUnitMoveFollowTarget : SeqUnit
 	//---- Member Functions -----------
 	public override	void BeginSeq ()
 	{
-		if ( _target == null || _target.target == null ) {
+		if ( _target == null || _target.target == null || _seqBundle.target == null ) {
 			return;
 		}
 		
-		// Moves the bundle's own target; only the followed bundle's target is checked for null.
+		// Moves the bundle's own target.
 		_srcTM = _seqBundle.target.transform;
 		_targetTM = _target.target.transform;
 		Follow();

@@ -10,7 +10,7 @@ public class SeqUnitRotateFollowTarget : SeqUnit
 	//---- Member Functions -----------
 	public override	void BeginSeq ()
 	{
-		if ( _target == null || _target.target == null ) {
+		if ( _target == null || _target.target == null || _seqBundle.target == null ) {
 			return;
 		}
 

@@ -115,19 +115,25 @@ public class EffectTests
 	}
 
 	[Fact]
-	public void BundleUnitsTweenOnlyATargetAndTheObjectsTheyMakeGoWithTheUnitOrTheBundle()
+	public void BundleUnitsTweenAndFollowOnlyATargetAndTheObjectsTheyMakeGoWithTheUnitOrTheBundle()
 	{
 		GameObject prop = new GameObject("prop");
 		prop.active = false;
 		GameObject go = new GameObject("bundle");
 		SeqUnitMotionTween tween = go.AddComponent<SeqUnitMotionTween>();
 		tween._animParam = new AnimParam();
+		SeqBundle followed = new GameObject("followed").AddComponent<SeqBundle>();
+		followed.SetTarget(new GameObject("ring"), false);
+		SeqUnitMoveFollowTarget move = go.AddComponent<SeqUnitMoveFollowTarget>();
+		move._target = followed;
+		SeqUnitRotateFollowTarget turn = go.AddComponent<SeqUnitRotateFollowTarget>();
+		turn._target = followed;
 		SeqUnitCreateGameObject keep = Create(go, prop, 0f);
 		keep._setBundleTarget = true;
 		SeqUnitCreateGameObject attach = Create(go, prop, 0.5f);
 		attach._attachToBundleTarget = true;
 		attach._destroyOnUnitEnd = true;
-		SeqBundle bundle = Bundle(tween, keep, attach);
+		SeqBundle bundle = Bundle(tween, move, turn, keep, attach);
 		Engine.Step();
 		GameObject target = bundle.target;
 		Assert.Equal(1, target.transform.childCount);
