@@ -203,6 +203,7 @@ public class UICustomFace : UIPanel {
 			break;
 
 		case POINTER_INFO.INPUT_EVENT.RELEASE:
+		case POINTER_INFO.INPUT_EVENT.RELEASE_OFF:
 		case POINTER_INFO.INPUT_EVENT.TAP:
 			_Pressed=false;
 			break;
