@@ -15,6 +15,7 @@ public class MatchTests
 	public MatchTests()
 	{
 		Engine.DataDir = Path.Combine(Path.GetTempPath(), "sellerel-match-" + System.Guid.NewGuid().ToString("N"));
+		Engine.Language = SystemLanguage.English;
 		GameManager.theAssociation = new BoxerAssociation();
 	}
 
