@@ -1112,8 +1112,6 @@ public class StringTable : MonoBehaviour
                 // fallback runs.
                 _items.Add(id, value);
             }
-
-            filestream.Close();
         }
         catch (System.Exception e)
         {
