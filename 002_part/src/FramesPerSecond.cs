@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 [Serializable]
@@ -41,7 +40,7 @@ public class FramesPerSecond : MonoBehaviour
 		{
 			// Shows the mean of the per-frame rates over the interval, to two decimals, then
 			// starts a new interval.
-			GetComponent<GUIText>().text = string.Empty + (accum / frames).ToString("f2");
+			GetComponent<GUIText>().text = (accum / frames).ToString("f2");
 			timeleft = updateInterval;
 			accum = 0;
 			frames = 0;
