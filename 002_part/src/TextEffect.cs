@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 [Serializable]
@@ -12,7 +11,7 @@ public class TextEffect : MonoBehaviour
 
 	public virtual void Awake()
 	{
-		textMesh = (TextMesh) gameObject.GetComponent(typeof(TextMesh));
+		textMesh = gameObject.GetComponent<TextMesh>();
 		transformObj = transform;
 		effectBeginTime = Time.time;
 	}
@@ -41,13 +40,11 @@ public class TextEffect : MonoBehaviour
 
 	public virtual void FixedUpdate()
 	{
-		float timeSoFar;
-		float ratio;
-		timeSoFar = Time.time - effectBeginTime;
+		float timeSoFar = Time.time - effectBeginTime;
 		// With scaleAnimTime 0.5, 0.25 s after the start the scale is 0.5; it is held at 1 from
 		// 0.5 s on.
-		ratio = timeSoFar / scaleAnimTime;
-		if (ratio > 1.0)
+		float ratio = timeSoFar / scaleAnimTime;
+		if (ratio > 1.0f)
 		{
 			ratio = 1.0f;
 		}
