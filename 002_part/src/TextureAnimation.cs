@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 [Serializable]
@@ -62,8 +61,7 @@ public class TextureAnimation : MonoBehaviour
 	public virtual void UpdateAnim(float timeDelta)
 	{
 		timeSinceLastAnimFrame += timeDelta;
-		var interval = timeSinceLastAnimFrame - animInterval;
-		if (interval >= 0)
+		if (timeSinceLastAnimFrame >= animInterval)
 		{
 			oldAnimIndex = curAnimIndex;
 			if (random)
@@ -77,9 +75,9 @@ public class TextureAnimation : MonoBehaviour
 			else
 			{
 				// Whole cells only, so the part of a cell's time already passed carries over.
-				var index = (int) (timeSinceLastAnimFrame / animInterval);
-				curAnimIndex = curAnimIndex + index;
-				timeSinceLastAnimFrame -= index * animInterval;
+				var cells = (int) (timeSinceLastAnimFrame / animInterval);
+				curAnimIndex = curAnimIndex + cells;
+				timeSinceLastAnimFrame -= cells * animInterval;
 			}
 			if (curAnimIndex >= totalCells)
 			{
@@ -102,10 +100,8 @@ public class TextureAnimation : MonoBehaviour
 
 	public virtual void UpdateTextureCoord()
 	{
-		int currColumn;
-		int currRow;
-		currColumn = curAnimIndex % colCount;
-		currRow = curAnimIndex / colCount;
+		int currColumn = curAnimIndex % colCount;
+		int currRow = curAnimIndex / colCount;
 		// Texture offsets start at the bottom, so row 0 is placed at the top: frameSize 0.25,
 		// colCount 4, index 5 gives column 1, row 1, offset (0.25, 0.5).
 		offset = new Vector2((currColumn + colNumber) * frameSize.x, 1.0f - frameSize.y - (currRow + rowNumber) * frameSize.y);
