@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using RVO;
 
 public class GameEventHandler {
 
@@ -101,17 +100,13 @@ public class GameEventHandler {
 	
 	public static float CalcAttackSpeed(int level) {
 		// Level 10 gives 1.2 times the base speed.
-		float result = 1f + 0.02f * level;
-		
-		return result;
+		return 1f + 0.02f * level;
 	}
 
 	public static float CalcLevelPower(int level) {
 		// Make value into 0.01 * level form to express level up
 		// effect better in GUI.
-		float result = 1.0f + 0.01f * level;
-		
-		return result;
+		return 1.0f + 0.01f * level;
 	}
 	
 	public static int CalcExtraAttackChance(int chance, int level) {
@@ -161,7 +156,7 @@ public class GameEventHandler {
 
 	public static float CalcRageGauge(Athlete target, float dp, float hp) {
         // dp equal to 10% of orgHP adds 0.15 to the gauge.
-        return ((float)dp / (float)target.orgHP) * 1.5f;
+        return (dp / target.orgHP) * 1.5f;
 	}
 	
 	public static float CalcRagePower(int upgrade) {
@@ -208,18 +203,18 @@ public class GameEventHandler {
 	}
 
 	public static void CalcMatchResult(ref bool win, ref bool ko, int rp1, int rp2, int pt1, int pt2) {
-		int result = 0;
+		int roll = 0;
 		
 		// 1. RP
 		int sum = rp1 + rp2;
 		// The win roll favours rp1 by its share of the combined points.
-		result = CommonAction.RandomValue(0, sum);
-		win = result < rp1 ? true : false;
+		roll = CommonAction.RandomValue(0, sum);
+		win = roll < rp1 ? true : false;
 		
 		// 2. KO
-		result = CommonAction.RandomValue(0, sum);
+		roll = CommonAction.RandomValue(0, sum);
 		// The KO roll uses the winner's points, so a stronger winner knocks out more often.
-		ko = result < (win ? rp1 : rp2) ? true : false;
+		ko = roll < (win ? rp1 : rp2) ? true : false;
 	}
 	
 	public static int CalcMissionChance(int matches, int init, bool complete, int losingStreaks) {
@@ -237,9 +232,9 @@ public class GameEventHandler {
 	}
 	
 	public static int CalcRewardChance(int kills) {
-		int requireRatio = 5;
+		int cycleLength = 5;
 		// Cycles every 5 kills. kills % 5 of 0, 1, 2, 3, 4 gives 20, 21, 28, 47, 84.
-		int chance = Mathf.FloorToInt(Mathf.Pow((float)(kills % requireRatio), 3)) + 20;
+		int chance = Mathf.FloorToInt(Mathf.Pow((float)(kills % cycleLength), 3)) + 20;
 		return Mathf.Clamp(chance, 0, 100);
 	}
 
@@ -256,10 +251,10 @@ public class GameEventHandler {
 	}
 	
 	public static string GetGradeString(int grade) {
-		string[] arr = new string[] { "S", "A", "B", "C", "D" };
+		string[] grades = new string[] { "S", "A", "B", "C", "D" };
 		// Out-of-range grades are clamped: -1 gives "S" and 9 gives "D".
-		int cur = Mathf.Clamp(grade, 0, arr.Length - 1);
-		return arr[cur];
+		int index = Mathf.Clamp(grade, 0, grades.Length - 1);
+		return grades[index];
 	}
 
 	public static int CalcRewardGrade(eRewardType type, float point) {
@@ -397,10 +392,10 @@ public class GameEventHandler {
 		}
 		
 		if (target.CheckState(Athlete.StateID.ATTACK)) {
-			AttackAttribute attack2 = target.curAttack;
+			AttackAttribute attacking = target.curAttack;
 			
-			if (attack2 != null) {
-				switch (attack2.category) {
+			if (attacking != null) {
+				switch (attacking.category) {
 					case AttackAttribute.eCategory.HOOK: result *= 1.5f; break;
 					case AttackAttribute.eCategory.UPPERCUT: result *= 1.2f; break;
 				}
@@ -413,12 +408,12 @@ public class GameEventHandler {
 	public static bool CheckBruise(Athlete target, float deltaDP, float deltaHP) {
 		// Compares curDP against maxHP. A bruise needs curDP at most half of maxHP and a DP hit of
 		// at least 5% of maxHP.
-		float percent = ((float)target.curDP / (float)target.maxHP);
+		float percent = (target.curDP / target.maxHP);
 		if (percent > 0.5f) {
 			return false;
 		}
 		
-		float ratioDP = deltaDP / (float)target.maxHP;
+		float ratioDP = deltaDP / target.maxHP;
 		if (ratioDP < 0.05f) {
 			return false;
 		}
@@ -438,11 +433,11 @@ public class GameEventHandler {
 		float hp1 = 30;
 		float hp2 = 450;
 
-		float porValue = (float)stamina * 0.01f;
+		float staminaBonus = (float)stamina * 0.01f;
 
 		// With curHP 100 and stamina 0 this is 130 / 550 * 0.1, about 0.0236. Stamina 50
 		// multiplies it by 1.5, to about 0.0355.
-		float increase = (curHP + hp1) / (curHP + hp2) * 0.1f * (1 + porValue);
+		float increase = (curHP + hp1) / (curHP + hp2) * 0.1f * (1 + staminaBonus);
 		return increase;
 	}
 	
@@ -456,12 +451,12 @@ public class GameEventHandler {
 		// The curve value at the HP ratio becomes a per-roll percent. The loop rolls up to 8 times
 		// and returns 2 on the first success, up to 9 on the last. If all rolls fail, 10 is
 		// returned, the same as for a missing curve or zero HP.
-		int rc = (int)(curve.Evaluate(ratio) * 100f);
+		int chance = (int)(curve.Evaluate(ratio) * 100f);
 		int counter = 8;
 		
 		for (int i = counter; i > 0; i--) {
 			int rand = CommonAction.RandomValue(0, 100);
-			if (rand >= rc) {
+			if (rand >= chance) {
 				continue;
 			} else {
 				return 10 - i;
@@ -482,9 +477,7 @@ public class GameEventHandler {
 	
 	public static string GetRegistrationFeeString(int fee) {
         // The third format section prints zero as "0"; 1234567 prints as "1,234,567".
-        string str = "REGISTRATION FEE : $" + fee.ToString("#,#;-#,#;0");
-		
-		return str;
+        return "REGISTRATION FEE : $" + fee.ToString("#,#;-#,#;0");
 	}
 	
 	public static string GetRecordString(int ko, int tko, int lose) {
@@ -495,8 +488,7 @@ public class GameEventHandler {
 	public static string GetRankingString(int ranking) {
 		// Input ranking is zero-based, so 0 shows as "RANK 1.".
 		ranking += 1;
-		string str = "RANK " + ranking.ToString() + ".";
-		return str;
+		return "RANK " + ranking.ToString() + ".";
 	}
 	
 	public static string GetGradeDeltaString(int deltaGrade) {
@@ -579,7 +571,7 @@ public class GameEventHandler {
 			rpMax = 999999999;
 		}
 		
-		ArrayList tmp = new ArrayList();
+		ArrayList candidates = new ArrayList();
 		foreach (string key in association.boxers.Keys) {
 			BoxerData bd = association.boxers[key];
 			
@@ -589,22 +581,22 @@ public class GameEventHandler {
 			
 			// Deleted boxers are skipped, and the real name is preferred when present.
 			if (0 < bd.realName.Length) {
-				tmp.Add(bd.realName);
+				candidates.Add(bd.realName);
 			} else {
-				tmp.Add(bd.attribute.name);
+				candidates.Add(bd.attribute.name);
 			}
 		}
 		
 		// Picked names are removed, so the result holds no duplicates. With fewer candidates than
 		// numEntries, every slot stays null. With exactly as many, they are copied in key order.
-		if (numEntries < tmp.Count) {
+		if (numEntries < candidates.Count) {
 			while (index < numEntries) {
-				int rnd = CommonAction.RandomValue(0, tmp.Count - 1);
-				ret[index++] = (string)tmp[rnd];
-				tmp.RemoveAt(rnd);
+				int rnd = CommonAction.RandomValue(0, candidates.Count - 1);
+				ret[index++] = (string)candidates[rnd];
+				candidates.RemoveAt(rnd);
 			}
-		} else if (numEntries == tmp.Count) {
-			foreach (string name in tmp) {
+		} else if (numEntries == candidates.Count) {
+			foreach (string name in candidates) {
 				ret[index++] = name;
 			}
 		}
@@ -669,7 +661,7 @@ public class GameEventHandler {
 		string format = StringTable.instance.GetItem(StringTable.StringId.Skill_Require);
 		string formatAll = StringTable.instance.GetItem(StringTable.StringId.Skill_RequireAll);
 
-		int contain = 0;
+		int requiredTypes = 0;
 		int value = 0;
 		for (StatUpgradeInfo.Type type = StatUpgradeInfo.Type.HEALTH; type < StatUpgradeInfo.Type.TOTAL_COUNT; type++) {
 			value = require.GetValue(type);
@@ -680,13 +672,13 @@ public class GameEventHandler {
 				} else {
 					str += string.Format(", {0} {1}", name, value);
 				}
-				contain++;
+				requiredTypes++;
 			}
 		}
 		
 		// Counts as all types only when every type has a positive value. The shown value is then
 		// the last type's value.
-		if (contain == (int)StatUpgradeInfo.Type.TOTAL_COUNT) {
+		if (requiredTypes == (int)StatUpgradeInfo.Type.TOTAL_COUNT) {
 			str = string.Format("{0} {1}", formatAll, value);
 		}
 		
@@ -722,9 +714,7 @@ public class GameEventHandler {
 	}
 	
 	public static int CalcTrainingPrice(StatUpgradeInfo.Type type, int cur, bool cash) {
-		int t = (int)type;
-		
-		FuncTrainingPrice func = _trainingPriceFuncs[t];
+		FuncTrainingPrice func = _trainingPriceFuncs[(int)type];
 		if (func == null) {
 			return int.MaxValue;
 		}
@@ -1106,7 +1096,7 @@ public class CalcAttackResultParam
     public Athlete hitter;
     public Athlete target;
     public Athlete.ActionID hitterAction;
-    public Athlete.ActionID targettAction;
+    public Athlete.ActionID targetAction;
     public float hitTime;
 }
 
