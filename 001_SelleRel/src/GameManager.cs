@@ -1426,7 +1426,7 @@ public class GameManager : MonoBehaviour {
 		Constants cts = Constants.instance;
 
 		int condition = SaveData.GetCondition();
-		if(condition >= 100) {
+		if(condition >= Athlete.MAX_CONDITION_VALUE) {
 			gui.OnWorldSeriesCureResult(StringTable.StringId.WorldSeries_CureFull);
 			return;
 		}
@@ -1439,7 +1439,7 @@ public class GameManager : MonoBehaviour {
 		}
 
 		SaveData.SetCoin(coin - fee);
-		SaveData.SetCondition(Mathf.Min(100, condition + cts.cureValue));
+		SaveData.SetCondition(Mathf.Min(Athlete.MAX_CONDITION_VALUE, condition + cts.cureValue));
 		SaveData.SetCureCount(SaveData.GetCureCount() + 1);
 		player.SetCondition(SaveData.GetCondition());
 		_achievementManager.OnCureBoxer();
