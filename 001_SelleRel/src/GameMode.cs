@@ -138,8 +138,8 @@ public class GameMode : MonoBehaviour
             return;
         }
 
-        GameObject p = _ResultPrefabs.Dequeue();
-        CommonAction.CreateGameObjectAutoAttach(p);
+        GameObject prefab = _ResultPrefabs.Dequeue();
+        CommonAction.CreateGameObjectAutoAttach(prefab);
     }
 
     /// <summary>
@@ -282,22 +282,22 @@ public class GameMode : MonoBehaviour
         if (_runOutBoost.Count == 0)
             return false;
 
-        eBoosterType bt = _runOutBoost.Dequeue();
-        if (bt == eBoosterType.INVALID)
+        eBoosterType boostType = _runOutBoost.Dequeue();
+        if (boostType == eBoosterType.INVALID)
             return false;
 
-        string boostName = bt.ToString();
+        string boostName = boostType.ToString();
         // Uses a localized name only when a StringId named like Item_BoostTypeName_X exists;
         // otherwise falls back to the enum name.
-        string boostKey = string.Format("Item_BoostTypeName_{0}", bt.ToString());
+        string boostKey = string.Format("Item_BoostTypeName_{0}", boostType.ToString());
         if (System.Enum.IsDefined(typeof(StringTable.StringId), boostKey))
         {
             StringTable.StringId sid = (StringTable.StringId)System.Enum.Parse(typeof(StringTable.StringId), boostKey);
             boostName = StringTable.instance.GetItem(sid);
         }
 
-        string popupKey = StringTable.instance.GetItem(StringTable.StringId.Item_Popup_RunOut);
-        string popupText = string.Format(popupKey, boostName);
+        string popupFormat = StringTable.instance.GetItem(StringTable.StringId.Item_Popup_RunOut);
+        string popupText = string.Format(popupFormat, boostName);
 
 
         UIMessageBox.instance.Begin(
@@ -356,13 +356,12 @@ public class GameMode : MonoBehaviour
     private void PopupUnlockedLeague()
     {
         string leagueName = SaveData.GetNewestLeague();
-        string title = StringTable.instance.GetItem(StringTable.StringId.WorldSeries_LeagueUnlocked);
+        string format = StringTable.instance.GetItem(StringTable.StringId.WorldSeries_LeagueUnlocked);
         LeagueInfo leagueInfo = Constants.instance.GetLeagueInfo(leagueName);
-        string message = string.Format(title,
+        string message = string.Format(format,
                 leagueInfo == null ? leagueName : leagueInfo.displayName);
 
-        UIMessageBox msgbox = UIMessageBox.instance;
-        msgbox.Begin(
+        UIMessageBox.instance.Begin(
                 CheckPopupNotice,
                 null,
                 string.Empty,
@@ -614,8 +613,8 @@ public class GameMode : MonoBehaviour
         bool win_ko = GameManager.instance.DidWinByKO(winner);
         // curRound has already gone up at round end, so subtract one to get the round the match
         // ended in.
-        int curround = GameManager.instance.curRound-1; // roundend 때 증가함
-        SaveData.SaveMatchResult(modeName, win, win_ko, winner.perfect, curround);
+        int lastRound = GameManager.instance.curRound-1; // roundend 때 증가함
+        SaveData.SaveMatchResult(modeName, win, win_ko, winner.perfect, lastRound);
 
         string enemyname = GameManager.instance.enemy.name;
 
