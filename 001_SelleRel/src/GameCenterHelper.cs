@@ -189,10 +189,9 @@ public class GameCenterHelper : MonoBehaviour {
 		return GetLeagueLeaderboardId(Constants.instance.leagues[index].id);
 	}
 
-	public static string GetLeagueLeaderboardId(string leaderId) {
+	public static string GetLeagueLeaderboardId(string leagueID) {
 
-		string bundleID = Constants.bundleID;
-		return string.Format("{0}.{1}", bundleID, leaderId);
+		return string.Format("{0}.{1}", Constants.bundleID, leagueID);
 	}
 
 	public static void reportLeagueScore(int index) {
@@ -316,8 +315,8 @@ public class GameCenterHelper : MonoBehaviour {
 		RetrieveGravesScoresForPlayerId();
 		if (null != Constants.instance.leagues) {
 			for (int i = 0; i < Constants.instance.leagues.Length; ++i) {
-				string leaderId = GetLeagueLeaderboardId(i);
-				RetrieveScoresForPlayerId(leaderId);
+				string leaderboardId = GetLeagueLeaderboardId(i);
+				RetrieveScoresForPlayerId(leaderboardId);
 			}
 		}
 	}
