@@ -68,24 +68,24 @@ public class GameCamera : MonoBehaviour
 			Vector3	ppos = player.TM.position;
 			Vector3 epos = enemy.TM.position;
 
-			Vector3 cxv = Vector3.Cross(player.vDir, Vector3.up);
+			Vector3 side = Vector3.Cross(player.vDir, Vector3.up);
 			// The enemy direction is measured from a point shifted sideways from the player, so
 			// the camera frames both fighters from off-centre rather than straight behind.
-			Vector3 toEnemy = (epos - (ppos - cxv * _xOffsetFromPlayer));
+			Vector3 toEnemy = (epos - (ppos - side * _xOffsetFromPlayer));
 			// The vertical component is dropped before normalising, so the horizontal length is 1
 			// even when the fighters differ in height.
 			toEnemy.y = 0.0f;
 			toEnemy.Normalize();
 
-			Vector3 pranDest = ppos - toEnemy * _distFromPlayer;
-			pranDest -= cxv * _xOffsetPos;
+			Vector3 cameraPos = ppos - toEnemy * _distFromPlayer;
+			cameraPos -= side * _xOffsetPos;
 
-			pranDest.y = ppos.y + _heightFromPlayer;
+			cameraPos.y = ppos.y + _heightFromPlayer;
 
-			_TM.position = pranDest;
+			_TM.position = cameraPos;
 
 
-			Quaternion q = Quaternion.FromToRotation(new Vector3(0.0f, 0.0f, 1.0f), toEnemy);;
+			Quaternion q = Quaternion.FromToRotation(new Vector3(0.0f, 0.0f, 1.0f), toEnemy);
 			SetRotate(q.eulerAngles.y);
 		}
 
