@@ -91,9 +91,9 @@ public class GUIEventHandler : MonoBehaviour {
 	public UIPanelBase panelRegisterName {
 		get {
 			if(null == _panelRegisterName) {
-				GameObject gameObject = CreateFromResource("PanelPlayerName");
-				if(null != gameObject) {
-					_panelRegisterName = gameObject.GetComponent<UIPanelBase>();
+				GameObject panelObject = CreateFromResource("PanelPlayerName");
+				if(null != panelObject) {
+					_panelRegisterName = panelObject.GetComponent<UIPanelBase>();
 				}
 			}
 			return _panelRegisterName;
@@ -102,9 +102,9 @@ public class GUIEventHandler : MonoBehaviour {
 	public UIPanelBase panelRegisterCountry {
 		get {
 			if(null == _panelRegisterCountry) {
-				GameObject gameObject = CreateFromResource("PanelPlayerCountry");
-				if(null != gameObject) {
-					_panelRegisterCountry = gameObject.GetComponent<UIPanelBase>();
+				GameObject panelObject = CreateFromResource("PanelPlayerCountry");
+				if(null != panelObject) {
+					_panelRegisterCountry = panelObject.GetComponent<UIPanelBase>();
 				}
 			}
 			return _panelRegisterCountry;
@@ -395,13 +395,13 @@ public class GUIEventHandler : MonoBehaviour {
 			return;
 		}
 
-		string strMsg = StringTable.instance.GetItem(StringTable.StringId.Shop_ItemLevelLmit);
-		string strBuf = string.Format(strMsg, minLevel);
+		string strFormat = StringTable.instance.GetItem(StringTable.StringId.Shop_ItemLevelLmit);
+		string strMsg = string.Format(strFormat, minLevel);
 		mb.Begin(
 					new UIMessageBox.Func1(this.PopupLevelUp)
 				, new UIMessageBox.Func1(this.EndPopup)
 				, string.Empty
-				, strBuf
+				, strMsg
 				, UIMessageBox.MessageType.YESNO
 				);
 	}
@@ -780,10 +780,9 @@ public class GUIEventHandler : MonoBehaviour {
 		// Constants.leagues.
 		selectedLeague = Constants.instance.leagues[0];
 		
-		LeagueManager lgManager = GameManager.leagueManager;
 		// The league state is loaded before the checks, because CheckLeagueAwarding and
 		// CheckLeagueContinue read it.
-		lgManager.Load();
+		GameManager.leagueManager.Load();
 		
 		// The order of the checks matters. The locked or free-version check comes first, so the
 		// help tip is never shown for a league that cannot be played. Awarding is handled before
@@ -808,8 +807,7 @@ public class GUIEventHandler : MonoBehaviour {
 	public void OnMenuGoldLeague() {
 		selectedLeague = Constants.instance.leagues[1];
 		
-		LeagueManager lgManager = GameManager.leagueManager;
-		lgManager.Load();
+		GameManager.leagueManager.Load();
 		
 		if(CheckLeagueAvailable())
 			return;
@@ -830,8 +828,7 @@ public class GUIEventHandler : MonoBehaviour {
 	}
 	
 	public bool CheckLeagueAwarding() {
-		LeagueManager lgManager = GameManager.leagueManager;
-		if(lgManager.isAwarding) {
+		if(GameManager.leagueManager.isAwarding) {
 			GameManager.instance.ChangeToAwardMode();
 			return true;
 		}
@@ -870,26 +867,26 @@ public class GUIEventHandler : MonoBehaviour {
 		UIMessageBox mb = UIMessageBox.instance;
 		EndPopup();
 		
-		string strMsg = StringTable.instance.GetItem(StringTable.StringId.WorldSeries_AbandonWarning);
+		string strFormat = StringTable.instance.GetItem(StringTable.StringId.WorldSeries_AbandonWarning);
 		// The warning names the league that is still running, which is the one in lgManager and
 		// not the one the player just picked.
-		string strBuf = string.Format(strMsg, lgManager.leagueInfo.displayName);
+		string strMsg = string.Format(strFormat, lgManager.leagueInfo.displayName);
 		mb.Begin(
 					new UIMessageBox.Func1(this.OnLeagueAbandon)
 				, new UIMessageBox.Func1(this.EndPopup)
 				, string.Empty
-				, strBuf
+				, strMsg
 				, UIMessageBox.MessageType.YESNO
 				);
 	}
 	public void PopupLeagueLocked(LeagueInfo league) {
 		EndPopup();
 		
-		string strMsg = StringTable.instance.GetItem(StringTable.StringId.WorldSeries_LockedLeague);
-		string strBuf = string.Format(strMsg, league.boxerForUnlock);
+		string strFormat = StringTable.instance.GetItem(StringTable.StringId.WorldSeries_LockedLeague);
+		string strMsg = string.Format(strFormat, league.boxerForUnlock);
 		UIMessageBox.instance.Begin(
 				string.Empty
-			,	strBuf
+			,	strMsg
 			);
  	}
 	
@@ -1210,23 +1207,23 @@ public class GUIEventHandler : MonoBehaviour {
 
 
 	public void PopupRegisterBoxer() {
-		string strMessge = string.Empty;
+		string strMessage = string.Empty;
 		string strTitle = string.Empty;
 		int fee = GameManager.theAssociation.registrationFee;
 		// A fee of 0 uses the free confirmation text. Any other fee is put into the confirmation
 		// string.
 		if(0 == fee) {
-			strMessge = StringTable.instance.GetItem(StringTable.StringId.Register_ConfirmForFree);
+			strMessage = StringTable.instance.GetItem(StringTable.StringId.Register_ConfirmForFree);
 		}
 		else {
-			strMessge = string.Format(StringTable.instance.GetItem(StringTable.StringId.Register_Confirm), fee);
+			strMessage = string.Format(StringTable.instance.GetItem(StringTable.StringId.Register_Confirm), fee);
 		}
 	
 		UIMessageBox.instance.Begin(
 			new UIMessageBox.Func1(OnPopupRegisterBoxerYes)
 			,new UIMessageBox.Func1(OnPopupRegisterBoxerNo)
 			,strTitle
-			,strMessge
+			,strMessage
 			,UIMessageBox.MessageType.OKCANCEL);
 	}
 
@@ -1495,8 +1492,7 @@ public class GUIEventHandler : MonoBehaviour {
 		if(null != _PopupBgPanel) {
 			if(showBG) {
 				_PopupBgPanel.StartTransition(UIPanelManager.SHOW_MODE.BringInForward);
-				GameObject go = _PopupBgPanel.gameObject;
-				go.SetActiveRecursively(true);
+				_PopupBgPanel.gameObject.SetActiveRecursively(true);
 			} else {
 				_PopupBgPanel.StartTransition(UIPanelManager.SHOW_MODE.DismissBack);
 			}
@@ -1510,8 +1506,7 @@ public class GUIEventHandler : MonoBehaviour {
 				}
 				
 				panel.StartTransition(UIPanelManager.SHOW_MODE.BringInForward);
-				GameObject go = panel.gameObject;
-				go.SetActiveRecursively(true);
+				panel.gameObject.SetActiveRecursively(true);
 				
 				_CurrentPopup = panel;
 			}
@@ -1860,13 +1855,13 @@ public class GUIEventHandler : MonoBehaviour {
 		// the app. Any other screen goes straight back to the main menu.
 		if(GameManager.instance.isPlaying) {
 			if(GameManager.instance.CheckGameMode(GameModeID.CAREER)) {
-				string message = StringTable.instance.GetItem(StringTable.StringId.Common_LeaveWarning);
-				string text = string.Format(message, LeagueManager.maxLeaveCount, SaveData.GetMatchLeaveCount());
+				string format = StringTable.instance.GetItem(StringTable.StringId.Common_LeaveWarning);
+				string message = string.Format(format, LeagueManager.maxLeaveCount, SaveData.GetMatchLeaveCount());
 				mb.Begin(
 					new UIMessageBox.Func1(this.GotoMainMenu)
 					,new UIMessageBox.Func1(this.ResumeGame)
 					,string.Empty
-					,text
+					,message
 					,UIMessageBox.MessageType.YESNO
 					);
 			} else {
