@@ -4,10 +4,10 @@ public class GameMoneyTextMesh : TextMeshUpdater
 {
 	protected override string GetMeshTextString()
 	{
-		int num = SaveData.GetCoin();
+		int coin = SaveData.GetCoin();
 		// The third section makes zero print as "0", since "#,#" alone prints nothing for zero.
 		// For example, 1234567 becomes "1,234,567" and -1500 becomes "-1,500".
-		return num.ToString("#,#;-#,#;0");
+		return coin.ToString("#,#;-#,#;0");
 	}
 
 	/// <summary>

@@ -20,8 +20,8 @@ public class GameOverState : GameState
 		if (player.CheckState(Athlete.StateID.IDLE))
 		{
 			// Picks between the two defeat variants, Defeat0 and Defeat1.
-			int num = CommonAction.RandomValue(0, 1);
-			player.PlayAnim("Defeat"+num.ToString());
+			int defeatVariant = CommonAction.RandomValue(0, 1);
+			player.PlayAnim("Defeat"+defeatVariant.ToString());
 		}
 		
 		GameCamera.instance.followToPlayer = false;

@@ -16,8 +16,8 @@ public class GameWinState : GameState
 		Athlete enemy = GameManager.instance.enemy;
 		if (enemy.CheckState(Athlete.StateID.IDLE))	
 		{
-			int num = CommonAction.RandomValue(0, 1);
-			enemy.PlayAnim("Defeat"+num.ToString());
+			int defeatVariant = CommonAction.RandomValue(0, 1);
+			enemy.PlayAnim("Defeat"+defeatVariant.ToString());
 		}
 		
 		GameCamera.instance.followToPlayer = false;
