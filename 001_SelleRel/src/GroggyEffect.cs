@@ -30,7 +30,7 @@ public class GroggyEffect : MonoBehaviour {
 	
 	void Awake() {
 		_targetTM = FindTarget(_targetName);
-		_athlete = (Athlete)GetComponent<Athlete>();
+		_athlete = GetComponent<Athlete>();
 		if(null == _effect) {
 			if(null != _prefab) {
 				_effect = CommonAction.CreateGameObject(_prefab);
