@@ -363,15 +363,15 @@ public class GameEventHandler {
 		return ((int)chance * (1.0 - mental * 0.005)) > result;
 	}
 	
-	public static float CalcGroggyTime(Athlete.ActionType hitter, Athlete.ActionType target, int mental) {
+	public static float CalcGroggyTime(Athlete.ActionType hitterAction, Athlete.ActionType targetAction, int mental) {
 		float result = 1f;
 		
-		switch (hitter) {
+		switch (hitterAction) {
 			case Athlete.ActionType.HOOK: result = 2f; break;
 			case Athlete.ActionType.UPPERCUT: result = 4f; break;
 		}
 		
-		switch (target) {
+		switch (targetAction) {
 			case Athlete.ActionType.HOOK: result *= 1.5f; break;
 			case Athlete.ActionType.UPPERCUT: result *= 1.2f; break;
 		}
