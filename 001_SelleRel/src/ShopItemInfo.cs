@@ -177,9 +177,9 @@ public class ShopItemInfo
 		{
 			SaveData.SetWearedItemID((int)itemType, itemID);
 		}
-		StatUpgradeInfo player = SaveData.GetLevelStatus() + SaveData.GetUpgrade();
+		StatUpgradeInfo stats = SaveData.GetLevelStatus() + SaveData.GetUpgrade();
 		int[] items = SaveData.GetWearingItems();
-		ShopData.ApplyItemEffect(player, items);
-		GameManager.instance.player.SetStats(player);
+		ShopData.ApplyItemEffect(stats, items);
+		GameManager.instance.player.SetStats(stats);
 	}
 }
