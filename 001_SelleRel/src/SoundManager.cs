@@ -23,9 +23,9 @@ public class SoundManager : MonoBehaviour
 		instance	= this;
 
 		// 高速化のためにDictionaryに登録する
-		foreach ( var soundSet in _bgm ) {
+		foreach ( var bgmSet in _bgm ) {
 			// Names are case-insensitive keys; a duplicate name makes Add throw.
-			_searchBgm.Add( soundSet.name, soundSet );
+			_searchBgm.Add( bgmSet.name, bgmSet );
 		}
 
 		foreach ( var soundSet in _soundSet ) {
