@@ -202,12 +202,12 @@ public class StatUpgradeInfo
     public int GetTotalPoint()
     {
         int count = (int)Type.TOTAL_COUNT;
-        int totalInfo = 0;
+        int total = 0;
         for (int i = 0; i < count; i++)
         {
-            totalInfo += GetValue((Type)i);
+            total += GetValue((Type)i);
         }
-        return totalInfo;
+        return total;
     }
 
     /// <summary>
@@ -216,12 +216,12 @@ public class StatUpgradeInfo
     protected int[] ToIntArray()
     {
         int count = (int)Type.TOTAL_COUNT;
-        int[] temp = new int[count];
+        int[] values = new int[count];
         for (int i = 0; i < count; i++)
         {
-            temp[i] = GetValue((Type)i);
+            values[i] = GetValue((Type)i);
         }
-        return temp;
+        return values;
     }
 
     /// <summary>
