@@ -60,20 +60,20 @@ public class State {
 	
 	protected void ResizeTable(int size)
 	{
-		ArrayList tmp = new ArrayList(size);
+		ArrayList resized = new ArrayList(size);
 		int i = 0;
 
 		// 状態が登録されているところまでコピー
 		for (; i < _transitionTable.Count; i++) {
-			tmp.Add(_transitionTable[i]);
+			resized.Add(_transitionTable[i]);
 		}
 
 		// 残りの穴を埋める
 		for (; i < size; i++) {
-			tmp.Add(null);
+			resized.Add(null);
 		}
 
-		_transitionTable = tmp;
+		_transitionTable = resized;
 	} 
 	
 	
