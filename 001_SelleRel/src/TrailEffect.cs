@@ -57,11 +57,11 @@ public class TrailEffect : MonoBehaviour {
 		// slot per interval.
 		foreach(GameObject childObj in _particles)
 		{	
-			Vector3 tmpPos = childObj.transform.position;
+			Vector3 oldPos = childObj.transform.position;
 			
 			childObj.transform.position = childPos;
 			
-			childPos = tmpPos;
+			childPos = oldPos;
 	
 			childObj.SendMessage("SpriteTransform");
 		}
