@@ -69,12 +69,12 @@ public class TrainingInfo
 			return null;
 		}
 
-		var dic = _Sorted[length];
-		if(!dic.ContainsKey(difficulty)) {
+		var sortedByLength = _Sorted[length];
+		if(!sortedByLength.ContainsKey(difficulty)) {
 			return null;
 		}
 
-		var pool = dic[difficulty];
+		var pool = sortedByLength[difficulty];
 		if(pool.Count == 0) {
 			return null;
 		}
@@ -98,14 +98,14 @@ public class TrainingInfo
 				_Sorted[length] = sortedByLength;
 			}
 
-			// The variable now holds the difficulty and keys the inner dictionary. For example,
-			// pattern "ABC" with difficulty 2 lands in _Sorted[3][2].
-			length = pattern.difficulty;
-			if(!sortedByLength.ContainsKey(length)) {
-				sortedByLength[length] = new ArrayList();
+			// The difficulty keys the inner dictionary. For example, pattern "ABC" with difficulty 2
+			// lands in _Sorted[3][2].
+			int difficulty = pattern.difficulty;
+			if(!sortedByLength.ContainsKey(difficulty)) {
+				sortedByLength[difficulty] = new ArrayList();
 			}
 
-			sortedByLength[length].Add(pattern);
+			sortedByLength[difficulty].Add(pattern);
 		}
 	}
 
