@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.IO;
 
 public class TextureUtil
 {
@@ -47,11 +46,11 @@ public class TextureUtil
 		byte[] bytes = texture.EncodeToPNG();
 
 		if (null != bytes && 0 < bytes.Length) {
-			System.IO.FileStream fsw = new System.IO.FileStream( filename, System.IO.FileMode.Create, System.IO.FileAccess.Write);
-			System.IO.BinaryWriter bwply = new System.IO.BinaryWriter(fsw);
+			System.IO.FileStream stream = new System.IO.FileStream( filename, System.IO.FileMode.Create, System.IO.FileAccess.Write);
+			System.IO.BinaryWriter writer = new System.IO.BinaryWriter(stream);
 
-			bwply.Write( bytes );
-			bwply.Close();
+			writer.Write( bytes );
+			writer.Close();
 		} else {
 			Debug.Log("Failed to encode to png");
 		}
@@ -140,17 +139,17 @@ public class TextureUtil
 		}
 
 		// 外部ファイルから作ります。
-		System.IO.FileStream fsr = new System.IO.FileStream( filename, System.IO.FileMode.Open, System.IO.FileAccess.Read );
-		System.IO.BinaryReader bryorg = new System.IO.BinaryReader(fsr);
-		byte[] bytes = new byte[bryorg.BaseStream.Length];
+		System.IO.FileStream stream = new System.IO.FileStream( filename, System.IO.FileMode.Open, System.IO.FileAccess.Read );
+		System.IO.BinaryReader reader = new System.IO.BinaryReader(stream);
+		byte[] bytes = new byte[reader.BaseStream.Length];
 
 		if ( 0 == bytes.Length ) {
 			Debug.Log("TextureUtil.Load - No Binary Data");
-			bryorg.Close();
+			reader.Close();
 			return null;	// File ない
 		}
-		bryorg.Read(bytes, 0, bytes.Length);
-		bryorg.Close();
+		reader.Read(bytes, 0, bytes.Length);
+		reader.Close();
 
 		texture = new Texture2D( 2, 2 );
 		texture.LoadImage( bytes );
