@@ -141,8 +141,8 @@ public class UICustomFace : UIPanel {
 			Touch t=Input.GetTouch (0);
 			// Uses the shorter screen side so drag speed is the same on both axes.
 			float minScreen=Mathf.Min(Screen.currentResolution.width, Screen.currentResolution.height);
-    		Vector2 anchor = t.deltaPosition/minScreen;
-			Move(-anchor);
+    		Vector2 delta = t.deltaPosition/minScreen;
+			Move(-delta);
 	}
 	
 	protected void LoadTexture(string filename)
