@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -122,8 +121,7 @@ public class UIMatchResultLevel : MonoBehaviour
 		// A zero duration, which happens when from equals to or Clamp gives 0, ends that step in
 		// the same frame.
 		if (_curAnim.duration > 0f) {
-			float inv = Mathf.Clamp01((Time.time - _curAnim.begin) / _curAnim.duration);
-			factor = inv;
+			factor = Mathf.Clamp01((Time.time - _curAnim.begin) / _curAnim.duration);
 		}
 		else {
 			factor = 1f;
