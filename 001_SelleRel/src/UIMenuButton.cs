@@ -58,7 +58,7 @@ public class UIMenuButton : UIButton
 	{
 		if (!controlIsEnabled) {
 			// A disabled control always shows state 3, whatever state was asked for.
-			index = 3;
+			index = (int)UIButton.CONTROL_STATE.DISABLED;
 		}
 		
 		base.SetState (index);
