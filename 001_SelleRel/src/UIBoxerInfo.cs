@@ -35,7 +35,7 @@ public class UIBoxerInfo : MonoBehaviour
 			StatUpgradeInfo stat=boxer.upgrades;
 			GUIEventHandler.SetPanelText(statTM, "3DText_Health/Data_Health", stat.health.ToString());
 			// Stats are read as percentages, e.g. health 75 fills the gauge to 0.75.
-			GUIEventHandler.SetPanelProgressValue(statTM, "3DText_Health/Guage_Health", 0.0f, (float)stat.health*0.01f, 0.0f, duration);
+			GUIEventHandler.SetPanelProgressValue(statTM, "3DText_Health/Guage_Health", 0.0f, stat.health*0.01f, 0.0f, duration);
 			GUIEventHandler.SetPanelText(statTM, "3DText_Stamina/Data_Stamina", stat.stamina.ToString());
 			GUIEventHandler.SetPanelProgressValue(statTM, "3DText_Stamina/Guage_Stamina", 0.0f, stat.stamina*0.01f, 0.0f, duration);
 			GUIEventHandler.SetPanelText(statTM, "3DText_Power_Jab/Data_Jab", stat.jab.ToString());

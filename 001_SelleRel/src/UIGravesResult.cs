@@ -52,7 +52,7 @@ public class UIGravesResult : MonoBehaviour
 		// A zero score gives a zero duration, done as soon as the start time comes; before it the
 		// division yields negative infinity, clamped to 0.
 		float t=(duration<=Time.time-startTime)? 1.0f : Mathf.Clamp01((Time.time-startTime)/duration);
-		curScore=Mathf.FloorToInt(Mathf.Lerp(0.0f, (float)score, t));
+		curScore=Mathf.FloorToInt(Mathf.Lerp(0.0f, score, t));
 		scoreText.Text=curScore.ToString();
 		if(0.0f<t && false==playingSound && false==string.IsNullOrEmpty(soundScoring)) { 
 			SoundManager.instance.PlaySound(soundScoring, true);
