@@ -29,8 +29,7 @@ public class UIAchievementListPanel : UIPanel {
 	}
 	
 	void UpdateCompleteTotal(){
-		StringTable.StringId strId=StringTable.StringId.Menu_AchievementRate;
-		string format=StringTable.instance.GetItem(strId);
+		string format=StringTable.instance.GetItem(StringTable.StringId.Menu_AchievementRate);
 		
 		int complete=GameManager.instance.achievementManager.GetNumCompleteTotal();
 		int total=Constants.instance.achievements.Length;
