@@ -15,7 +15,7 @@ public class Character : MonoBehaviour {
 	protected GameObject _gameObj = null;
 
 	public AudioSource[] _audioSources = null;		// キャラクターの再生するオーディオ　０：footsteps
-	public void PlaySound(int audioIndex, AudioClip audioClip1)
+	public void PlaySound(int audioIndex, AudioClip audioClip)
 	{
 		// Sounds are skipped entirely while the option switch is off.
 		if(Option.instance.soundON == false)return;
@@ -24,7 +24,7 @@ public class Character : MonoBehaviour {
 		if (audioIndex >= 0 && audioIndex < _audioSources.Length)
 		{
 			AudioSource audioSource = _audioSources[audioIndex];
-			audioSource.clip = audioClip1;
+			audioSource.clip = audioClip;
 			audioSource.Play();
 		}
 	}	
