@@ -385,8 +385,8 @@ public class Constants : MonoBehaviour {
 	/// reach the last enemy; an empty table leaves no valid index.
 	/// </summary>
 	public string GetEnemyNameByRandom() {
-		int num = CommonAction.RandomValue(0, _enemyAttributeTable.Length - 1);
-		return _enemyAttributeTable[num].name;
+		int index = CommonAction.RandomValue(0, _enemyAttributeTable.Length - 1);
+		return _enemyAttributeTable[index].name;
 	}
 	
 	/// <summary>
