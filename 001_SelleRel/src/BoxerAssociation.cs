@@ -253,22 +253,22 @@ public class BoxerAssociation
 		// The list is rebuilt on every call, so it only reports fighters unlocked by this defeat.
 		_unlockedBoxers.Clear();
 		
-		foreach (var kv in _rankingList)
+		foreach (var boxer in _rankingList)
 		{
-			if (kv.custom || kv.unlocked)
+			if (boxer.custom || boxer.unlocked)
 			{
 				continue;
 			}
 						
-			BoxerUnlockCondition condition = kv.unlockCondition;
+			BoxerUnlockCondition condition = boxer.unlockCondition;
 			if (condition == null || !condition.Check(defeat))
 			{
 				continue;
 			}
 			
-			SaveData.SetBoxerUnlocked(kv.name, true);
-			kv.unlocked = true;
-			_unlockedBoxers.Add( kv.name );
+			SaveData.SetBoxerUnlocked(boxer.name, true);
+			boxer.unlocked = true;
+			_unlockedBoxers.Add( boxer.name );
 			++count;
 		}
 		
