@@ -260,8 +260,7 @@ public class CareerMode : GameMode
     {
         UIPanelManager.instance.BringIn("Panel_Main_Play_Career_NextMatch");
         GameManager.instance.player.SetCondition(SaveData.GetCondition());
-        string name = GameManager.leagueManager.enemy.name;
-        GameManager.instance.SelectEnemy(name);
+        GameManager.instance.SelectEnemy(GameManager.leagueManager.enemy.name);
         GameManager.instance.enemy.Show(true);
         GameManager.instance.LookAtEachOther(true);
         MatchInfoUI matchInfo = GUIEventHandler.instance.matchCareer;
@@ -307,7 +306,7 @@ public class CareerMode : GameMode
     {
         hitter.OnAttack();
         Athlete target = GameManager.instance.GetOpponent(hitter);
-        if ((bool)target)
+        if (target)
         {
             target.OnTargetAttack();
             if (hitter.activeLookAt)
