@@ -5,14 +5,14 @@ public class CareerMode : GameMode
     /// <summary>
     /// Indexed by eRewardType, which is cast from 0 to 3 in MatchReward.
     /// </summary>
-    protected int[] _rewardMoney = new int[4];
-    protected int[] _rewardGrade = new int[4];
+    protected int[] _rewardMoney = new int[(int)eRewardType.RewardTypeCount];
+    protected int[] _rewardGrade = new int[(int)eRewardType.RewardTypeCount];
     
-    protected int[] _boostedMoney = new int[4];
+    protected int[] _boostedMoney = new int[(int)eRewardType.RewardTypeCount];
     /// <summary>
     /// Indexed by (int)eBoosterType. The COIN and XP values must both be below 3.
     /// </summary>
-    protected bool[] _boosted = new bool[3];
+    protected bool[] _boosted = new bool[(int)eBoosterType.BoostTypeCount];
 
     public CareerMode()
     {
@@ -195,7 +195,7 @@ public class CareerMode : GameMode
     {
         GameManager gameManager = GameManager.instance;
         Athlete player = gameManager.player;
-        int numGrade = 4;
+        int numGrade = (int)eRewardType.RewardTypeCount;
 
         int moneyTotal = 0;
         int boostedMoneyTotal = 0;
