@@ -130,30 +130,30 @@ public class EnemyRegenState : GameState
 		float	rotMaxRad = (Mathf.Deg2Rad * Constants.instance._regenParams.RotMax);
 		float	rotRad = Random.Range( rotMinRad, rotMaxRad );
 		
-		Quaternion	q0Deg   = Quaternion.Euler( new Vector3( 0.0f,  rotRad, 0.0f ) );
-		Quaternion	qm10Deg = Quaternion.Euler( new Vector3( 0.0f, -rotRad, 0.0f ) );
+		Quaternion	qPlusRot  = Quaternion.Euler( new Vector3( 0.0f,  rotRad, 0.0f ) );
+		Quaternion	qMinusRot = Quaternion.Euler( new Vector3( 0.0f, -rotRad, 0.0f ) );
 		
-		Vector3	new0Pos  = vPlayerPos + q0Deg * vOppDir;
-		Vector3	newm10Pos = vPlayerPos + qm10Deg * vOppDir;
+		Vector3	newPlusPos  = vPlayerPos + qPlusRot * vOppDir;
+		Vector3	newMinusPos = vPlayerPos + qMinusRot * vOppDir;
 		
-		bool	isAvailable0   = ringBounds.Contains( new0Pos );
-		bool	isAvailablem10 = ringBounds.Contains( newm10Pos );
+		bool	isAvailablePlus  = ringBounds.Contains( newPlusPos );
+		bool	isAvailableMinus = ringBounds.Contains( newMinusPos );
 		
-		if ( isAvailable0 == false ) {
-			new0Pos.x = Mathf.Clamp( new0Pos.x, ringBounds.min.x, ringBounds.max.x );
-			new0Pos.z = Mathf.Clamp( new0Pos.z, ringBounds.min.z, ringBounds.max.z );
+		if ( isAvailablePlus == false ) {
+			newPlusPos.x = Mathf.Clamp( newPlusPos.x, ringBounds.min.x, ringBounds.max.x );
+			newPlusPos.z = Mathf.Clamp( newPlusPos.z, ringBounds.min.z, ringBounds.max.z );
 		}
 		
-		if ( isAvailablem10 == false ) {
-			newm10Pos.x = Mathf.Clamp( newm10Pos.x, ringBounds.min.x, ringBounds.max.x );
-			newm10Pos.z = Mathf.Clamp( newm10Pos.z, ringBounds.min.z, ringBounds.max.z );
+		if ( isAvailableMinus == false ) {
+			newMinusPos.x = Mathf.Clamp( newMinusPos.x, ringBounds.min.x, ringBounds.max.x );
+			newMinusPos.z = Mathf.Clamp( newMinusPos.z, ringBounds.min.z, ringBounds.max.z );
 		}
 
-		if ( isAvailable0 && isAvailablem10 ) {
-			return ( Random.Range( 0, 100 ) < 50 ) ? new0Pos : newm10Pos;
+		if ( isAvailablePlus && isAvailableMinus ) {
+			return ( Random.Range( 0, 100 ) < 50 ) ? newPlusPos : newMinusPos;
 		}
 		
-		return ( Vector3.Distance( vPlayerPos, new0Pos ) > Vector3.Distance( vPlayerPos, newm10Pos ) ) ? new0Pos : newm10Pos;
+		return ( Vector3.Distance( vPlayerPos, newPlusPos ) > Vector3.Distance( vPlayerPos, newMinusPos ) ) ? newPlusPos : newMinusPos;
 	}
 
 	public	override	void	Update()
