@@ -180,10 +180,10 @@ public class FlurryHelper : MonoBehaviour
 		flurryParams.Add("Ranking", ranking.ToString());
 		FlurryHelper.logEventWithParameters(eventKey, flurryParams, false);
 		
-		string p = string.Format("Flurry/LeagueChampion/{0}", leagueName);
+		string championKey = string.Format("Flurry/LeagueChampion/{0}", leagueName);
 		// The win1 event fires once per league: only for first place and only while the saved
 		// counter for that league is still zero.
-		if(1 < ranking || 0 < SaveData.GetEventCount(p))
+		if(1 < ranking || 0 < SaveData.GetEventCount(championKey))
 			return;
 		
 		eventKey = string.Format("{0}_win1", leagueName);
@@ -192,7 +192,7 @@ public class FlurryHelper : MonoBehaviour
 		FlurryHelper.logEventWithParameters(eventKey, flurryParams, false);
 		
 		// Marks the champion event as sent so later wins in this league skip it.
-		SaveData.SetEventCount(p, 1);
+		SaveData.SetEventCount(championKey, 1);
 	}
 	
 	public static void OnLevelUp()
