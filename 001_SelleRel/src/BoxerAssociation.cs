@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
-using System.Xml.Serialization;
 using System.Collections.Generic;
-using System.Text;
 
 /// <summary>
 /// Roster of opponent fighters and player-made fighters, keyed by lower-cased name, with a ranking
