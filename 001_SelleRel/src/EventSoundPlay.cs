@@ -48,11 +48,11 @@ public class EventSoundPlay {
 		foreach(var info in _Sounds) {
 			if(info._SoundIndex.Length == 0) { continue; }
 
-			int ai = info._AudioIndex;
-			sm.SetAudioVolume(ai, info._Volume);
+			int audioIndex = info._AudioIndex;
+			sm.SetAudioVolume(audioIndex, info._Volume);
 			
 			// PLAY uses only the first index; the rest of the list is ignored.
-			sm.PlaySound1(ai, info._SoundIndex[0], info._Loop);
+			sm.PlaySound1(audioIndex, info._SoundIndex[0], info._Loop);
 		}
 	}
 
@@ -68,11 +68,11 @@ public class EventSoundPlay {
 		foreach(var info in _Sounds) {
 			if(info._SoundIndex.Length < 2) { continue; }
 			
-			int ai = info._AudioIndex;
-			int si = CommonAction.RandomValue(info._SoundIndex[0], info._SoundIndex[1]);
+			int audioIndex = info._AudioIndex;
+			int soundIndex = CommonAction.RandomValue(info._SoundIndex[0], info._SoundIndex[1]);
 			
-			sm.SetAudioVolume(ai, info._Volume);
-			sm.PlaySound1(ai, si, info._Loop);
+			sm.SetAudioVolume(audioIndex, info._Volume);
+			sm.PlaySound1(audioIndex, soundIndex, info._Loop);
 		}
 	}
 
