@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
 using System.IO;
-using System.Xml.Serialization;
 using System.Collections.Generic;
-using System.Text;
 
 /// <summary>
 /// Roster of opponent fighters and player-made fighters, keyed by lower-cased name, with a ranking
@@ -253,22 +251,22 @@ public class BoxerAssociation
 		// The list is rebuilt on every call, so it only reports fighters unlocked by this defeat.
 		_unlockedBoxers.Clear();
 		
-		foreach (var kv in _rankingList)
+		foreach (var boxer in _rankingList)
 		{
-			if (kv.custom || kv.unlocked)
+			if (boxer.custom || boxer.unlocked)
 			{
 				continue;
 			}
 						
-			BoxerUnlockCondition condition = kv.unlockCondition;
+			BoxerUnlockCondition condition = boxer.unlockCondition;
 			if (condition == null || !condition.Check(defeat))
 			{
 				continue;
 			}
 			
-			SaveData.SetBoxerUnlocked(kv.name, true);
-			kv.unlocked = true;
-			_unlockedBoxers.Add( kv.name );
+			SaveData.SetBoxerUnlocked(boxer.name, true);
+			boxer.unlocked = true;
+			_unlockedBoxers.Add( boxer.name );
 			++count;
 		}
 		

@@ -5,14 +5,14 @@ public class CareerMode : GameMode
     /// <summary>
     /// Indexed by eRewardType, which is cast from 0 to 3 in MatchReward.
     /// </summary>
-    protected int[] _rewardMoney = new int[4];
-    protected int[] _rewardGrade = new int[4];
+    protected int[] _rewardMoney = new int[(int)eRewardType.RewardTypeCount];
+    protected int[] _rewardGrade = new int[(int)eRewardType.RewardTypeCount];
     
-    protected int[] _boostedMoney = new int[4];
+    protected int[] _boostedMoney = new int[(int)eRewardType.RewardTypeCount];
     /// <summary>
     /// Indexed by (int)eBoosterType. The COIN and XP values must both be below 3.
     /// </summary>
-    protected bool[] _boosted = new bool[3];
+    protected bool[] _boosted = new bool[(int)eBoosterType.BoostTypeCount];
 
     public CareerMode()
     {
@@ -195,7 +195,7 @@ public class CareerMode : GameMode
     {
         GameManager gameManager = GameManager.instance;
         Athlete player = gameManager.player;
-        int numGrade = 4;
+        int numGrade = (int)eRewardType.RewardTypeCount;
 
         int moneyTotal = 0;
         int boostedMoneyTotal = 0;
@@ -260,8 +260,7 @@ public class CareerMode : GameMode
     {
         UIPanelManager.instance.BringIn("Panel_Main_Play_Career_NextMatch");
         GameManager.instance.player.SetCondition(SaveData.GetCondition());
-        string name = GameManager.leagueManager.enemy.name;
-        GameManager.instance.SelectEnemy(name);
+        GameManager.instance.SelectEnemy(GameManager.leagueManager.enemy.name);
         GameManager.instance.enemy.Show(true);
         GameManager.instance.LookAtEachOther(true);
         MatchInfoUI matchInfo = GUIEventHandler.instance.matchCareer;
@@ -307,7 +306,7 @@ public class CareerMode : GameMode
     {
         hitter.OnAttack();
         Athlete target = GameManager.instance.GetOpponent(hitter);
-        if ((bool)target)
+        if (target)
         {
             target.OnTargetAttack();
             if (hitter.activeLookAt)
