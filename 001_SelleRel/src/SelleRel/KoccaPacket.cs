@@ -75,11 +75,11 @@ namespace SelleRel
 		public override void Write(BinaryWriter w, byte flag)
 		{
 			w.Write(Length);
-			w.Write((ushort)771);
+			w.Write(ID);
 			
-            foreach(byte _uuid2 in _uuid)
+            foreach(byte b in _uuid)
             {
-                w.Write(_uuid2);
+                w.Write(b);
             }
 			w.Write(_gameId);
 			w.Write(_saleCode);
@@ -131,7 +131,7 @@ namespace SelleRel
 		{
 			_result = r.ReadSByte();
 			_itemCount = r.ReadByte();
-            for(byte _itemList_i = 0; _itemList_i < _itemCount; _itemList_i++)
+            for(byte i = 0; i < _itemCount; i++)
             {
                 _itemList.Add(new ItemInfo(r));
             }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SelleRel;
 using System;
 using System.IO;
 
@@ -41,39 +40,39 @@ namespace SelleRel
         public override void Write(BinaryWriter w, byte flag)
         {
             w.Write(Length);
-            w.Write((ushort)528);
+            w.Write(ID);
 
-            foreach (byte _phonenumber in _phoneNumber)
+            foreach (byte b in _phoneNumber)
             {
-                w.Write(_phonenumber);
+                w.Write(b);
             }
 
-            foreach (byte _udid2 in _udid)
+            foreach (byte b in _udid)
             {
-                w.Write(_udid2);
+                w.Write(b);
             }
 
-            foreach (byte _phonemodel in _phoneModel)
+            foreach (byte b in _phoneModel)
             {
-                w.Write(_phonemodel);
+                w.Write(b);
             }
             w.Write(_gid);
 
-            foreach (byte _itemName2 in _itemName)
+            foreach (byte b in _itemName)
             {
-                w.Write(_itemName2);
+                w.Write(b);
             }
             w.Write(_itemPrice);
 
-            foreach (byte _itemPayCode2 in _itemPayCode)
+            foreach (byte b in _itemPayCode)
             {
-                w.Write(_itemPayCode2);
+                w.Write(b);
             }
             w.Write(_saleCode);
 
-            foreach (byte _appID in _appId)
+            foreach (byte b in _appId)
             {
-                w.Write(_appID);
+                w.Write(b);
             }
             w.Write(_companyCode);
         }
@@ -141,51 +140,51 @@ namespace SelleRel
         public override void Write(BinaryWriter w, byte flag)
         {
             w.Write(Length);
-            w.Write((ushort)530);
+            w.Write(ID);
 
-            foreach (byte _uuid2 in _uuid)
+            foreach (byte b in _uuid)
             {
-                w.Write(_uuid2);
+                w.Write(b);
             }
 
-            foreach (byte _phonenumber in _phoneNumber)
+            foreach (byte b in _phoneNumber)
             {
-                w.Write(_phonenumber);
+                w.Write(b);
             }
 
-            foreach (byte _udid2 in _udid)
+            foreach (byte b in _udid)
             {
-                w.Write(_udid2);
+                w.Write(b);
             }
 
-            foreach (byte _phonemodel in _phoneModel)
+            foreach (byte b in _phoneModel)
             {
-                w.Write(_phonemodel);
+                w.Write(b);
             }
             w.Write(_gid);
 
-            foreach (byte _itemName2 in _itemName)
+            foreach (byte b in _itemName)
             {
-                w.Write(_itemName2);
+                w.Write(b);
             }
             w.Write(_itemPrice);
 
-            foreach (byte _itemPayCode2 in _itemPayCode)
+            foreach (byte b in _itemPayCode)
             {
-                w.Write(_itemPayCode2);
+                w.Write(b);
             }
             w.Write(_saleCode);
 
-            foreach (byte _appID in _appId)
+            foreach (byte b in _appId)
             {
-                w.Write(_appID);
+                w.Write(b);
             }
             
-			foreach(byte _appVer2 in _appVer)
-                w.Write(_appVer2);
+			foreach(byte b in _appVer)
+                w.Write(b);
             
-			foreach(byte _lvStage2 in _lvStage)
-                w.Write(_lvStage2);
+			foreach(byte b in _lvStage)
+                w.Write(b);
             w.Write(_curSlot );
             w.Write(_companyCode);
         }
@@ -230,11 +229,11 @@ namespace SelleRel
 		{
 			switch(cmd)
 			{
-                case 772:// ReplyGift
+                case ReplyGift.ID:// ReplyGift
                     return new ReplyGift(b);
-                case 529:// Kocca_SC_BUY_ITEM_REG_V2
+                case Kocca_SC_BUY_ITEM_REG_V2.ID:// Kocca_SC_BUY_ITEM_REG_V2
                     return new Kocca_SC_BUY_ITEM_REG_V2(b);
-                case 531:// Kocca_SC_BUY_ITEM_REG_V3
+                case Kocca_SC_BUY_ITEM_REG_V3.ID:// Kocca_SC_BUY_ITEM_REG_V3
                     return new Kocca_SC_BUY_ITEM_REG_V3(b);
 			}
 			throw new System.ArgumentOutOfRangeException(string.Format("invalid packet cmd:{0}", cmd));
