@@ -1,5 +1,3 @@
-using SelleRel;
-
 namespace SelleRel
 {
 	public enum RecvGiftResult
