@@ -19,7 +19,7 @@ public class QuickMatchMode : GameMode
 	protected	bool	_showTutorial = false;
 	protected	bool	_isRageNoticed = false;
 	protected	bool	_isMegaPunchNoticed = false;
-	protected	Object[]	_tutoRagePrefabs;
+	protected	Object[]	_tutorialPrefabs;
 
 	protected	bool		_clearAll = false;
 
@@ -39,13 +39,13 @@ public class QuickMatchMode : GameMode
 	/// Indexed by eRewardType, so these sizes must match the four reward types summed in
 	/// MatchReward.
 	/// </summary>
-	protected	int[]	_rewardMoney = new int[4];
-	protected	int[]	_rewardGrade = new int[4];
-	protected	int[]	_boostedMoney = new int[4];
+	protected	int[]	_rewardMoney = new int[(int)eRewardType.RewardTypeCount];
+	protected	int[]	_rewardGrade = new int[(int)eRewardType.RewardTypeCount];
+	protected	int[]	_boostedMoney = new int[(int)eRewardType.RewardTypeCount];
 	/// <summary>
 	/// Indexed by eBoosterType cast to int; COIN and XP must both be below 3.
 	/// </summary>
-	protected	bool[]	_boosted = new bool[3];
+	protected	bool[]	_boosted = new bool[(int)eBoosterType.BoostTypeCount];
 
 	public override	bool		pausable			{ get { return true; } }
 	public override	bool		reportGameResult	{ get { return true; } }
@@ -148,7 +148,7 @@ public class QuickMatchMode : GameMode
 		GameManager gameMgr = GameManager.instance;
 		Athlete player = gameMgr.player;
 
-		int rewardTypes = 4;
+		int rewardTypes = (int)eRewardType.RewardTypeCount;
 
 		int totalMoney = 0;
 		int boostedTotalMoney = 0;
@@ -288,8 +288,8 @@ public class QuickMatchMode : GameMode
 			return ;
 		}
 
-		int     retVal = GameManager.theAssociation.UnlockBoxer( enemyName );
-		_unlocked = ( 0 < retVal ) ? true : false;
+		int     unlockedCount = GameManager.theAssociation.UnlockBoxer( enemyName );
+		_unlocked = ( 0 < unlockedCount ) ? true : false;
 	}
 
 
@@ -358,12 +358,12 @@ public class QuickMatchMode : GameMode
 			for ( int i = 0; i < _prizeItems.Length; i++ )
 			{
 				ShopItemInfo itemInfo = ShopData.instance.GetItemInfo( _prizeItems[i] );
-				GameObject pItem = Resources.Load( itemInfo._iconFileName, typeof(GameObject) ) as GameObject;
-				if ( null == pItem ) {
+				GameObject iconPrefab = Resources.Load( itemInfo._iconFileName, typeof(GameObject) ) as GameObject;
+				if ( null == iconPrefab ) {
 					continue ;
 				}
 
-				_itemIcons[i] = CommonAction.CreateGameObjectAndAttach( pItem, UIMessageBox.instance.gameObject );
+				_itemIcons[i] = CommonAction.CreateGameObjectAndAttach( iconPrefab, UIMessageBox.instance.gameObject );
 
 				UIListItem listItem = _itemIcons[i].GetComponent<UIListItem>();
 				if ( null != listItem ) {
@@ -514,7 +514,7 @@ public class QuickMatchMode : GameMode
 
 	public override	void	OnSelectEnemy()
 	{
-		string			opponentName = string.Empty;
+		string			unlockCondition = string.Empty;
 		Athlete			enemyCharacter = GameManager.instance.enemy;
 		BoxerAssociation assoc = GameManager.theAssociation;
 		BoxerData 		enemy = assoc.GetBoxer( GameManager.instance.enemy.name );
@@ -538,17 +538,17 @@ public class QuickMatchMode : GameMode
 		// Only locked non-custom boxers show an unlock condition; an empty name hides the mission
 		// sign below.
 		if ( enemy.custom == false && enemy.unlocked == false ) {
-			opponentName = enemy.attribute.unlockCondition.ToString();
+			unlockCondition = enemy.attribute.unlockCondition.ToString();
 		}
 
 		if ( mui.unlockDesc != null ) {
 			foreach( SpriteText t in mui.unlockDesc ) {
-				t.Text = opponentName;
+				t.Text = unlockCondition;
 			}
 		}
 
 		if ( null != mui.missionSign ) {
-			bool show = (0 < opponentName.Length) ? true : false;
+			bool show = (0 < unlockCondition.Length) ? true : false;
 
 			// Turned off first so turning it on again restarts its children even when it was
 			// already active.
@@ -627,8 +627,8 @@ public class QuickMatchMode : GameMode
 
 	private void	ShowRageTutorial()
 	{
-		_tutoRagePrefabs = ResourceManager.instance.FindResourcesWithTag( RageNoticeEventName );
-		UIPopupTutorial.instance.Begin( this, "OnTutorialRageEnd", _tutoRagePrefabs );
+		_tutorialPrefabs = ResourceManager.instance.FindResourcesWithTag( RageNoticeEventName );
+		UIPopupTutorial.instance.Begin( this, "OnTutorialRageEnd", _tutorialPrefabs );
 		
 		InputManager.instance.inputEnabled = false;
 		GameManager.instance.Pause( true );
@@ -639,8 +639,8 @@ public class QuickMatchMode : GameMode
 	
 	private void	ShowMegaPunchTutorial()
 	{
-		_tutoRagePrefabs = ResourceManager.instance.FindResourcesWithTag( MegaPunchNoticeEventName );
-		UIPopupTutorial.instance.Begin( this, "OnTutorialMegaPunchEnd", _tutoRagePrefabs );
+		_tutorialPrefabs = ResourceManager.instance.FindResourcesWithTag( MegaPunchNoticeEventName );
+		UIPopupTutorial.instance.Begin( this, "OnTutorialMegaPunchEnd", _tutorialPrefabs );
 			
 		InputManager.instance.inputEnabled = false;
 		GameManager.instance.Pause( true );
