@@ -174,20 +174,20 @@ public class RalratiaHelper : MonoBehaviour {
 
     protected bool OnGiftCheck(int id, int amount)
     {
-        bool co = false;
+        bool cash = false;
         switch(id)
         {
             case (int)eItemIndex.Gold:
-                co = false;
+                cash = false;
             break;
             case (int)eItemIndex.Cash:
-                co = true;
+                cash = true;
             break;
             default:
                 return false;
         }
 
-        SaveData.SetMoney(co, SaveData.GetMoney(co) + amount);
+        SaveData.SetMoney(cash, SaveData.GetMoney(cash) + amount);
         return true;
     }
 
