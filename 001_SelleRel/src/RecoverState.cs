@@ -17,17 +17,17 @@ public class RecoverState : AthleteState {
 	}
 
 	public override void OnEnterState() {
-		string uppAnimName = "UpFront";
+		string upAnimName = "UpFront";
 		Athlete opp = GameManager.instance.GetOpponent(_athlete);
 		// The opponent's last attack may name its own get-up clip; without one, "UpFront" is used.
 		if( null != opp.curAttack && null != opp.curAttack._UpAnim )
-			uppAnimName = opp.curAttack._UpAnim.name;
+			upAnimName = opp.curAttack._UpAnim.name;
 		
 		_curSubState = SubState.UP;
-		_athlete.PlayAnim( uppAnimName );
+		_athlete.PlayAnim( upAnimName );
 		// Each phase ends when Time.time passes this deadline, so the clip length sets the phase
 		// duration.
-		_UpdateTime = Time.time + _athlete.GetAnimationClipLength(uppAnimName);
+		_UpdateTime = Time.time + _athlete.GetAnimationClipLength(upAnimName);
 
 		Athlete oppo = GameManager.instance.GetOpponent(_athlete);
 		_athlete.LookAt(oppo.TM.position);
