@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Custom boxer registration: shows the enemy model as a dressable mannequin with random stats
 /// while the player is hidden.
@@ -15,8 +13,8 @@ public class RegisterMode : GameMode
 	{
 		base.enabled = true;
 
-		Athlete enmey = GameManager.instance.enemy;
-		enmey.Show( true );
+		Athlete enemy = GameManager.instance.enemy;
+		enemy.Show( true );
 		GameManager.instance.RandomEnemyStats();
 		
 		GameManager.instance.LookAtEachOther( false );
@@ -24,8 +22,8 @@ public class RegisterMode : GameMode
 		GameManager.instance.player.Show( false );
 		
 		// The enemy is the shop customer, so item changes dress it rather than the player.
-		ShopData.instance.SetCustomer( enmey );
-		ShopData.instance.DressUp( enmey, ShopData.instance.currentWearings );
+		ShopData.instance.SetCustomer( enemy );
+		ShopData.instance.DressUp( enemy, ShopData.instance.currentWearings );
 
 		GameManager.eventHandler.OnGameSelect();
 
