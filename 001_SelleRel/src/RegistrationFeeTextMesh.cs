@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class RegistrationFeeTextMesh : TextMeshUpdater
 {
 	public string _LeagueName=string.Empty;
