@@ -171,19 +171,19 @@ public class ResourceManager : MonoBehaviour
 	
 	public static Texture2D LoadTexture(string filename)
 	{
-		Texture2D rt = null;
-		if(_textures.TryGetValue(filename, out rt))
+		Texture2D texture = null;
+		if(_textures.TryGetValue(filename, out texture))
 		{
-			return rt;
+			return texture;
 		}
 		
-		rt = TextureUtil.Load(filename);
-		if(null != rt)
+		texture = TextureUtil.Load(filename);
+		if(null != texture)
 		{
-			_textures.Add(filename, rt);
+			_textures.Add(filename, texture);
 		}
 		
-		return rt;
+		return texture;
 	}
 	
 	public static Texture2D LoadTexture(string diffuse, params TextureBlendParam[] blends)
@@ -194,19 +194,19 @@ public class ResourceManager : MonoBehaviour
 		}
 		
 		string name = GetTextureName(diffuse, blends);
-		Texture2D rt = null;
-		if(_textures.TryGetValue(name, out rt))
+		Texture2D texture = null;
+		if(_textures.TryGetValue(name, out texture))
 		{
-			return rt;
+			return texture;
 		}
 		
-		rt = TextureUtil.CreateTexture(diffuse, blends);
-		if(null != rt)
+		texture = TextureUtil.CreateTexture(diffuse, blends);
+		if(null != texture)
 		{
-			_textures.Add(name, rt);
+			_textures.Add(name, texture);
 		}
 		
-		return rt;
+		return texture;
 	}
 	
 	/// <summary>
@@ -386,21 +386,21 @@ public class ResourceManager : MonoBehaviour
 	}
 	public Object FindResourceWithTag(string tag, uint subIndex)
 	{
-		string _tag = tag.ToLower();
-		if(!_sortByTag.ContainsKey(_tag))
+		string lowerTag = tag.ToLower();
+		if(!_sortByTag.ContainsKey(lowerTag))
 			return null;
 		
-		uint index = _sortByTag[_tag];
+		uint index = _sortByTag[lowerTag];
 		return GetResource(index, subIndex);
 	}
 	
 	public Object[] FindResourcesWithTag(string tag)
 	{
-		string _tag = tag.ToLower();
-		if(!_sortByTag.ContainsKey(_tag))
+		string lowerTag = tag.ToLower();
+		if(!_sortByTag.ContainsKey(lowerTag))
 			return null;
 		
-		uint index = _sortByTag[_tag];
+		uint index = _sortByTag[lowerTag];
 		return GetResources(index);
 	}
 	
@@ -429,11 +429,11 @@ public class ResourceManager : MonoBehaviour
 	
 	public Object GetRandomResourceWithTag(string tag)
 	{
-		string _tag = tag.ToLower();
-		if(!_sortByTag.ContainsKey(_tag))
+		string lowerTag = tag.ToLower();
+		if(!_sortByTag.ContainsKey(lowerTag))
 			return null;
 		
-		uint index = _sortByTag[_tag];
+		uint index = _sortByTag[lowerTag];
 		return GetRandomResource(index);
 	}
 }
