@@ -1,5 +1,3 @@
-using System;
-using System.Xml.Serialization;
 using UnityEngine;
 
 [System.Serializable]
@@ -41,29 +39,29 @@ public class ItemEffect
     {
         if (upgrades == null)
             return;
-        int num1 = this.GetValue();
-        if (num1 == 0)
+        int gain = this.GetValue();
+        if (gain == 0)
             return;
         int totalPoint = upgrades.GetTotalPoint();
         int val = upgrades.GetValue(this.type);
         // Positive rolls are trimmed to the points budget first, then to the per-stat limit. For
         // example, with total 10, current points 8 and a roll of 5, the roll becomes 2; if the
         // stat is 4 with limit 5, it becomes 1.
-        if (num1 > 0)
+        if (gain > 0)
         {
-            if (totalPoint + num1 > total)
+            if (totalPoint + gain > total)
             {
-                num1 = total - totalPoint;
-                if (num1 == 0)
+                gain = total - totalPoint;
+                if (gain == 0)
                     return;
             }
             if (val >= limit)
                 return;
-            if (val + num1 > limit)
-                num1 = limit - val;
+            if (val + gain > limit)
+                gain = limit - val;
         }
         // Negative rolls skip both caps, but the stat never drops below zero.
-        upgrades.SetValue(this.type, Mathf.Max(0, num1 + val));
+        upgrades.SetValue(this.type, Mathf.Max(0, gain + val));
     }
 }
 
