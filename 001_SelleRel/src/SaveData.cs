@@ -80,9 +80,9 @@ public class SaveData
         return PlayerPrefsX.GetBool("InvertWeavingKey", false);
     }
     
-    public static void SetInvertWeavingKey(bool revert)
+    public static void SetInvertWeavingKey(bool invert)
     {
-        PlayerPrefsX.SetBool("InvertWeavingKey", revert);
+        PlayerPrefsX.SetBool("InvertWeavingKey", invert);
     }
     
     #region Player
@@ -828,14 +828,14 @@ public class SaveData
         if (null == results || 0 == results.Length)
             return 0;
 
-        int mostMatch = 0;
+        int matchCount = 0;
         // Sums only the first four slots, KO/TKO wins and losses; the perfect slots are left out
         // because every perfect result is already counted under KO or TKO. For example,
         // {3,1,2,0,1,0} gives 6.
         for (int i = 0, icount = Mathf.Min(4, results.Length); i < icount; ++i)
-            mostMatch += results[i];
+            matchCount += results[i];
 
-        return mostMatch;
+        return matchCount;
     }
 
     public static int GetArcadeMatchCount(string opponentName)
@@ -927,12 +927,12 @@ public class SaveData
 
         SetMatchResults(mode, results);
 
-        int[] myRound = GetWinRound(mode);
-        if (null == myRound || 0 == myRound.Length)
-            myRound = new int[3];
+        int[] winRounds = GetWinRound(mode);
+        if (null == winRounds || 0 == winRounds.Length)
+            winRounds = new int[3];
         if (win && ko)
-            ++myRound[round];
-        SetWinRound(mode, myRound);
+            ++winRounds[round];
+        SetWinRound(mode, winRounds);
     }
 
     public static int[] GetMatchResults(string mode)
