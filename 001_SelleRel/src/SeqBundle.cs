@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 
 //---------------------------
 [AddComponentMenu("Sequence/Sequence Bundle")]
@@ -86,12 +85,12 @@ public class SeqBundle : MonoBehaviour
 	/// Keeps destroyOnEnd for End; a target kept for destroy-on-end is destroyed when another
 	/// takes its place.
 	/// </summary>
-	public void	SetTarget ( GameObject target1, bool destroyOnEnd )
+	public void	SetTarget ( GameObject newTarget, bool destroyOnEnd )
 	{ 
 		if ( _destroyTargetOnEnd && _target != null ) {
 			CommonAction.SafeDestroy( _target );
 		}
-		_target = target1;
+		_target = newTarget;
 		_destroyTargetOnEnd = destroyOnEnd;
 	}
 
