@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 
 // シーケンスの基本
 [AddComponentMenu( "Sequence/Sequence Base" )]
