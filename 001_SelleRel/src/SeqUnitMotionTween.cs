@@ -91,7 +91,7 @@ public class SeqUnitMotionTween : SeqUnit
 		// A new animator is created per BeginSeq; EndSeq and completion in Update both release it
 		// with OnDestroy.
 		_animator = _animParam.CreateAnimator( _animTarget );
-		_rigidbody1 = _seqBundle.target.rigidbody;
+		_targetRigidbody = _seqBundle.target.rigidbody;
 		enabled = true;
 	}
 	
@@ -101,7 +101,7 @@ public class SeqUnitMotionTween : SeqUnit
 			_animator.OnDestroy();
 			_animator = null;
 		}
-		_rigidbody1 = null;
+		_targetRigidbody = null;
 
 		enabled = false;
 	}
@@ -110,9 +110,9 @@ public class SeqUnitMotionTween : SeqUnit
 	{
 		if ( _animator != null ) {
 			// rigidbodyは重力などで勝手に動いてしまうので、モーション再生中は常に速度をゼロにしておく
-			if ( _rigidbody1 != null ) {
-				_rigidbody1.velocity = Vector3.zero;
-				_rigidbody1.angularVelocity = Vector3.zero;
+			if ( _targetRigidbody != null ) {
+				_targetRigidbody.velocity = Vector3.zero;
+				_targetRigidbody.angularVelocity = Vector3.zero;
 			}
 
 			_animator.Update();
@@ -129,6 +129,6 @@ public class SeqUnitMotionTween : SeqUnit
 	//---- Member Variables -----------
 	protected Animator	_animator;
 
-	protected Rigidbody		_rigidbody1; // 比較用に保存
+	protected Rigidbody		_targetRigidbody; // 比較用に保存
 
 }
