@@ -123,8 +123,8 @@ public class SetItemInfo : ShopItemInfo
 	{
 		// Effects are summed per stat type into a five-slot array indexed by the type value, so
 		// each type must be below 5.
-		int num = 5;
-		ItemEffect[] total = new ItemEffect[num];
+		int typeCount = (int)StatUpgradeInfo.Type.TOTAL_COUNT;
+		ItemEffect[] total = new ItemEffect[typeCount];
 
 		List<ItemEffect> list = new List<ItemEffect>();
 		foreach (ShopItemInfo info in setItems)
@@ -144,13 +144,13 @@ public class SetItemInfo : ShopItemInfo
 		}
 
 		// Sets the listing order of the summed effects in the text.
-		StatUpgradeInfo.Type[] enumArray = {
+		StatUpgradeInfo.Type[] listingOrder = {
 			StatUpgradeInfo.Type.JAB, StatUpgradeInfo.Type.HOOK, StatUpgradeInfo.Type.UPPERCUT, StatUpgradeInfo.Type.MENTAL, StatUpgradeInfo.Type.HEALTH
 		};
 
-		for (int i = 0; i < enumArray.Length; i++)
+		for (int i = 0; i < listingOrder.Length; i++)
 		{
-			int index = (int)enumArray[i];
+			int index = (int)listingOrder[i];
 			if(total[index] != null)
 			{
 				list.Add(total[index]);
@@ -175,9 +175,9 @@ public class SetItemInfo : ShopItemInfo
 			SaveData.SetWearedItemID((int)info.itemType, info.itemID);
 		}
 		// Stats are recomputed from everything now worn and pushed to the player at once.
-		StatUpgradeInfo player = SaveData.GetLevelStatus() + SaveData.GetUpgrade();
+		StatUpgradeInfo stats = SaveData.GetLevelStatus() + SaveData.GetUpgrade();
 		int[] items = SaveData.GetWearingItems();
-		ShopData.ApplyItemEffect(player, items);
-		GameManager.instance.player.SetStats(player);
+		ShopData.ApplyItemEffect(stats, items);
+		GameManager.instance.player.SetStats(stats);
 	}
 }
