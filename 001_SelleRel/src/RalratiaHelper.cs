@@ -104,7 +104,7 @@ public class RalratiaHelper : MonoBehaviour {
 
         if(null != NetworkGO.instance)
         {
-            NetworkGO.instance.Init(Constants.bundleVersion, Constants.vendor, isTestServer, (int)Constants.salesCode, Constants.gameID, Constants.appID);
+            NetworkGO.instance.Init(Constants.bundleVersion, Constants.vendor, isTestServer, Constants.salesCode, Constants.gameID, Constants.appID);
         }
     }
 	
@@ -205,7 +205,7 @@ public class RalratiaHelper : MonoBehaviour {
             int companyCode = Setting.instance.GetIntValue("/setting/ralratia/company_code");
 
             kocca.Start(RalratiaHelper.koccaAddress, RalratiaHelper.koccaPort, Constants.appID, string.Empty, 
-                Constants.gameID, item.identifier, price, (int)Constants.salesCode, 
+                Constants.gameID, item.identifier, price, Constants.salesCode, 
                 version, codeIonItemType, companyCode);
         }
 	}
