@@ -104,7 +104,7 @@ public class RalratiaHelper : MonoBehaviour {
 
         if(null != NetworkGO.instance)
         {
-            NetworkGO.instance.Init(Constants.bundleVersion, Constants.vendor, isTestServer, (int)Constants.salesCode, Constants.gameID, Constants.appID);
+            NetworkGO.instance.Init(Constants.bundleVersion, Constants.vendor, isTestServer, Constants.salesCode, Constants.gameID, Constants.appID);
         }
     }
 	
@@ -174,20 +174,20 @@ public class RalratiaHelper : MonoBehaviour {
 
     protected bool OnGiftCheck(int id, int amount)
     {
-        bool co = false;
+        bool cash = false;
         switch(id)
         {
             case (int)eItemIndex.Gold:
-                co = false;
+                cash = false;
             break;
             case (int)eItemIndex.Cash:
-                co = true;
+                cash = true;
             break;
             default:
                 return false;
         }
 
-        SaveData.SetMoney(co, SaveData.GetMoney(co) + amount);
+        SaveData.SetMoney(cash, SaveData.GetMoney(cash) + amount);
         return true;
     }
 
@@ -205,7 +205,7 @@ public class RalratiaHelper : MonoBehaviour {
             int companyCode = Setting.instance.GetIntValue("/setting/ralratia/company_code");
 
             kocca.Start(RalratiaHelper.koccaAddress, RalratiaHelper.koccaPort, Constants.appID, string.Empty, 
-                Constants.gameID, item.identifier, price, (int)Constants.salesCode, 
+                Constants.gameID, item.identifier, price, Constants.salesCode, 
                 version, codeIonItemType, companyCode);
         }
 	}
