@@ -146,16 +146,16 @@ public class KnockOutState : GameState {
 		
 		// Each tick creates a new count object and only the newest is kept in _countEffect for
 		// destruction.
-		string legacyString = _count.ToString();        
-        foreach (SpriteText tempMesh in _countEffect.GetComponentsInChildren<SpriteText>())
-			tempMesh.Text = legacyString;
+		string countText = _count.ToString();        
+        foreach (SpriteText text in _countEffect.GetComponentsInChildren<SpriteText>())
+			text.Text = countText;
 	}
 	
 	protected void CreateRecoveryPercentEffect()
 	{
 		if (null == _percentEffect)
 		{
-			GameObject recoveryPercent = (GameObject)Constants.instance._EffectInGame._RecoveryPercent;
+			GameObject recoveryPercent = Constants.instance._EffectInGame._RecoveryPercent;
 			if (recoveryPercent)
 			{
 				_percentEffect = CommonAction.CreateGameObjectAndAttach(recoveryPercent, Constants.instance.guiCamera);
@@ -281,7 +281,7 @@ public class KnockOutState : GameState {
 			return;
 		}
 		// Gauge 0.456 shows as 45, truncated not rounded.
-		string funcValue = Mathf.FloorToInt(_current*100).ToString();
-		_textPercent.Refresh(funcValue);
+		string percentText = Mathf.FloorToInt(_current*100).ToString();
+		_textPercent.Refresh(percentText);
 	}
 }
