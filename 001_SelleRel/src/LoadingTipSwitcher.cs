@@ -29,40 +29,39 @@ public class LoadingTipSwitcher : MonoBehaviour
 
 	private void Awake()
 	{
-		bool flag = false;
-		List<StringTable.StringId> list = new List<StringTable.StringId>();
-		int num = 1;
+		bool missing = false;
+		List<StringTable.StringId> tips = new List<StringTable.StringId>();
+		int tipNumber = 1;
 		// Collects Loading_GameTip001, 002 and so on, stopping at the first number missing from
 		// StringId, so tips must be numbered without gaps.
-		while (!flag)
+		while (!missing)
 		{
-			string value = $"Loading_GameTip{num:000}";
-			flag = !Enum.IsDefined(typeof(StringTable.StringId), value);
-			if (!flag)
+			string tipName = $"Loading_GameTip{tipNumber:000}";
+			missing = !Enum.IsDefined(typeof(StringTable.StringId), tipName);
+			if (!missing)
 			{
-				StringTable.StringId item = (StringTable.StringId)(int)Enum.Parse(typeof(StringTable.StringId), value);
-				list.Add(item);
+				StringTable.StringId tip = (StringTable.StringId)Enum.Parse(typeof(StringTable.StringId), tipName);
+				tips.Add(tip);
 			}
-			num++;
+			tipNumber++;
 		}
-		_strings = list.ToArray();
+		_strings = tips.ToArray();
 	}
 
 	public void Refresh()
 	{
-		string item = StringTable.instance.GetItem(stringId);
-		SpriteText[] componentsInChildren = GetComponentsInChildren<SpriteText>(true);
-		foreach (SpriteText spriteText in componentsInChildren)
+		string tipText = StringTable.instance.GetItem(stringId);
+		SpriteText[] texts = GetComponentsInChildren<SpriteText>(true);
+		foreach (SpriteText spriteText in texts)
 		{
-			spriteText.Text = item;
+			spriteText.Text = tipText;
 		}
 	}
 
 	protected void ResetRandomIndex()
 	{
 		_randomIndices.Clear();
-		StringTable.StringId[] strings = _strings;
-		foreach (StringTable.StringId item in strings)
+		foreach (StringTable.StringId item in _strings)
 		{
 			_randomIndices.Add(item);
 		}
@@ -77,22 +76,22 @@ public class LoadingTipSwitcher : MonoBehaviour
 			if (_randomIndices.Count == 0)
 			{
 				ResetRandomIndex();
-				Debug.Log((object)"ResetRandomIndex");
+				Debug.Log("ResetRandomIndex");
 			}
-			int num = UnityEngine.Random.Range(0, _randomIndices.Count);
+			int pick = UnityEngine.Random.Range(0, _randomIndices.Count);
 			if (_randomIndices == null || _randomIndices.Count == 0)
 			{
-				Debug.Log((object)"Wrong Random Indices");
+				Debug.Log("Wrong Random Indices");
 			}
-			if (num < _randomIndices.Count)
+			if (pick < _randomIndices.Count)
 			{
-				stringId = _randomIndices[num];
+				stringId = _randomIndices[pick];
 				Refresh();
-				_randomIndices.RemoveAt(num);
+				_randomIndices.RemoveAt(pick);
 			}
 			else
 			{
-				Debug.Log((object)("OutOfRange : " + num + "( " + _randomIndices.Count + ")"));
+				Debug.Log("OutOfRange : " + pick + "( " + _randomIndices.Count + ")");
 			}
 		}
 		else
