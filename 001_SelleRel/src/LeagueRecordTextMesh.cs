@@ -151,8 +151,7 @@ public class LeagueRecordTextMesh : MonoBehaviour
 
 	private void SetMeshText(string text)
 	{
-		SpriteText[] texts = _texts;
-		foreach (SpriteText spriteText in texts)
+		foreach (SpriteText spriteText in _texts)
 		{
 			spriteText.Text = text;
 		}
