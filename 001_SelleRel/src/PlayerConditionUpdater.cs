@@ -64,11 +64,11 @@ public class PlayerConditionUpdater : MonoBehaviour
 		{
 			if (animate)
 			{
-				float value = conditionBar.Value;
+				float startValue = conditionBar.Value;
 				// The operation receives the change from the current value, not the target; 0.4 to
 				// 0.75 passes 0.35.
-				float targetValue = GetValue() - value;
-				Scheduler.instance.AddPeriodOperation(new SetProgressBarValue(conditionBar, value, targetValue, _soundChannel, _soundIndex), 0f, _duration);
+				float deltaValue = GetValue() - startValue;
+				Scheduler.instance.AddPeriodOperation(new SetProgressBarValue(conditionBar, startValue, deltaValue, _soundChannel, _soundIndex), 0f, _duration);
 				_endTime = Time.time + _duration;
 			}
 			else
