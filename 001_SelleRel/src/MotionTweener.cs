@@ -80,13 +80,12 @@ public class MotionTweener {
 
 		float c = deltaValue;
 		float b = startValue ;
-		float a = 2.0f;
 
 		float x;
 
 		// Shifts t to -1..0 so 2^(10t) grows from about 0.001 to 1 near the end.
 		t -= 1.0f;
-		x = -(c*Mathf.Pow(a,10*t) * Mathf.Sin((t*duration-s)*(2*Mathf.PI)/p));
+		x = -(c*Mathf.Pow(2.0f,10*t) * Mathf.Sin((t*duration-s)*(2*Mathf.PI)/p));
 		
 		return x + b;
 	}
@@ -123,23 +122,16 @@ public class MotionTweener {
 
 		
 		if (t < 1) {
-			float a = -0.5f;
-			float b = c;
-			float _f0 = 2f;
-			float _f1 = 10f;
 			t -= 1f;
-			return a * (b * Mathf.Pow (_f0, _f1 * t) * Mathf.Sin((t * duration - s) * (2f * Mathf.PI) / p)) + startValue;
+			return -0.5f * (c * Mathf.Pow (2f, 10f * t) * Mathf.Sin((t * duration - s) * (2f * Mathf.PI) / p)) + startValue;
 			
 			
 			
 		}
 		else
 		{
-			float x = c;
-			float _f0 = 2;
-			float _f1 = -10;
 			t-=1;
-			return x * Mathf.Pow(_f0, _f1 * t) * Mathf.Sin((t * duration - s) * (2 * Mathf.PI) / p) * 0.5f + deltaValue + startValue;
+			return c * Mathf.Pow(2f, -10f * t) * Mathf.Sin((t * duration - s) * (2 * Mathf.PI) / p) * 0.5f + deltaValue + startValue;
 		}
 			
 	}
