@@ -523,12 +523,12 @@ public class Multiparts : MonoBehaviour
 
 		foreach (string modelName in toBeRemove)
 		{
-			SkinModelData skinDatel = _skinModels[modelName];
-			foreach (SkinnedMeshRenderer r in skinDatel.renderers)
+			SkinModelData skinModelData = _skinModels[modelName];
+			foreach (SkinnedMeshRenderer r in skinModelData.renderers)
 			{
 				Destroy(r.gameObject);
 			}
-			Destroy(skinDatel.material);
+			Destroy(skinModelData.material);
 			_skinModels.Remove(modelName);
 		}
 	}
@@ -599,9 +599,9 @@ public class Multiparts : MonoBehaviour
 			_destroyableObjects.Add(material);
 			
 			// Create texture.
-			Texture2D texture2 = LoadElementTexture(linkModelElement.textureFilename, linkModelElement.skinMaskFilename, linkModelElement.variationMaskFilename, linkModelElement.variationColor);
-			TextureUtil.Apply( texture2, textureUpdateMipmaps, textureMakeNoLongerReadable );
-			material.mainTexture = texture2;
+			Texture2D elementTexture = LoadElementTexture(linkModelElement.textureFilename, linkModelElement.skinMaskFilename, linkModelElement.variationMaskFilename, linkModelElement.variationColor);
+			TextureUtil.Apply( elementTexture, textureUpdateMipmaps, textureMakeNoLongerReadable );
+			material.mainTexture = elementTexture;
 			
 			// Link용 SkinnedMesh를 만들기 위해서 Material의 Texture 정보를 저장
 			foreach (MeshRenderer renderer in go.GetComponentsInChildren<MeshRenderer>()) {
