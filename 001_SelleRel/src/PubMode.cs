@@ -140,8 +140,8 @@ public class PubMode : GameMode {
         if ( null == _switcher )
         {
             GameManager gm = GameManager.instance;
-			GameObject _obj = (GameObject)GameObject.Instantiate( gm._enemyPrefab );
-			_switcher = (Athlete)_obj.GetComponent( typeof(Athlete) );
+			GameObject switcherObject = (GameObject)GameObject.Instantiate( gm._enemyPrefab );
+			_switcher = (Athlete)switcherObject.GetComponent( typeof(Athlete) );
 			_switcher.activeLookAt = true;
 			_switcher.gameObject.SetActiveRecursively( false );
         }
@@ -612,12 +612,11 @@ public class PubMode : GameMode {
 
 		// The chance is computed from the knockdown count after it was incremented in OnDown, so
 		// the first knockdown uses 1.
-		int chanceRoll = GameEventHandler.CalcRewardChance( _numDown );
+		int chance = GameEventHandler.CalcRewardChance( _numDown );
 
-		// Roll is 0 to 99, and the reward happens when the roll is at most chanceRoll. A
-		// chanceRoll of 30 pays out on 31 of 100 rolls; 99 or more always pays, and a negative
-		// value never does.
-		if ( chanceRoll < Random.Range(0, 100) ) return;  // 보상 발생
+		// Roll is 0 to 99, and the reward happens when the roll is at most chance. A chance of 30
+		// pays out on 31 of 100 rolls; 99 or more always pays, and a negative value never does.
+		if ( chance < Random.Range(0, 100) ) return;  // 보상 발생
 
 		// The reward scales with that time and is capped by rewardMax from settings.
 		int reward = GameEventHandler.CalcRewardValue( elapsedRoundTime, 1, rewardMax );
