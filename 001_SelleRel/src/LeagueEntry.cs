@@ -203,8 +203,8 @@ public class LeagueEntry
         _Name = PlayerPrefsX.GetString(key + keyEntryName);
         _PrizeMoney = PlayerPrefsX.GetInt(key + keyEntryMoney);
         _RankingIndex = PlayerPrefsX.GetInt(key + keyEntryRanking);
-        // The default of 2 applies when no status was saved. It is cast straight to RankingStatus.
-        _RankingStatus = (RankingStatus) PlayerPrefsX.GetInt(key + keyEntryRankingStatus, 2 );
+        // The default of STAY applies when no status was saved. It is cast straight to RankingStatus.
+        _RankingStatus = (RankingStatus) PlayerPrefsX.GetInt(key + keyEntryRankingStatus, (int)RankingStatus.STAY );
         _KO = PlayerPrefsX.GetInt(key + keyEntryKO);
         _TKO = PlayerPrefsX.GetInt(key + keyEntryTKO);
         _Lose = PlayerPrefsX.GetInt(key + keyEntryLose);
