@@ -129,10 +129,10 @@ public class KoccaSocket : GameSocket {
 	override protected void onHandlePacket(ushort cmd, ReceivedPacket packet){
 		Debug.Log("RECV PACKER : "+cmd);
 		switch(cmd){
-			case 529 :
+			case Kocca_SC_BUY_ITEM_REG_V2.ID :
 				Recv_CS_BUY_ITEM_REG_V2(packet as Kocca_SC_BUY_ITEM_REG_V2);
 				break;
-			case 531 :
+			case Kocca_SC_BUY_ITEM_REG_V3.ID :
 				Recv_CS_BUY_ITEM_REG_V3(packet as Kocca_SC_BUY_ITEM_REG_V3);
 				break;
 			default :
@@ -475,7 +475,7 @@ public class LinkageSocket : GameSocket {
 
 	override protected void onHandlePacket(ushort cmd, ReceivedPacket packet){
 		switch(cmd){
-			case 772 :
+			case ReplyGift.ID :
 				ReplyGift_Received(packet as ReplyGift);
 				break;
 			default :
