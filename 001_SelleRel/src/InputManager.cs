@@ -175,13 +175,13 @@ public class InputManager : MonoBehaviour
                         if( !_touchPositions.ContainsKey(touch.fingerId) )
                             continue;
                             
-                        object p = _touchPositions[touch.fingerId];
-                        if( p == null ) 
+                        object startPos = _touchPositions[touch.fingerId];
+                        if( startPos == null ) 
                             continue;
 
                         _slideDir = Vector2.zero;
-                        _slideDir.x = touch.position.x - ((Vector2)p ).x;
-                        _slideDir.y = touch.position.y - ((Vector2)p ).y;
+                        _slideDir.x = touch.position.x - ((Vector2)startPos ).x;
+                        _slideDir.y = touch.position.y - ((Vector2)startPos ).y;
                             
                         
                         float len = _slideDir.SqrMagnitude();
