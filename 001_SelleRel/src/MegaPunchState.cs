@@ -71,8 +71,7 @@ public class MegaPunchState : GameState {
 		GameManager.instance.enemy.runAI = false;
 		InputManager.instance.inputEnabled = false;
 		
-		GameObject sequence = hitter.megaPunchData.sequence;
-		_effect = CommonAction.CreateGameObjectAutoAttach(sequence);
+		_effect = CommonAction.CreateGameObjectAutoAttach(hitter.megaPunchData.sequence);
 	}
 	
 	public override void OnLeaveState()
