@@ -46,8 +46,8 @@ public class PurchaseGameMoney : PurchaseBase {
 	{
 		get
 		{
-            StringTable.StringId co = isCoCo ? StringTable.StringId.Common_GameCashName : StringTable.StringId.Common_GameMoneyName;
-            return string.Format("{0} {1}", StringTable.instance.GetItem(co), money.ToString("#,#"));
+            StringTable.StringId nameId = isCoCo ? StringTable.StringId.Common_GameCashName : StringTable.StringId.Common_GameMoneyName;
+            return string.Format("{0} {1}", StringTable.instance.GetItem(nameId), money.ToString("#,#"));
 		}
 	}
 }
