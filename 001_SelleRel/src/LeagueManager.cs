@@ -285,7 +285,7 @@ public class LeagueManager
         SelectEntries( maxEntry, rpMin, rpMax );
         ArrangeMatches( numTurn );
         Save();
-        SaveData.SetCondition(100);
+        SaveData.SetCondition(Athlete.MAX_CONDITION_VALUE);
         SaveData.SetMatchLeaveCount(0);
         CologHelper.OnStartLeague(leagueID);
     }
@@ -294,7 +294,7 @@ public class LeagueManager
     {
         CologHelper.OnEndLeague(leagueID, playerRanking, curRound, SaveData.GetMatchLeaveCount(), true );
         _Finished = true;
-        SaveData.SetCondition(100);
+        SaveData.SetCondition(Athlete.MAX_CONDITION_VALUE);
         SaveData.SetMatchLeaveCount(0);
         Save();
     }
@@ -305,7 +305,7 @@ public class LeagueManager
         _Finished = true;
         _EarnedMoney = 0;
         _Championship = false;
-        SaveData.SetCondition(100);
+        SaveData.SetCondition(Athlete.MAX_CONDITION_VALUE);
         SaveData.SetMatchLeaveCount(0);
         Save();
     }

@@ -50,7 +50,7 @@ public class PlayerConditionUpdater : MonoBehaviour
 	/// </summary>
 	public virtual float GetValue()
 	{
-		return (float)SaveData.GetCondition() / 100f;
+		return (float)SaveData.GetCondition() / Athlete.MAX_CONDITION_VALUE;
 	}
 
 	public void Refresh()

@@ -237,7 +237,7 @@ public class PubMode : GameMode {
 		// Clearing the score, rewards and the ambient timer here lets retry reuse OnGameStart.
 		Reset();
 		
-		GameManager.instance.player.SetCondition(100);
+		GameManager.instance.player.SetCondition(Athlete.MAX_CONDITION_VALUE);
 		GameManager.instance.player.Reset();
 		
 		GameManager.instance.enemy.Reset();
