@@ -170,8 +170,7 @@ public class MatchRecord
         string records = string.Empty;
         for (NewAttackResult.eResult i = NewAttackResult.eResult.MISS; (int)i < NUM_ATTACK_RESULT_TYPE; i++)
         {
-            // Assumes categories 0, 1 and 2 are jab, hook and uppercut.
-            records += string.Format("{0} : Jab({1}), Hook({2}), Uppercut({3})\n", i, _hits[0, (int)i], _hits[1, (int)i], _hits[2, (int)i]);
+            records += string.Format("{0} : Jab({1}), Hook({2}), Uppercut({3})\n", i, _hits[(int)AttackAttribute.eCategory.JAB, (int)i], _hits[(int)AttackAttribute.eCategory.HOOK, (int)i], _hits[(int)AttackAttribute.eCategory.UPPERCUT, (int)i]);
         }
         return records;
     }
