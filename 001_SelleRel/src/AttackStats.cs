@@ -11,7 +11,7 @@ public class AttackStats
     {
         get
         {
-            return _HitBeginFrame / (float)(30.0f);
+            return _HitBeginFrame / 30.0f;
         }
     }
 
@@ -19,7 +19,7 @@ public class AttackStats
     {
         get
         {
-            return _HitEndFrame / (float)(30.0f);
+            return _HitEndFrame / 30.0f;
         }
     }
 
