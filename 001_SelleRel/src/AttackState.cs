@@ -54,17 +54,17 @@ public class AttackState : AthleteState
         _tryHit = false;
         _tryCancel = false;
         curAttack = _athlete.curAttack;
-        float t = 1f;
+        float speed = 1f;
         if (!GameManager.instance.CheckGameState(GameManager.GameStateID.MEGA_PUNCH))
-            t = _athlete.GetAttackSpeed(curAttack._Category);
+            speed = _athlete.GetAttackSpeed(curAttack._Category);
         // The animation rate follows the same speed, divided by the attack's own time scale.
-        float s = t / curAttack._AnimTimeScale;
+        float animSpeed = speed / curAttack._AnimTimeScale;
         _animName = curAttack._Anim.name;
         _enterTime = Time.time;
-        _hitTime = _enterTime + curAttack.hitTime / t;
-        _cancelTime = _enterTime + curAttack.cancelTime / t;
-        _leaveTime = _enterTime + curAttack.totalTime / t;
-        _athlete.PlayAnim(_animName,s);
+        _hitTime = _enterTime + curAttack.hitTime / speed;
+        _cancelTime = _enterTime + curAttack.cancelTime / speed;
+        _leaveTime = _enterTime + curAttack.totalTime / speed;
+        _athlete.PlayAnim(_animName,animSpeed);
         GameManager.instance.curGameMode.OnAttackBegin(_athlete);
     }
 
