@@ -364,7 +364,7 @@ public class AttackAI : AI
     /// </summary>
     protected Athlete.SideType RandomSide()
     {
-        return (Athlete.SideType)( (CommonAction.RandomValue( 0, 1 ) == 0 ) ? Athlete.SideType.LEFT : Athlete.SideType.RIGHT );
+        return (CommonAction.RandomValue( 0, 1 ) == 0 ) ? Athlete.SideType.LEFT : Athlete.SideType.RIGHT;
     }
     protected void RefreshUpdateTime()
     {
@@ -411,16 +411,16 @@ public class AttackAI : AI
     protected void DoAttack()
     {
         int r = CommonAction.RandomValue(0, 100);
-        AttackPreference gp = athlete.aiStats.attackPreference;
-        bool side = (RandomSide() == Athlete.SideType.LEFT);
-        Athlete.NewActionID attActionID = (side?Athlete.NewActionID.DO_JAB_L:Athlete.NewActionID.DO_JAB_R);
-        if (r > gp._Hook)
+        AttackPreference preference = athlete.aiStats.attackPreference;
+        bool isLeft = (RandomSide() == Athlete.SideType.LEFT);
+        Athlete.NewActionID attActionID = (isLeft?Athlete.NewActionID.DO_JAB_L:Athlete.NewActionID.DO_JAB_R);
+        if (r > preference._Hook)
         {
-            attActionID = (side ? Athlete.NewActionID.DO_UPPERCUT_L : Athlete.NewActionID.DO_UPPERCUT_R);
+            attActionID = (isLeft ? Athlete.NewActionID.DO_UPPERCUT_L : Athlete.NewActionID.DO_UPPERCUT_R);
         }
-        else if (r > gp._Jab)
+        else if (r > preference._Jab)
         {
-            attActionID = (side ? Athlete.NewActionID.DO_HOOK_L : Athlete.NewActionID.DO_HOOK_R);
+            attActionID = (isLeft ? Athlete.NewActionID.DO_HOOK_L : Athlete.NewActionID.DO_HOOK_R);
         }
 
         athlete.ResetReservedActions();
@@ -432,16 +432,14 @@ public class AttackAI : AI
 
     protected void DoComboAttack()
     {
-        float updateInerval = this.updateInterval;
-
         if (athlete.ComboAttack())
         {
             // The next decision is timed from the combo's cancel time rather than from now.
-            _UpdateTime = athlete.GetCancelTime() + updateInerval;            
+            _UpdateTime = athlete.GetCancelTime() + updateInterval;            
         }
         else
         {
-            _UpdateTime = Time.time + updateInerval;            
+            _UpdateTime = Time.time + updateInterval;            
         }        
 
         _Todo = Todo.NOTHING;
@@ -449,8 +447,6 @@ public class AttackAI : AI
 
     protected void DoSpecial()
     {
-        float updateInterval = this.updateInterval;
-
         athlete.MegaPunch();
         _Todo = Todo.NOTHING;
         _UpdateTime = Time.time + updateInterval;
