@@ -298,9 +298,9 @@ public class AchievementData : System.IComparable
 
     protected bool CheckLeagueWin()
     {
-        LeagueManager lam = GameManager.leagueManager;
+        LeagueManager leagueManager = GameManager.leagueManager;
         // rankingIndex 0 is taken as first place.
-        if (lam.player.rankingIndex > 0 || _paramName != lam.leagueID) return false;
+        if (leagueManager.player.rankingIndex > 0 || _paramName != leagueManager.leagueID) return false;
         cur += 1;
         return true;
     }
