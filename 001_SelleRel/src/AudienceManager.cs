@@ -162,24 +162,23 @@ public class AudienceManager : MonoBehaviour
         AddDeployInfoRow(deployInfoList, 16, initX - incrementX * 2, incrementX, oppositeZ - incrementZ * 2, 0.0f, incrementY * 2, 0.0f);
         AddDeployInfoRow(deployInfoList, 18, initX - incrementX * 3, incrementX, oppositeZ - incrementZ * 3, 0.0f, incrementY * 3, 0.0f);
 
-        // Side rows swap the x and z roles; tempAngle holds the 0.125 seat spacing along z, not an
-        // angle.
+        // Side rows swap the x and z roles, so the 0.125 seat spacing runs along z.
         float tempInitX = initZ;
         float tempInitZ = initX;
         float tempIncrementX = incrementZ;
-        float tempAngle = incrementX;
+        float tempIncrementZ = incrementX;
         float tempIncrementY = incrementY;
 
-        AddDeployInfoRow(deployInfoList, 12, tempInitX, 0.0f, tempInitZ, tempAngle, 0.0f, 90.0f);
-        AddDeployInfoRow(deployInfoList, 14, tempInitX + tempIncrementX, 0.0f, tempInitZ - tempAngle, tempAngle, tempIncrementY, 90.0f);
-        AddDeployInfoRow(deployInfoList, 16, tempInitX + tempIncrementX * 2, 0.0f, tempInitZ - tempAngle * 2, tempAngle, tempIncrementY * 2, 90.0f);
-        AddDeployInfoRow(deployInfoList, 18, tempInitX + tempIncrementX * 3, 0.0f, tempInitZ - tempAngle * 3, tempAngle, tempIncrementY * 3, 90.0f);
+        AddDeployInfoRow(deployInfoList, 12, tempInitX, 0.0f, tempInitZ, tempIncrementZ, 0.0f, 90.0f);
+        AddDeployInfoRow(deployInfoList, 14, tempInitX + tempIncrementX, 0.0f, tempInitZ - tempIncrementZ, tempIncrementZ, tempIncrementY, 90.0f);
+        AddDeployInfoRow(deployInfoList, 16, tempInitX + tempIncrementX * 2, 0.0f, tempInitZ - tempIncrementZ * 2, tempIncrementZ, tempIncrementY * 2, 90.0f);
+        AddDeployInfoRow(deployInfoList, 18, tempInitX + tempIncrementX * 3, 0.0f, tempInitZ - tempIncrementZ * 3, tempIncrementZ, tempIncrementY * 3, 90.0f);
 
         tempInitX = -tempInitX;
-        AddDeployInfoRow(deployInfoList, 12, tempInitX, 0.0f, tempInitZ, tempAngle, 0.0f, -90.0f);
-        AddDeployInfoRow(deployInfoList, 14, tempInitX - tempIncrementX, 0.0f, tempInitZ - tempAngle, tempAngle, tempIncrementY, -90.0f);
-        AddDeployInfoRow(deployInfoList, 16, tempInitX - tempIncrementX * 2, 0.0f, tempInitZ - tempAngle * 2, tempAngle, tempIncrementY * 2, -90.0f);
-        AddDeployInfoRow(deployInfoList, 18, tempInitX - tempIncrementX * 3, 0.0f, tempInitZ - tempAngle * 3, tempAngle, tempIncrementY * 3, -90.0f);
+        AddDeployInfoRow(deployInfoList, 12, tempInitX, 0.0f, tempInitZ, tempIncrementZ, 0.0f, -90.0f);
+        AddDeployInfoRow(deployInfoList, 14, tempInitX - tempIncrementX, 0.0f, tempInitZ - tempIncrementZ, tempIncrementZ, tempIncrementY, -90.0f);
+        AddDeployInfoRow(deployInfoList, 16, tempInitX - tempIncrementX * 2, 0.0f, tempInitZ - tempIncrementZ * 2, tempIncrementZ, tempIncrementY * 2, -90.0f);
+        AddDeployInfoRow(deployInfoList, 18, tempInitX - tempIncrementX * 3, 0.0f, tempInitZ - tempIncrementZ * 3, tempIncrementZ, tempIncrementY * 3, -90.0f);
 
         // Swaps twice as many random pairs as there are seats, so taking the first audienceCount
         // entries gives scattered seats.
@@ -268,18 +267,18 @@ public class AudienceManager : MonoBehaviour
                 continue;
             }
             GameObject prefab = _audiencePrefabs[info._prefabIndex];
-            GameObject audience = Object.Instantiate(prefab) as GameObject;
-            if (audience != null)
+            GameObject audienceObj = Object.Instantiate(prefab) as GameObject;
+            if (audienceObj != null)
             {
-                Audience temp = new Audience(audience);
-                _audienceList.Add(temp);
+                Audience audience = new Audience(audienceObj);
+                _audienceList.Add(audience);
 
-                Transform tr = temp.TM;
+                Transform tr = audience.TM;
                 tr.parent = _parent.transform;
                 tr.position = info._vPos;
                 tr.localEulerAngles = info._angles;
                 // Seat height is kept as the base that StartRandomAnim adds minYOffset to.
-                temp.orgY = info._vPos.y;
+                audience.orgY = info._vPos.y;
             }
         }
     }
