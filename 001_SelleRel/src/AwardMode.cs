@@ -102,10 +102,10 @@ public class AwardMode : GameMode
     {
         for (int i = 0; i < extraInstance.Length; ++i)
         {
-            Athlete a = extraInstance[i];
-            if (null != a)
+            Athlete athlete = extraInstance[i];
+            if (null != athlete)
             {
-                CommonAction.SafeDestroy(a.gameObject);
+                CommonAction.SafeDestroy(athlete.gameObject);
                 extraInstance[i] = null;
             }
         }
@@ -205,17 +205,17 @@ public class AwardMode : GameMode
             if (entry == null)
                 continue;
             BoxerData boxer = GameManager.theAssociation.GetBoxer(entry.name);
-            Athlete a = (extraInstanceIndex == 0) ? GameManager.instance.enemy : extraInstance[extraInstanceIndex - 1];
-            a.name = entry.name;
+            Athlete athlete = (extraInstanceIndex == 0) ? GameManager.instance.enemy : extraInstance[extraInstanceIndex - 1];
+            athlete.name = entry.name;
             outFitItems = (boxer != null) ? boxer.items : null;
             if (items != null && items._ID != null && 0 < items._ID.Length)
                 outFitItems = AddItems(outFitItems, items._ID);
             // With no association data the boxer is dressed with the award items alone and a blank
             // face file.
             string fileName = (boxer != null) ? boxer.faceFileName : string.Empty;
-            ShopData.instance.DressUp(a, outFitItems, fileName);
-            a.Show(true);
-            _boxers[i] = a;
+            ShopData.instance.DressUp(athlete, outFitItems, fileName);
+            athlete.Show(true);
+            _boxers[i] = athlete;
             ++extraInstanceIndex;
         }
         // Example: rankingIndex 5 gives 6 > 3, so the player stands in slot 3. A podium finish
