@@ -241,8 +241,8 @@ public class CommonAction{
         vVelocity.y = 0;
 
         Quaternion quat = Quaternion.FromToRotation(new Vector3(0,0,1), vVelocity);
-        Vector3 oldQuat = tm.rotation.eulerAngles;
-        tm.rotation = Quaternion.Euler(oldQuat.x, quat.eulerAngles.y, oldQuat.z);
+        Vector3 oldAngles = tm.rotation.eulerAngles;
+        tm.rotation = Quaternion.Euler(oldAngles.x, quat.eulerAngles.y, oldAngles.z);
     }
     
     public static void RotateOnVelocity(Transform tm, Vector3 vVelocity){
@@ -406,9 +406,9 @@ public class CommonAction{
         // returns a colour with all parts at 0.
         if(value.IndexOf("RGBA") != -1){
             value = value.Substring(5,value.Length - 6);
-            string[] sets = value.Split(new char[]{','});
-            for(int i = 0; i < sets.Length; i++){
-                ret[i] = float.Parse(sets[i], CultureInfo.InvariantCulture);
+            string[] parts = value.Split(new char[]{','});
+            for(int i = 0; i < parts.Length; i++){
+                ret[i] = float.Parse(parts[i], CultureInfo.InvariantCulture);
             }
         }
         
