@@ -371,8 +371,8 @@ public class Athlete : Character
 		}
 		
 		float 				dt		=	elapsedMatchTime  - lastUpdateTimeRage;
-		float	 			hp	 	= 	GameEventHandler.CalcRageGauge(dt , rageConsume);
-		rageGauge	-=	hp;
+		float	 			consumed	= 	GameEventHandler.CalcRageGauge(dt , rageConsume);
+		rageGauge	-=	consumed;
 		lastUpdateTimeRage = elapsedMatchTime;
 	}
 
@@ -606,8 +606,7 @@ public class Athlete : Character
 	/// </summary>
 	public static ActionType GetActionType(ActionID action)
 	{
-		ActionType type = (ActionType)((int)action & ~(int)(1<<4));
-		return type;			
+		return (ActionType)((int)action & ~(1<<4));
 	}
 	
 	public static SideType GetSideType(ActionID action)
@@ -940,7 +939,7 @@ public class Athlete : Character
 		if (null == copyMesh)
 			return copyGo;
 		
-		List<Transform> temp = new List<Transform>();
+		List<Transform> matchedBones = new List<Transform>();
 		Transform[] bones = copyGo.GetComponentsInChildren<Transform>();
 		foreach (Transform tm in origMesh.bones)
 		{
@@ -949,12 +948,12 @@ public class Athlete : Character
 				if (bone.name != tm.name)
 					continue;
 				
-				temp.Add(bone);
+				matchedBones.Add(bone);
 				break;
 			}
 		}
 		
-		copyMesh.bones = temp.ToArray();
+		copyMesh.bones = matchedBones.ToArray();
 		copyMesh.sharedMesh = origMesh.sharedMesh;
 		copyMesh.sharedMaterial.mainTexture = origMesh.sharedMaterial.mainTexture;
 		
@@ -1061,7 +1060,7 @@ public class Athlete : Character
 		_rageTime       = GameEventHandler.CalcRageTime(upgrades.mental);
 		
 		int max = Constants.instance._statusPointMax;
-		for (AttackAttribute.eCategory i = AttackAttribute.eCategory.JAB; (int)i < 3; i++)
+		for (AttackAttribute.eCategory i = AttackAttribute.eCategory.JAB; (int)i < (int)AttackAttribute.eCategory.COUNT; i++)
 		{
 			_statusPower[(int)i] = GameEventHandler.CalcStatusPower(i, upgrades.GetValue(i), max);
 		}
@@ -1493,9 +1492,9 @@ public class Athlete : Character
 		_vDir.Normalize();
 		
 		Quaternion rot = Quaternion.FromToRotation(Vector3.forward, _vDir);
-        Vector3 vecTemp;
-        vecTemp = TM.rotation.eulerAngles;
-        TM.rotation = Quaternion.Euler(vecTemp.x, rot.eulerAngles.y, vecTemp.z);
+        Vector3 oldAngles;
+        oldAngles = TM.rotation.eulerAngles;
+        TM.rotation = Quaternion.Euler(oldAngles.x, rot.eulerAngles.y, oldAngles.z);
 	}
 	
 	public void OnDodge()
@@ -1565,12 +1564,12 @@ public class Athlete : Character
 	/// </summary>
 	public void ProcDownDamage()
 	{
-		_damages[3] += curHP;
+		_damages[(int)GameManager.DamageType.DOWN] += curHP;
 	}
 
 	public void ProcDownDamage(float startHP)
 	{
-		_damages[3] += (startHP - curHP);
+		_damages[(int)GameManager.DamageType.DOWN] += (startHP - curHP);
 	}
 
 	/// <summary>
@@ -1636,7 +1635,7 @@ public class Athlete : Character
 	public void CreateBruiseTexture()
 	{
 		MeshRenderer[] meshRenderers = gameObject.GetComponentsInChildren<MeshRenderer>();
-		Shader diffuseDetailShader = (Shader)Shader.Find("Diffuse Detail");
+		Shader diffuseDetailShader = Shader.Find("Diffuse Detail");
 		if (null == diffuseDetailShader)
 		{
 			Debug.Log("No Shader");
@@ -1648,12 +1647,12 @@ public class Athlete : Character
 				diffuseDetailShader != renderer.material.shader)
 				continue;
 			
-			Texture tex = (Texture)renderer.material.GetTexture("Detail");
+			Texture tex = renderer.material.GetTexture("Detail");
 			if (null == tex)
 			{	
 				// The detail texture is created 64 by 64 with mipmaps, only for Diffuse Detail
 				// materials that lack one.
-				tex = (Texture)new Texture2D(64,64, TextureFormat.ARGB32, true);
+				tex = new Texture2D(64,64, TextureFormat.ARGB32, true);
 				renderer.material.SetTexture("Detail", tex);				
 			}
 		}
@@ -1867,9 +1866,9 @@ public class Athlete : Character
 			
 			foreach (ExtraAttackData extra in extraAttacks)
 			{
-				int condition = UnityEngine.Random.Range(0, MAX_CONDITION_VALUE);
+				int roll = UnityEngine.Random.Range(0, MAX_CONDITION_VALUE);
 				
-				if (condition < extra.chance)
+				if (roll < extra.chance)
 				{
 					_curAttackPower = extra.power;
 					_curAttackLevel = extra.level;
