@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Base for opponent AI; subclasses override Update and the event hooks, which do nothing here.
 /// </summary>

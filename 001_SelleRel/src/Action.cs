@@ -1,7 +1,5 @@
 using UnityEngine;
-using System.Collections;
 using System.Diagnostics;
-using System;
 using System.Globalization;
 
 public class CommonAction{

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Base state for a fighter; defaults allow no cancel, allow reserving actions, and report no
 /// pending event.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using System;
 
 /// <summary>
 /// Opponent controller that chooses actions by rolling 0..99 against weighted ranges from

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class BestMoneyTextMesh : TextMeshUpdater
 {
     public string _LeagueName;
