@@ -707,26 +707,26 @@ public class Athlete : Character
 		_hitTM.Clear();
 		
 		Transform[] tms = this.gameObject.GetComponentsInChildren<Transform>();
-		Dictionary<string, Transform> traverse = new Dictionary<string, Transform>();
+		Dictionary<string, Transform> transformsByName = new Dictionary<string, Transform>();
 		
 		foreach (Transform tm in tms)
 		{
-			if (traverse.ContainsKey(tm.name))
+			if (transformsByName.ContainsKey(tm.name))
 				continue;
 			
-			traverse.Add(tm.name, tm);
+			transformsByName.Add(tm.name, tm);
 		}
 		
-		Transform l_hand = traverse["Bip001 L Hand"];
-		Transform r_hand = traverse["Bip001 R Hand"];
+		Transform l_hand = transformsByName["Bip001 L Hand"];
+		Transform r_hand = transformsByName["Bip001 R Hand"];
 		
 		foreach (AttackAttribute attack in Constants.attacks._attacks)
 		{
 			string bone = attack.hitTargetName;
 			
-			if (0 < bone.Length && traverse.ContainsKey(bone))
+			if (0 < bone.Length && transformsByName.ContainsKey(bone))
 			{
-				_hitTM.Add(attack, traverse[bone]);
+				_hitTM.Add(attack, transformsByName[bone]);
 				continue;
 			}
 			
