@@ -1,4 +1,3 @@
-using UnityEngine;
 using System.Collections.Generic;
 
 [System.Serializable]
@@ -11,7 +10,7 @@ public class AttackStats
     {
         get
         {
-            return _HitBeginFrame / (float)(30.0f);
+            return _HitBeginFrame / 30.0f;
         }
     }
 
@@ -19,7 +18,7 @@ public class AttackStats
     {
         get
         {
-            return _HitEndFrame / (float)(30.0f);
+            return _HitEndFrame / 30.0f;
         }
     }
 
