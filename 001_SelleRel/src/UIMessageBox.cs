@@ -96,7 +96,7 @@ public class UIMessageBox : UIPanel
 		}
 	}
 	
-	public void Begin(Func1 func1, Func1 func2, string msgTitle, string msgText, MessageType type)
+	public void Begin(Func1 funcPositive, Func1 funcNegative, string msgTitle, string msgText, MessageType type)
 	{
 		_type = type;
 
@@ -106,10 +106,10 @@ public class UIMessageBox : UIPanel
 		switch (type) {
 		// Only the callbacks used by this type are set; the others keep whatever an earlier Begin
 		// stored.
-		case MessageType.OK:		_funcOK = func1;		break;
-		case MessageType.CANCEL:	_funcCancel = func2;	break;
-		case MessageType.OKCANCEL:	_funcOK = func1; _funcCancel = func2;		break;
-		case MessageType.YESNO:		_funcYes = func1; _funcNo = func2;			break;
+		case MessageType.OK:		_funcOK = funcPositive;		break;
+		case MessageType.CANCEL:	_funcCancel = funcNegative;	break;
+		case MessageType.OKCANCEL:	_funcOK = funcPositive; _funcCancel = funcNegative;		break;
+		case MessageType.YESNO:		_funcYes = funcPositive; _funcNo = funcNegative;			break;
 		}
 		
 		UpdateButtons();
@@ -123,9 +123,9 @@ public class UIMessageBox : UIPanel
 		GUIEventHandler.instance.BeginPopup(this);
 	}
 
-	public void Begin(StringTable.StringId type)
+	public void Begin(StringTable.StringId stringId)
 	{
-		string str = StringTable.instance.GetItem(type);
+		string str = StringTable.instance.GetItem(stringId);
 		Begin(string.Empty, str);
 	}	
 	public void Begin(string msgTitle, string msgText)
@@ -158,7 +158,7 @@ public class UIMessageBox : UIPanel
 			EnableButton(btn, false, offsetDisable);
 		}
 		
-		bool enableWaitingIcon = true;
+		bool enableClose = true;
 		
 		switch (_type) {
 		case MessageType.OK:
@@ -184,12 +184,12 @@ public class UIMessageBox : UIPanel
 		// NONE shows no buttons and no close button, only the waiting icon, so this box cannot be
 		// dismissed from its own buttons.
 		case MessageType.NONE:
-			enableWaitingIcon = false;
+			enableClose = false;
 			break;
 		}
 		
-		EnableButton(_btnClose, enableWaitingIcon);
-		ShowWaitingIcon(!enableWaitingIcon);
+		EnableButton(_btnClose, enableClose);
+		ShowWaitingIcon(!enableClose);
 	}
 	
 	protected void ShowWaitingIcon(bool show)
