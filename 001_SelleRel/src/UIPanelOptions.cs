@@ -27,7 +27,7 @@ public class UIPanelOptions : UIPanel
 		{
 			return;
 		}
-		if ((bool)_vibration)
+		if (_vibration)
 		{
 			if (CommonAction.isVibratable)
 			{
@@ -40,27 +40,27 @@ public class UIPanelOptions : UIPanel
 				_vibration.transform.localScale = Vector3.zero;
 			}
 		}
-		if ((bool)_bgm)
+		if (_bgm)
 		{
 			_bgm.SetToggleState((!Option.instance.bgmON) ? 1 : 0);
 		}
-		if ((bool)_sound)
+		if (_sound)
 		{
 			_sound.SetToggleState((!Option.instance.soundON) ? 1 : 0);
 		}
-		if ((bool)_tutorial)
+		if (_tutorial)
 		{
 			_tutorial.SetToggleState((!SaveData.IsShowTutorial()) ? 1 : 0);
 		}
-		if ((bool)_version)
+		if (_version)
 		{
 			_version.Refresh(Constants.bundleVersion);
 		}
-		if ((bool)_builds)
+		if (_builds)
 		{
 			_builds.Refresh(Constants.buildVersion);
 		}
-		if ((bool)_csode)
+		if (_csode)
 		{
 			// Device id is shown lower-cased only for Android and iOS vendors. Otherwise the label
 			// is destroyed and nulled, so later enables skip it.
@@ -94,11 +94,11 @@ public class UIPanelOptions : UIPanel
 	{
 		if (!(null == Option.instance))
 		{
-			bool vibrationON = Option.instance.vibrationON;
-			bool flag = IsStateOn(_vibration);
-			Option.instance.vibrationON = flag;
+			bool wasOn = Option.instance.vibrationON;
+			bool isOn = IsStateOn(_vibration);
+			Option.instance.vibrationON = isOn;
 			// Vibrates once when the option changes from off to on, as feedback.
-			if (vibrationON != flag && flag)
+			if (wasOn != isOn && isOn)
 			{
 				CommonAction.Vibrate();
 			}
@@ -107,8 +107,7 @@ public class UIPanelOptions : UIPanel
 
 	private void OnOptionTutorial()
 	{
-		bool value = IsStateOn(_tutorial);
-		SaveData.SetShowTutorial(value);
+		SaveData.SetShowTutorial(IsStateOn(_tutorial));
 	}
 
 	private bool IsStateOn(UIStateToggleBtn button)
