@@ -26,29 +26,29 @@ public class UIPanelPlayerCountry : UIPanel
 
 	private void AutoScroll()
 	{
-		string text = FindCountry();
-		if (string.IsNullOrEmpty(text))
+		string country = FindCountry();
+		if (string.IsNullOrEmpty(country))
 		{
 			return;
 		}
-		int? num = null;
-		int num2 = 0;
+		int? foundIndex = null;
+		int index = 0;
 		foreach (PrefabListItem prefabItem in listCountry.prefabItems)
 		{
 			// Item names must equal FindCountry's strings exactly, including the underscores.
-			if (text == ((Object)prefabItem.item).name)
+			if (country == prefabItem.item.name)
 			{
-				num = num2;
+				foundIndex = index;
 				break;
 			}
-			num2++;
+			index++;
 		}
-		if (num.HasValue)
+		if (foundIndex.HasValue)
 		{
 			// The scroll fraction is index divided by item count; item 5 of 20 gives 0.25.
-			float value = (float)num.Value / (float)listCountry.Count;
-			listCountry.SetSelectedItem(num.Value);
-			listCountry.ScrollListTo(value);
+			float scrollPos = (float)foundIndex.Value / (float)listCountry.Count;
+			listCountry.SetSelectedItem(foundIndex.Value);
+			listCountry.ScrollListTo(scrollPos);
 		}
 	}
 
