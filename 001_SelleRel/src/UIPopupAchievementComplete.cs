@@ -28,11 +28,10 @@ public class UIPopupAchievementComplete : UIPanel
 		{
 			if (null == _instance)
 			{
-				GameObject gameObject = (GameObject)ResourceManager.instance.FindResourceWithTag("PopupAchievementComplete");
-				if ((bool)gameObject)
+				GameObject prefab = (GameObject)ResourceManager.instance.FindResourceWithTag("PopupAchievementComplete");
+				if (prefab)
 				{
-					GameObject gameObject2 = UIPanelManager.instance.gameObject;
-					CommonAction.CreateGameObjectAndAttach(gameObject, gameObject2);
+					CommonAction.CreateGameObjectAndAttach(prefab, UIPanelManager.instance.gameObject);
 				}
 			}
 			return _instance;
@@ -73,9 +72,8 @@ public class UIPopupAchievementComplete : UIPanel
 	{
 		if (!(null == _name))
 		{
-			string item = StringTable.instance.GetItem(StringTable.StringId.Menu_AchievementListName);
-			string text = string.Format(item, _achievement.name);
-			_name.Text = text;
+			string format = StringTable.instance.GetItem(StringTable.StringId.Menu_AchievementListName);
+			_name.Text = string.Format(format, _achievement.name);
 		}
 	}
 
@@ -93,10 +91,9 @@ public class UIPopupAchievementComplete : UIPanel
 				stringId = StringTable.StringId.Menu_PopUp_AchievementMissionRewardItem;
 				break;
 			}
-			string item = StringTable.instance.GetItem(stringId);
-			string text = string.Format(item, _achievement.rewardText);
-			_rewardName.Text = text;
-			if ((bool)_rewardIcon)
+			string format = StringTable.instance.GetItem(stringId);
+			_rewardName.Text = string.Format(format, _achievement.rewardText);
+			if (_rewardIcon)
 			{
 				// The icon animation index is the reward type's enum value, so the sprite
 				// animations must follow that order.
@@ -121,7 +118,7 @@ public class UIPopupAchievementComplete : UIPanel
 			return;
 		}
 		GUIEventHandler.instance.EndPopup();
-		if ((bool)scriptWithMethodToInvoke && 0 < methodToInvoke.Length)
+		if (scriptWithMethodToInvoke && 0 < methodToInvoke.Length)
 		{
 			scriptWithMethodToInvoke.Invoke(methodToInvoke, 0f);
 		}
