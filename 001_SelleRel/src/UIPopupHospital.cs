@@ -14,11 +14,10 @@ public class UIPopupHospital : UIPanel
 		{
 			if (null == _instance)
 			{
-				GameObject gameObject = (GameObject)ResourceManager.instance.FindResourceWithTag("PopupHospital");
-				if ((bool)gameObject)
+				GameObject prefab = (GameObject)ResourceManager.instance.FindResourceWithTag("PopupHospital");
+				if (prefab)
 				{
-					GameObject gameObject2 = UIPanelManager.instance.gameObject;
-					CommonAction.CreateGameObjectAndAttach(gameObject, gameObject2);
+					CommonAction.CreateGameObjectAndAttach(prefab, UIPanelManager.instance.gameObject);
 				}
 			}
 			return _instance;
@@ -34,26 +33,24 @@ public class UIPopupHospital : UIPanel
 	{
 		int cureFee = Constants.instance.cureFee;
 		int cureValue = Constants.instance.cureValue;
-		string text = string.Empty;
-		string text2 = string.Empty;
-		text = StringTable.instance.GetItem(StringTable.StringId.WorldSeries_CureFee);
-		text2 = string.Format(text, cureFee);
+		string format = string.Empty;
+		string desc = string.Empty;
+		format = StringTable.instance.GetItem(StringTable.StringId.WorldSeries_CureFee);
+		desc = string.Format(format, cureFee);
 		if (_DescTextFee != null)
 		{
-			SpriteText[] descTextFee = _DescTextFee;
-			foreach (SpriteText spriteText in descTextFee)
+			foreach (SpriteText spriteText in _DescTextFee)
 			{
-				spriteText.Text = text2;
+				spriteText.Text = desc;
 			}
 		}
-		text = StringTable.instance.GetItem(StringTable.StringId.WorldSeries_CureEffect);
-		text2 = string.Format(text, cureValue);
+		format = StringTable.instance.GetItem(StringTable.StringId.WorldSeries_CureEffect);
+		desc = string.Format(format, cureValue);
 		if (_DescTextEffect != null)
 		{
-			SpriteText[] descTextEffect = _DescTextEffect;
-			foreach (SpriteText spriteText2 in descTextEffect)
+			foreach (SpriteText spriteText in _DescTextEffect)
 			{
-				spriteText2.Text = text2;
+				spriteText.Text = desc;
 			}
 		}
 	}
