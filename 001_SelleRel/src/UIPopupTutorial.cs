@@ -12,11 +12,10 @@ public class UIPopupTutorial : UIAdPanel
 		{
 			if (null == _instance)
 			{
-				GameObject gameObject = (GameObject)ResourceManager.instance.FindResourceWithTag("PopupTutorial");
-				if ((bool)gameObject)
+				GameObject prefab = (GameObject)ResourceManager.instance.FindResourceWithTag("PopupTutorial");
+				if (prefab)
 				{
-					GameObject gameObject2 = UIPanelManager.instance.gameObject;
-					CommonAction.CreateGameObjectAndAttach(gameObject, gameObject2);
+					CommonAction.CreateGameObjectAndAttach(prefab, UIPanelManager.instance.gameObject);
 				}
 			}
 			return _instance;
