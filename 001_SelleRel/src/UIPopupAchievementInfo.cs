@@ -74,10 +74,10 @@ public class UIPopupAchievementInfo : UIPanel
 	{
 		if (null == _complete)		return;
 		
-		string re = StringTable.instance.GetItem(StringTable.StringId.Menu_PopUp_AchievementMissionRate);
+		string format = StringTable.instance.GetItem(StringTable.StringId.Menu_PopUp_AchievementMissionRate);
 		// Fills the rate format with current progress and required count, for example {0}=3 and
 		// {1}=10.
-		string text = string.Format(re, _achievement.cur, _achievement.count);
+		string text = string.Format(format, _achievement.cur, _achievement.count);
 		_complete.Text = text;
 	}
 	
