@@ -57,7 +57,7 @@ public class UIPopupLeagueAward : UIPanel
 	{
 		if (rewardItems == null || rewardItems.Length == 0)
 		{
-			Debug.Log((object)"No Item");
+			Debug.Log("No Item");
 			return;
 		}
 		// Slots stay null for ids without shop info or without an icon prefab; RemoveItemIcons
@@ -71,18 +71,18 @@ public class UIPopupLeagueAward : UIPanel
 				continue;
 			}
 			GameObject iconPrefab = itemInfo.GetIconPrefab();
-			if ((bool)iconPrefab)
+			if (iconPrefab)
 			{
 				itemIcons[i] = CommonAction.CreateGameObjectAndAttach(iconPrefab, itemIconRoot);
 				if (!(null == itemIcons[i]))
 				{
 					itemIcons[i].transform.localPosition = Vector3.zero;
-					UIListItem component = itemIcons[i].GetComponent<UIListItem>();
-					if (null != component)
+					UIListItem listItem = itemIcons[i].GetComponent<UIListItem>();
+					if (null != listItem)
 					{
 						// The list item is shown highlighted but does not respond to input.
-						component.controlIsEnabled = false;
-						component.selected = true;
+						listItem.controlIsEnabled = false;
+						listItem.selected = true;
 					}
 				}
 			}
@@ -95,12 +95,11 @@ public class UIPopupLeagueAward : UIPanel
 		{
 			return;
 		}
-		GameObject[] array = itemIcons;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject icon in itemIcons)
 		{
-			if (!(null == gameObject))
+			if (!(null == icon))
 			{
-				CommonAction.SafeDestroy(gameObject);
+				CommonAction.SafeDestroy(icon);
 			}
 		}
 		itemIcons = null;
@@ -118,7 +117,7 @@ public class UIPopupLeagueAward : UIPanel
 	private void Close()
 	{
 		GUIEventHandler.instance.EndPopup();
-		if ((bool)scriptWithMethodToInvoke && 0 < methodToInvoke.Length)
+		if (scriptWithMethodToInvoke && 0 < methodToInvoke.Length)
 		{
 			scriptWithMethodToInvoke.Invoke(methodToInvoke, 0f);
 		}
