@@ -34,19 +34,19 @@ public class UIPopupSkillUnlocked : UIPanel
 
 	public void Refresh()
 	{
-		if ((bool)_name)
+		if (_name)
 		{
 			_name.Text = skill.displayName;
 		}
-		if ((bool)_icon)
+		if (_icon)
 		{
 			_icon.PlayAnim(skill.name);
 		}
-		if ((bool)_type)
+		if (_type)
 		{
 			_type.Text = $"({skill.type.ToString()})";
 		}
-		if ((bool)_desc)
+		if (_desc)
 		{
 			_desc.Text = GameEventHandler.GetSkillEffectString(skill);
 		}
@@ -57,7 +57,7 @@ public class UIPopupSkillUnlocked : UIPanel
 	/// </summary>
 	public void Close()
 	{
-		if ((bool)scriptWithMethodToInvoke && 0 < methodToInvoke.Length)
+		if (scriptWithMethodToInvoke && 0 < methodToInvoke.Length)
 		{
 			scriptWithMethodToInvoke.Invoke(methodToInvoke, 0f);
 		}
