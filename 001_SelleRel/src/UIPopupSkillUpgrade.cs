@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Shows a skill's current and next level with their effect texts and buys the next level.
 /// </summary>

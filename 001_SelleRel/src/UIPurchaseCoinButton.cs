@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Button that always opens the gold-coin popup on the event handler.
 /// </summary>

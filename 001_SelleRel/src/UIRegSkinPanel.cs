@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Shows the new-boxer registration fee in place of an item price.
 /// </summary>

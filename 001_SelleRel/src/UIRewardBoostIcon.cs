@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class UIRewardBoostIcon : PackedSprite
 {
 	public eBoosterType _BoostType;

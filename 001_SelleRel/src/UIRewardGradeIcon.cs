@@ -1,5 +1,3 @@
-using UnityEngine;
-
 public class UIRewardGradeIcon : PackedSprite
 {
 	public eRewardType _RewardType;

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// only for one line text!!! not good for multi lines 
 /// </summary>

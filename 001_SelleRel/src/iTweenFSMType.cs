@@ -1,3 +1,1 @@
-using UnityEngine;
-
 public enum iTweenFSMType {all,move,rotate,scale,shake,position,value,look};
