@@ -87,7 +87,7 @@ public class UIShopSkillDescUpdater : UIShopItemDescUpdater
 	protected void UpdateRequires(SkillAttribute skill)
 	{
 		string	requires = string.Empty;
-		int		atMostOne = 0;
+		int		requiredCount = 0;
 		int		eachValue = 0;
 		
 		if( null != skill )
@@ -109,18 +109,18 @@ public class UIShopSkillDescUpdater : UIShopItemDescUpdater
 						else
 							requires += string.Format(",{0}{1}", i.ToString(), eachValue);
 						
-						atMostOne++;
+						requiredCount++;
 					}
 				}
 			}
 		}
 		
 		//each status equals or more than 
-		if( atMostOne == 0 )
+		if( requiredCount == 0 )
 		{
 			requires = string.Format("Required : None");
 		}
-		else if( atMostOne == 5 )
+		else if( requiredCount == (int)StatUpgradeInfo.Type.TOTAL_COUNT )
 		{
 			requires = string.Format("Required : All{0}", eachValue);	
 		}
