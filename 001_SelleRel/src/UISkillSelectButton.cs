@@ -35,7 +35,7 @@ public class UISkillSelectButton : UIButton
 		}
 		
 		// The notice is shown only when no mega punch is equipped and at least one is learned.
-		bool lazyNotice = true;
+		bool hideNotice = true;
 		
 		//when no mega punch is equipped
 		if(null == GameManager.instance.player.megaPunchData )
@@ -45,13 +45,13 @@ public class UISkillSelectButton : UIButton
 				//when even one skill level is up, show the notice(!) icon 
 				if( 0 < SaveData.GetSkillLevel(skill.id) )
 				{
-					lazyNotice = false;
+					hideNotice = false;
 					break;
 				}
 			}
 		}
 	
-		notice.Hide(lazyNotice);
+		notice.Hide(hideNotice);
 	}
 	
 	public void RefreshIcon()
