@@ -142,8 +142,8 @@ public class WaitingState : GameState {
 			return;
 		}
 		
-		string legacyString = _count.ToString();		
-        foreach (SpriteText tempMesh in _countEffect.GetComponentsInChildren<SpriteText>())
-			tempMesh.Text = legacyString;
+		string countText = _count.ToString();		
+        foreach (SpriteText text in _countEffect.GetComponentsInChildren<SpriteText>())
+			text.Text = countText;
 	}
 }
