@@ -17,16 +17,16 @@ public class ZombieItemSet
 	/// </summary>
 	public int[][] ToArray()
 	{
-		int[][] array = new int[(int)eSlotIndex.MAX][];
-		array[(int)eSlotIndex.HEAD] = _head;	// Item_HeadDress
-		array[(int)eSlotIndex.FACE] = _face;	// Item_Mask
-		array[(int)eSlotIndex.HAIR] = _hair;	// Item_Hair
-		array[(int)eSlotIndex.SHIRTS] = _shirts;	// Item_Tops
-		array[(int)eSlotIndex.PANTS] = _pants;	// Item_Bottoms
-		array[(int)eSlotIndex.GLOVES] = _gloves;	// Item_Glove
-		array[(int)eSlotIndex.SHOES] = _shoes;	// Item_Shoes
-		array[(int)eSlotIndex.ACC] = _acc;	// Item_Accesaries
-		array[(int)eSlotIndex.HAIR] = _hair;	// Item_Hair
-		return array;
+		int[][] itemsBySlot = new int[(int)eSlotIndex.MAX][];
+		itemsBySlot[(int)eSlotIndex.HEAD] = _head;	// Item_HeadDress
+		itemsBySlot[(int)eSlotIndex.FACE] = _face;	// Item_Mask
+		itemsBySlot[(int)eSlotIndex.HAIR] = _hair;	// Item_Hair
+		itemsBySlot[(int)eSlotIndex.SHIRTS] = _shirts;	// Item_Tops
+		itemsBySlot[(int)eSlotIndex.PANTS] = _pants;	// Item_Bottoms
+		itemsBySlot[(int)eSlotIndex.GLOVES] = _gloves;	// Item_Glove
+		itemsBySlot[(int)eSlotIndex.SHOES] = _shoes;	// Item_Shoes
+		itemsBySlot[(int)eSlotIndex.ACC] = _acc;	// Item_Accesaries
+		itemsBySlot[(int)eSlotIndex.HAIR] = _hair;	// Item_Hair
+		return itemsBySlot;
 	}
 }
