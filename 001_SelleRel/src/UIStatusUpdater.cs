@@ -83,8 +83,8 @@ public class UIStatusUpdater : MonoBehaviour
             // A zero duration gives an infinite or NaN ratio before clamping; Refresh passes zero
             // only when the bar already sits at its target, so the early return above usually
             // covers it.
-            float d = Mathf.Clamp01((Time.time - _beginTime) / _duration);
-            _bar.Value = Mathf.Lerp(_from, _to, d);
+            float ratio = Mathf.Clamp01((Time.time - _beginTime) / _duration);
+            _bar.Value = Mathf.Lerp(_from, _to, ratio);
         }
     }
 
@@ -201,7 +201,7 @@ public class UIStatusUpdater : MonoBehaviour
 	public void RefreshImmediately(StatUpgradeInfo level, StatUpgradeInfo training, StatUpgradeInfo item) {
 		float max = Constants.instance._statusPointMax;
 
-		for (int i = 0, total = 5; i < total; ++i) {
+		for (int i = 0, total = (int)StatUpgradeInfo.Type.TOTAL_COUNT; i < total; ++i) {
 			StatUpgradeInfo.Type type = (StatUpgradeInfo.Type)i;
 			int value = item.GetValue(type);
 
@@ -227,10 +227,10 @@ public class UIStatusUpdater : MonoBehaviour
     public void Refresh(StatUpgradeInfo level, StatUpgradeInfo training, StatUpgradeInfo item)
     {
 
-		float maxP = 0f;
+		float longestDuration = 0f;
 		float max = Constants.instance._statusPointMax;
 		
-        for (int i = 0, total = 5; i < total; ++i)
+        for (int i = 0, total = (int)StatUpgradeInfo.Type.TOTAL_COUNT; i < total; ++i)
         {
             StatUpgradeInfo.Type type = (StatUpgradeInfo.Type)i;
             float value = item.GetValue(type);
@@ -239,28 +239,28 @@ public class UIStatusUpdater : MonoBehaviour
 			// does for the base bar.
 			if (null != level)
 			{
-				float bv = level.GetValue(type);
-				float bp = Mathf.Abs(bv - _barBase[i].Value * max);
-				float ba = Mathf.Min(_MaxDuration, bp / _Speed);
-				maxP = Mathf.Max(ba, maxP);
+				float baseValue = level.GetValue(type);
+				float baseDistance = Mathf.Abs(baseValue - _barBase[i].Value * max);
+				float baseDuration = Mathf.Min(_MaxDuration, baseDistance / _Speed);
+				longestDuration = Mathf.Max(baseDuration, longestDuration);
 				
-	            _barBase[i].Start(bv / max, ba);
+	            _barBase[i].Start(baseValue / max, baseDuration);
 			}
 
 			if (null != training)
 			{
-				float tv = training.GetValue(type);
-				float tp = Mathf.Abs(tv - _barTraining[i].Value * max);
-				float ta = Mathf.Min(_MaxDuration, tp / _Speed);
-				maxP = Mathf.Max(ta, maxP);
+				float trainingValue = training.GetValue(type);
+				float trainingDistance = Mathf.Abs(trainingValue - _barTraining[i].Value * max);
+				float trainingDuration = Mathf.Min(_MaxDuration, trainingDistance / _Speed);
+				longestDuration = Mathf.Max(trainingDuration, longestDuration);
 				
-	            _barTraining[i].Start(tv / max, ta);
+	            _barTraining[i].Start(trainingValue / max, trainingDuration);
 			}
 
-			float ip = Mathf.Abs(value - _barItem[i].Value * max);
-			float ia = Mathf.Min(_MaxDuration, ip / _Speed);
-			maxP = Mathf.Max(ia, maxP);
-            _barItem[i].Start(value / max, ia);
+			float itemDistance = Mathf.Abs(value - _barItem[i].Value * max);
+			float itemDuration = Mathf.Min(_MaxDuration, itemDistance / _Speed);
+			longestDuration = Mathf.Max(itemDuration, longestDuration);
+            _barItem[i].Start(value / max, itemDuration);
 
 			if (null != _txtTotal[i]) {
                 // The label jumps to the final value at once while the bars animate.
@@ -274,8 +274,8 @@ public class UIStatusUpdater : MonoBehaviour
 
 		// Plays the counting sound only if some bar actually moves; otherwise stops a sound left
 		// over from an earlier refresh.
-		_animating = 0f < maxP ? true : false;
-		_endTime = Time.time + maxP;
+		_animating = 0f < longestDuration ? true : false;
+		_endTime = Time.time + longestDuration;
 		if (_animating) {
 			SoundManager.instance.PlaySound (SoundManager.SCORING_SOUND_NAME, true);
 		}
@@ -320,7 +320,7 @@ public class UIStatusUpdater : MonoBehaviour
     /// </summary>
     protected void Awake()
     {
-	    int n = 5;
+	    int n = (int)StatUpgradeInfo.Type.TOTAL_COUNT;
 	    
 	    _barBase = new ProgressBarAnimator[n];
 	    _barTraining = new ProgressBarAnimator[n];
@@ -334,23 +334,23 @@ public class UIStatusUpdater : MonoBehaviour
 	        Transform child = trans.GetChild(i);
 	        if (child.name.Contains("Health"))
 	        {
-	            Init(child, 0);
+	            Init(child, (int)StatUpgradeInfo.Type.HEALTH);
 	        }
 	        else if (child.name.Contains("Jab"))
 	        {
-	            Init(child, 2);
+	            Init(child, (int)StatUpgradeInfo.Type.JAB);
 	        }
 	        else if (child.name.Contains("Hook"))
 	        {
-	            Init(child, 3);
+	            Init(child, (int)StatUpgradeInfo.Type.HOOK);
 	        }
 	        else if (child.name.Contains("Uppercut"))
 	        {
-	            Init(child, 4);
+	            Init(child, (int)StatUpgradeInfo.Type.UPPERCUT);
 	        }
 	        else if (child.name.Contains("Mental"))
 	        {
-	            Init(child, 1);
+	            Init(child, (int)StatUpgradeInfo.Type.MENTAL);
 	        }
 	    }
     }
