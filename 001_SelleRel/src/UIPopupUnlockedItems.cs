@@ -40,8 +40,7 @@ public class UIPopupUnlockedItems : UIPanel {
 	}
 
 	public void GotoStore() {
-		GUIEventHandler eh = GUIEventHandler.instance;
-		eh.GotoStoreOnResult();
+		GUIEventHandler.instance.GotoStoreOnResult();
 	}
 
 	private void CreateItems() {
