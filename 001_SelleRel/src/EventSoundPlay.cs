@@ -52,7 +52,7 @@ public class EventSoundPlay {
 			sm.SetAudioVolume(audioIndex, info._Volume);
 			
 			// PLAY uses only the first index; the rest of the list is ignored.
-			sm.PlaySound1(audioIndex, info._SoundIndex[0], info._Loop);
+			sm.PlaySound(audioIndex, info._SoundIndex[0], info._Loop);
 		}
 	}
 
@@ -72,7 +72,7 @@ public class EventSoundPlay {
 			int soundIndex = CommonAction.RandomValue(info._SoundIndex[0], info._SoundIndex[1]);
 			
 			sm.SetAudioVolume(audioIndex, info._Volume);
-			sm.PlaySound1(audioIndex, soundIndex, info._Loop);
+			sm.PlaySound(audioIndex, soundIndex, info._Loop);
 		}
 	}
 

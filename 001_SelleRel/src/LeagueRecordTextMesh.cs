@@ -194,7 +194,7 @@ public class LeagueRecordTextMesh : MonoBehaviour
 		if (_soundIndex != -1 && _deltaValue != 0)
 		{
 			// Looping sound runs on _soundChannel until OnFinish stops that channel.
-			SoundManager.instance.PlaySound1(_soundChannel, _soundIndex, _soundLoop);
+			SoundManager.instance.PlaySound(_soundChannel, _soundIndex, _soundLoop);
 		}
 		_started = true;
 	}

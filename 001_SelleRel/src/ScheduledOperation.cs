@@ -77,7 +77,7 @@ public class SetProgressBarValue : Scheduler.IPeriodOperation
         // more was given.
         if(!_bSoundPlaying && _soundIndex >= 0)
         {
-            SoundManager.instance.PlaySound1(_soundChannel, _soundIndex, true);
+            SoundManager.instance.PlaySound(_soundChannel, _soundIndex, true);
             _bSoundPlaying = true;
         }
     }
@@ -125,7 +125,7 @@ public class SetTextMeshValue : Scheduler.IPeriodOperation
 
             if (!_bSoundPlaying && _soundIndex >= 0)
             {
-                SoundManager.instance.PlaySound1(_soundChannel, _soundIndex, true);
+                SoundManager.instance.PlaySound(_soundChannel, _soundIndex, true);
                 _bSoundPlaying = true;
             }
 

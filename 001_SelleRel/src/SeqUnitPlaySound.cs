@@ -38,7 +38,7 @@ public class SeqUnitPlaySound : SeqUnit
 
 		// Every listed clip plays on the same AudioSource, so only the last one is heard.
 		for ( int i = 0; i < _SoundIndex.Length; ++i ) {
-			manager.PlaySound1( _AudioIndex, _SoundIndex[i], IsLoop( i ) );
+			manager.PlaySound( _AudioIndex, _SoundIndex[i], IsLoop( i ) );
 		}
 	}
 
@@ -57,7 +57,7 @@ public class SeqUnitPlaySound : SeqUnit
 		
 		manager.SetAudioVolume( _AudioIndex, _Volume );
 		// Loop setting comes from _Loop[0].
-		manager.PlaySound1( _AudioIndex, CommonAction.RandomValue( _SoundIndex[0], _SoundIndex[1] ), IsLoop( 0 ) );
+		manager.PlaySound( _AudioIndex, CommonAction.RandomValue( _SoundIndex[0], _SoundIndex[1] ), IsLoop( 0 ) );
 	}
 
 	protected void Stop ()

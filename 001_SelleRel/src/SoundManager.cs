@@ -96,10 +96,10 @@ public class SoundManager : MonoBehaviour
 	// 指定のインデックスで SoundArray にある音源を再生する
 	public	void	PlaySound( int audioIndex, int soundIndex )
 	{
-		PlaySound1( audioIndex, soundIndex, false );
+		PlaySound( audioIndex, soundIndex, false );
 	}
 
-	public	void	PlaySound1( int audioIndex, int soundIndex, bool bLoop )
+	public	void	PlaySound( int audioIndex, int soundIndex, bool bLoop )
 	{
 		if( Option.instance.soundON == false )	return;
 
