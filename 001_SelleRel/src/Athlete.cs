@@ -300,7 +300,7 @@ public class Athlete : Character
 	}
 
 	public bool isMegaPunchActive {
-		get { return this._isRage && !(null == megaPunchData);}
+		get { return this._isRage && null != megaPunchData;}
 	}
 
 	public bool isFeelAnger

@@ -69,9 +69,9 @@ public class LeagueRecordTextMesh : MonoBehaviour
 
 	private void Awake()
 	{
-		if (!(null == base.gameObject))
+		if (null != gameObject)
 		{
-			_texts = base.gameObject.GetComponentsInChildren<SpriteText>();
+			_texts = gameObject.GetComponentsInChildren<SpriteText>();
 		}
 	}
 
@@ -206,7 +206,7 @@ public class LeagueRecordTextMesh : MonoBehaviour
 			SoundManager.instance.StopSound(_soundChannel);
 		}
 		InvokeScriptMethod();
-		base.enabled = false;
+		enabled = false;
 	}
 
 	private string GetValueString(int v)
@@ -230,7 +230,7 @@ public class LeagueRecordTextMesh : MonoBehaviour
 
 	protected void InvokeScriptMethod()
 	{
-		if (!(null == GUIEventHandler.instance) && methodToInvoke != null && methodToInvoke.Length != 0)
+		if (null != GUIEventHandler.instance && methodToInvoke != null && methodToInvoke.Length != 0)
 		{
 			// Invoked by name on GUIEventHandler, so the name must match a method there.
 			GUIEventHandler.instance.Invoke(methodToInvoke, 0f);

@@ -23,9 +23,9 @@ public class PlayerConditionUpdater : MonoBehaviour
 
 	private void Start()
 	{
-		if (!(null == base.gameObject))
+		if (null != gameObject)
 		{
-			_conditionBar = base.gameObject.GetComponentInChildren<UIProgressBar>();
+			_conditionBar = gameObject.GetComponentInChildren<UIProgressBar>();
 		}
 		// The first OnEnable ran before the bar was found, so the bar is filled here.
 		Refresh();
@@ -60,7 +60,7 @@ public class PlayerConditionUpdater : MonoBehaviour
 
 	public void Refresh(bool animate)
 	{
-		if (!(null == _conditionBar))
+		if (null != _conditionBar)
 		{
 			if (animate)
 			{

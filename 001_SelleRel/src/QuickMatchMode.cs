@@ -107,7 +107,7 @@ public class QuickMatchMode : GameMode
 
 	public override	void	OnGameStart()
 	{
-		base.enabled = true;
+		enabled = true;
 		
 		// When the state is already TUTORIAL this call comes back from OnTutorialEnd, so setup is
 		// skipped and the round starts directly.
@@ -313,7 +313,7 @@ public class QuickMatchMode : GameMode
 
 	public override	void	OnGameOver()
 	{
-		base.enabled = false;
+		enabled = false;
 		
 		string	enemyName = GameManager.instance.enemy.name;
 

@@ -11,7 +11,7 @@ public class RegisterMode : GameMode
 	
 	public override	void	OnSelected()
 	{
-		base.enabled = true;
+		enabled = true;
 
 		Athlete enemy = GameManager.instance.enemy;
 		enemy.Show( true );

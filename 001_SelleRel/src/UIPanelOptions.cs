@@ -76,7 +76,7 @@ public class UIPanelOptions : UIPanel
 
 	private void OnOptionBgm()
 	{
-		if (!(null == Option.instance))
+		if (null != Option.instance)
 		{
 			Option.instance.bgmON = IsStateOn(_bgm);
 		}
@@ -84,7 +84,7 @@ public class UIPanelOptions : UIPanel
 
 	private void OnOptionSound()
 	{
-		if (!(null == Option.instance))
+		if (null != Option.instance)
 		{
 			Option.instance.soundON = IsStateOn(_sound);
 		}
@@ -92,7 +92,7 @@ public class UIPanelOptions : UIPanel
 
 	private void OnOptionVibration()
 	{
-		if (!(null == Option.instance))
+		if (null != Option.instance)
 		{
 			bool wasOn = Option.instance.vibrationON;
 			bool isOn = IsStateOn(_vibration);

@@ -70,7 +70,7 @@ public class UIPopupAchievementComplete : UIPanel
 
 	private void UpdateName()
 	{
-		if (!(null == _name))
+		if (null != _name)
 		{
 			string format = StringTable.instance.GetItem(StringTable.StringId.Menu_AchievementListName);
 			_name.Text = string.Format(format, _achievement.name);
@@ -79,7 +79,7 @@ public class UIPopupAchievementComplete : UIPanel
 
 	private void UpdateReward()
 	{
-		if (!(null == _rewardName))
+		if (null != _rewardName)
 		{
 			StringTable.StringId stringId = StringTable.StringId.Menu_PopUp_AchievementMissionReward;
 			switch (_achievement.rewardType)

@@ -74,7 +74,7 @@ public class UIPopupLeagueAward : UIPanel
 			if (iconPrefab)
 			{
 				itemIcons[i] = CommonAction.CreateGameObjectAndAttach(iconPrefab, itemIconRoot);
-				if (!(null == itemIcons[i]))
+				if (null != itemIcons[i])
 				{
 					itemIcons[i].transform.localPosition = Vector3.zero;
 					UIListItem listItem = itemIcons[i].GetComponent<UIListItem>();
@@ -97,7 +97,7 @@ public class UIPopupLeagueAward : UIPanel
 		}
 		foreach (GameObject icon in itemIcons)
 		{
-			if (!(null == icon))
+			if (null != icon)
 			{
 				CommonAction.SafeDestroy(icon);
 			}

@@ -11,6 +11,6 @@ public class UIRatingIcon : PackedSprite
 		{
 			return;
 		}
-		CommonAction.SafeDestroy(base.gameObject);
+		CommonAction.SafeDestroy(gameObject);
 	}
 }

@@ -56,7 +56,7 @@ public class UIShopItem : UIListItem
 	protected override void Awake()
 	{
 		base.Awake ();
-		this._gameObj = base.gameObject;
+		this._gameObj = gameObject;
 	}
 
 	public override void OnInput(POINTER_INFO ptr)

@@ -13,7 +13,7 @@ public class UISpriteTextButton : UIButton
 		// Active 되지 않은 오브젝트는 Start 가 불리지 않으므로 이를 체크
 		if (Application.isPlaying)
 		{
-			sprites = base.GetComponentsInChildren<SpriteText>();
+			sprites = GetComponentsInChildren<SpriteText>();
 		}
 	}
 	
@@ -23,7 +23,7 @@ public class UISpriteTextButton : UIButton
 		// Hide can come before Start sets the array (base.Start hides at start), so the texts are
 		// looked up here then.
 		if (null == sprites)
-			sprites = base.GetComponentsInChildren<SpriteText>();
+			sprites = GetComponentsInChildren<SpriteText>();
 		foreach(var sp in sprites)
 		{
 			sp.Hide(tf);
