@@ -127,11 +127,11 @@ public class Athlete : Character
 	protected float _orgHP = 100;
 	protected float _curHP = 100;
 	protected float _curDP = 100;
-	protected float[] _damages = new Single[4];
+	protected float[] _damages = new float[4];
 	protected int _curAttackLevel = 1;
 	protected float _curAttackPower = 1.0f;
 	protected float _ragePower = 1.0f;
-	protected float[] _statusPower = new Single[] { 1.0f, 1.0f, 1.0f };
+	protected float[] _statusPower = new float[] { 1.0f, 1.0f, 1.0f };
 
 	public Type				_type;
 	protected NewActionID	_curAction;	

@@ -225,7 +225,7 @@ namespace SelleRel
             typeof( Kocca_SC_BUY_ITEM_REG_V3 ), 
         };
 		
-		static public CalviLor.ReceivedPacket CreatePacket(UInt16 cmd, BinaryReader b)
+		static public CalviLor.ReceivedPacket CreatePacket(ushort cmd, BinaryReader b)
 		{
 			switch(cmd)
 			{
